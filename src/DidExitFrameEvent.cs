@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Event type for the exit frame closing.
+/// </summary>
+public class DidExitFrameEvent : GameEvent {}

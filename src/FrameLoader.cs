@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+
+using UnityEngine;
+using UnityEngine.UI;
+
+using Lanretor.AssetLoader;
+
+public class FrameLoader : MonoBehaviour {
+    protected int count;
+
+    [SerializeField]
+    protected List<string> assetsToLoad;
+    protected Action<FrameLoader> loader;
+
+    /// <summary>
+    /// Requests every bundle in assetsToLoad and calls didLoad once each one has reported back.
+    /// With an empty list didLoad is never called, because the callback fires only when a decrement
+    /// reaches zero.
+    /// </summary>
+    public virtual void FrameLoad(Action<FrameLoader> didLoad) {
+        loader = didLoad;
+        // Set before any request, so a callback that fires synchronously still counts down from
+        // the full total.
+        count = assetsToLoad.Count;
+        foreach (string bundleName in assetsToLoad) {
+            AssetLoader.Instance.LoadAssetBundle(bundleName, DidLoadBundle);
+        }
+    }
+
+    protected virtual void DidLoadBundle(string bundlename) {
+        count--;
+        if (count == 0) {
+            loader(this);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty base type for events.
+/// </summary>
+public class GameEvent {}

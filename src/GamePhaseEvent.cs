@@ -1,0 +1,7 @@
+public class GamePhaseEvent : GameEvent{
+	public GamePhase phase;
+	
+	public GamePhaseEvent(GamePhase phase){
+		this.phase = phase;
+	}
+}

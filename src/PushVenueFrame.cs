@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Pushes a venue frame whenever OnShowVenue fires, or once at Start when no manager exists.
+/// </summary>
+public class PushVenueFrame : MonoBehaviour {
+
+	[SerializeField]
+	private GameObject venueFramePrefab;
+
+	private bool OnEnableSet = false;
+	
+	void OnEnable() {
+		if (PPFrameManager.Instance != null) {
+			PPFrameManager.Instance.OnShowVenue += PushVenueFramePrefab;
+			this.OnEnableSet = true;
+		}
+	}
+	
+	void OnDisable() {
+		if (this.OnEnableSet && PPFrameManager.Instance != null) {
+			PPFrameManager.Instance.OnShowVenue -= PushVenueFramePrefab;
+		}
+	}
+	
+	// Use this for initialization
+	void Start () {
+		// Start only pushes when OnEnable found no manager to subscribe to.
+		if (!this.OnEnableSet) {
+			PushVenueFramePrefab();
+		}
+	}
+
+	void PushVenueFramePrefab() {
+        GameObject framePrefab = GameObject.Instantiate(venueFramePrefab) as GameObject;
+        Lanretor.UI.Frame frame = framePrefab.GetComponent<Lanretor.UI.Frame>();
+        PPFrameManager.Instance.Show(frame, true);
+	}
+}

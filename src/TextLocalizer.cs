@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+using SmartLocalization;
+
+public class TextLocalizer : Text
+{
+    public override string text
+    {
+        set
+        {
+            LanguageManager.Instance.GetTextValue(text);
+        }
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+        m_Text = LanguageManager.Instance.GetTextValue(m_Text);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class UIIndex : MonoBehaviour
+{
+    /// <summary>
+    /// Plain numeric tag read by other scripts.
+    /// </summary>
+    public float index;
+
+}
