@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using Lanretor.AssetLoader;
 using Lanretor.AssetLocation;
 using TalnoRa.Constants;
+using Bribedex;
 
 public class AchievementsItem : EnhancedScrollerCellView
 {

@@ -114,7 +114,7 @@ public class AdManager : Bribedex.Singleton<AdManager>
     else
     {
       Debug.Log("Show Admob loaded no");
-      Singleton<AdManager>.instance.EnableBlocker(false);
+      Singleton<AdManager>.Instance.EnableBlocker(false);
     }
   }
 
@@ -372,7 +372,7 @@ public class AdManager : Bribedex.Singleton<AdManager>
       else
       {
         Debug.Log("UNITY ADS PLAYING");
-        AdManager.instance.ShowUnityAds();
+        AdManager.Instance.ShowUnityAds();
       }
     }
   }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using System.Collections.Generic;
 
-public class AnalyticsManager : Bribedex.Singleton<AdManager>
+public class AnalyticsManager : Bribedex.Singleton<AnalyticsManager>
 {
   /// <summary>
   /// Same pattern as AdManager: with Instance null nothing runs, and a non-matching copy destroys

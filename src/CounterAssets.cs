@@ -26,7 +26,7 @@ public class CounterAssets : ScriptableObject
 }
 
 [System.Serializable]
-public class CounterAsset: AssetLocation.BundleLocation{
+public class CounterAsset: Lanretor.AssetLocation.BundleLocation{
 
 	public string counterTop;
 	public string leftTop;
@@ -36,6 +36,6 @@ public class CounterAsset: AssetLocation.BundleLocation{
 }
 
 [System.Serializable]
-public class DisplayJars : AssetLocation.BundleLocation{
+public class DisplayJars : Lanretor.AssetLocation.BundleLocation{
 	public string displayJars;
 }

@@ -5,7 +5,7 @@ using UnityEngine.SocialPlatforms;
 
 public class GameCenterController : Bribedex.Singleton<GameCenterController>{
 	void Awake () {
-		// Instance is never assigned in Singleton, so neither branch runs here.
+		// Only the registered instance initializes; any other copy destroys its GameObject.
 		if(Bribedex.Singleton<GameCenterController>.Instance!=null)
 		{
 			if(Bribedex.Singleton<GameCenterController>.Instance==this)

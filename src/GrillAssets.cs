@@ -25,13 +25,13 @@ public class GrillAssets : ScriptableObject
 }
 
 [System.Serializable]
-public class GrillAsset: AssetLocation.BundleLocation{
+public class GrillAsset: Lanretor.AssetLocation.BundleLocation{
 
 	public string grillAssetName;
 	public string grateAssetName;
 }
 [System.Serializable]
-public class CoalAsset: AssetLocation.BundleLocation{
+public class CoalAsset: Lanretor.AssetLocation.BundleLocation{
 
 	public string[] normalCoalAssetName;
 	public string[] burningCoalAssetName;

@@ -20,7 +20,7 @@ public class SplashScreen : MonoBehaviour
         string filename = string.Empty;
         // The filename is chosen by aspect ratio and asset size. Only 4:3 has a third, smallest
         // variant.
-        if (SystemSettings.AspectRatio == SystemSettings.AssetAspectRatio._16_9)
+        if (SystemSettings.AspectRatio == SystemSettings.ScreenAspectRatio.Widescreen)
         {
             if (SystemSettings.AssetSizeSuffix == SystemSettings.AssetSize.X1)
             {

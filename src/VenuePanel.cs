@@ -7,7 +7,7 @@ using PotionPunch.Audio;
 using SmartLocalization;
 using SmartLocalization.Editor;
 using TalnoRa.Constants;
-using MapVenue;
+using static MapVenue;
 using Lanretor.AssetLocation;
 
 /// <summary>

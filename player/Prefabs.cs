@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Build;
+
+/// <summary>
+/// The prefabs that the game's code instantiates: frames, items and the Resources and bundle prefabs that the code
+/// asks for components.
+/// </summary>
+public static class Prefabs
+{
+    static readonly Dictionary<string, GameObject> provided = new Dictionary<string, GameObject>();
+
+    /// <summary>Resources.Load and the asset loader's bundle prefabs: a blank prefab named by its path.</summary>
+    public static Object Provide(string path)
+    {
+        GameObject prefab;
+        if (!provided.TryGetValue(path, out prefab) || prefab == null) {
+            prefab = Prefab(path);
+            prefab.AddComponent<Animator>();
+            provided[path] = prefab;
+        }
+        return prefab;
+    }
+
+    /// <summary>A frame prefab: the frame component with its identifier, and its fields filled.</summary>
+    public static T Frame<T>(string name, string identifier, params (string, object)[] fields) where T : Lanretor.UI.Frame
+    {
+        GameObject prefab = Prefab(name);
+        prefab.AddComponent<CanvasGroup>();
+        T frame = Add<T>(prefab, fields);
+        if (identifier != null) Set(frame, "identifier", identifier);
+        return frame;
+    }
+
+    public static GameObject ExitFrame()
+    {
+        ExitFrame frame = Frame<ExitFrame>("ExitFrame", "EXITFRAME");
+        Scenes.Label(frame.transform, "Title", "Exit.Title");
+        return frame.gameObject;
+    }
+
+    public static GameObject MainMenuFrame()
+    {
+        MainMenuFrame frame = Frame<MainMenuFrame>("MainMenuFrame", "MAINMENUFRAME");
+        Scenes.Label(frame.transform, "PlayButton", "MainMenu.Play");
+        Scenes.Label(frame.transform, "OptionsButton", "MainMenu.Options");
+        Scenes.Label(frame.transform, "AboutButton", "MainMenu.About");
+        return frame.gameObject;
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Lanretor.AssetLocation;
+using SmartLocalization.Editor;
+using static Build;
+
+/// <summary>
+/// The scenes that the engine's player would load from scene files, built in code with the objects, names, tags and
+/// data that the game's code looks up.
+/// </summary>
+public static partial class Scenes
+{
+    public static void Build(string name)
+    {
+        switch (name) {
+            case "Splash": Splash(); break;
+            case "MainMenu": MainMenu(); break;
+            default: Debug.LogError("The player has no scene " + name); break;
+        }
+    }
+
+    static void Camera(string tag = "MainCamera")
+    {
+        GameObject camera = Obj("Main Camera", null, tag);
+        UnityEngine.Camera c = camera.AddComponent<UnityEngine.Camera>();
+        c.orthographicSize = 5;
+        camera.transform.position = new Vector3(0, 0, -10);
+    }
+
+    /// <summary>A child with a Text whose key comes from the language file.</summary>
+    public static Text Label(Transform parent, string name, string key)
+    {
+        GameObject go = Obj(name, parent);
+        Text text = go.AddComponent<Text>();
+        if (key != null) go.AddComponent<LocalizedText>().localizedKey = key;
+        return text;
+    }
+
+    /// <summary>The engine's first scene: the global objects, kept across scenes, and the splash.</summary>
+    static void Splash()
+    {
+        Add<SystemSettings>(Obj("SystemSettings"));
+        GameObject managers = Obj("PPFrameManager");
+        managers.AddComponent<DontDestroyOnLoad>();
+        GameObject loading = Obj("LoadingScreen", managers.transform);
+        loading.SetActive(false);
+        LoadingScreen loader = Add<LoadingScreen>(loading, ("spriteLocation", "LoadingScreen/LoadingSprite"), ("spineLocation", "LoadingScreen/LoadingSpine"));
+        Add<PPFrameManager>(managers, ("loader", loader), ("exitFramePrefab", Prefabs.ExitFrame()));
+
+        foreach (Type global in new[] { typeof(EventManager), typeof(Lanretor.AssetLoader.AssetLoader), typeof(PlayerManager),
+                typeof(AudioManager), typeof(BGMPlayer), typeof(LocalizationManager), typeof(TutorialManager), typeof(PlayfabManager),
+                typeof(SocialManager), typeof(AdManager), typeof(Purchaser), typeof(GameCenterController), typeof(AnalyticsManager) }) {
+            GameObject go = Obj(global.Name, null, global == typeof(AudioManager) ? "AudioManager" : null);
+            go.AddComponent<DontDestroyOnLoad>();
+            if (global == typeof(TutorialManager)) {
+                go.AddComponent<Canvas>();
+                go.AddComponent<BoxCollider2D>();
+            }
+            Wire(go.AddComponent(global), 2);
+        }
+        GameObject camera = Obj("Main Camera", null, "MainCamera");
+        camera.AddComponent<DontDestroyOnLoad>();
+        UnityEngine.Camera cam = camera.AddComponent<UnityEngine.Camera>();
+        cam.orthographicSize = 5;
+        camera.transform.position = new Vector3(0, 0, -10);
+        Add<SplashScreen>(Obj("SplashScreen"));
+    }
+
+    static void MainMenu()
+    {
+        GameObject objects = Obj("MainMenuObjects", null, "MainMenuObjects");
+        MainMenuObjects menuObjects = Add<MainMenuObjects>(objects,
+            ("spineLocation", new AssetLocation("mainmenu_spine", "MainMenuSpine")),
+            ("staticLocation", new AssetLocation("mainmenu_static", "MainMenuStatic")));
+        Add<MainMenuFrameLoader>(Obj("MainMenuFrameLoader"), ("mainMenuObjs", menuObjects));
+        Add<PushFrame>(Obj("PushFrame"), ("prefab", Prefabs.MainMenuFrame()));
+        Add<LoadingIndicator>(Obj("LoadingIndicator", null, "LoadingIndicator"));
+    }
+}

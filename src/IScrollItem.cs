@@ -1,0 +1,5 @@
+/// <summary>
+/// Marks a cell of a snapping carousel.
+/// </summary>
+public interface IScrollItem {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Told when the tip a customer left has been collected.
+/// </summary>
+public interface ITipDelegate {
+    void AcceptedTip();
+}

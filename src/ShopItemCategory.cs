@@ -1,0 +1,7 @@
+/// <summary>
+/// The two sides of the upgrade shop: item upgrades and venue upgrades.
+/// </summary>
+public enum ShopItemCategory {
+    Items,
+    Venues
+}

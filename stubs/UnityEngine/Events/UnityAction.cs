@@ -1,0 +1,6 @@
+// Stand-in for Unity's UI event delegates (UnityEngine.Events): the callbacks a UnityEvent calls.
+namespace UnityEngine.Events {
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+}

@@ -1,0 +1,37 @@
+using System.IO;
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void TheSplashLoadsTheMainMenuWithItsTexts()
+    {
+        string screen = new Play().Run("wait 5", "look");
+        Assert.Contains("== scene MainMenu", screen);
+        Assert.Contains("frames (top first): MainMenuFrame (MAINMENUFRAME)", screen);
+        Assert.Contains("PlayButton: Play", screen);
+        Assert.Contains("textUI: Finished Days: 0", screen);
+    }
+
+    [Fact]
+    public void TheBackKeyOpensAndClosesTheExitFrameAndItsConfirmQuits()
+    {
+        Play play = new Play();
+        play.Run("wait 5");
+        Assert.Contains("frames (top first): ExitFrame (EXITFRAME), MainMenuFrame", play.Run("key Escape", "look"));
+        Assert.Contains("frames (top first): MainMenuFrame (MAINMENUFRAME)", play.Run("key Escape", "look"));
+        play.Run("key Escape", "press ExitFrame.DidPressConfirm");
+        Assert.True(play.Session.HasQuit);
+    }
+
+    [Fact]
+    public void TheDebugPanelChangesTheSaveAndASecondStartLoadsIt()
+    {
+        Play first = new Play();
+        first.Run("wait 5", "press MainMenuFrame.DidPressDayPlus", "press MainMenuFrame.DidPressDayPlus", "press MainMenuFrame.Save", "quit");
+        Assert.True(File.Exists(Path.Combine(first.SaveFolder, "playerInfo.dat")));
+
+        string screen = new Play(first.SaveFolder).Run("wait 5", "look");
+        Assert.Contains("textUI: Finished Days: 2", screen);
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as player/ does, with its own save folder, and runs input actions.</summary>
+public sealed class Play
+{
+    public readonly StringWriter Output = new StringWriter();
+    public readonly Session Session;
+    public readonly string SaveFolder;
+
+    public Play(string saveFolder = null)
+    {
+        SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(SaveFolder);
+        Session = new Session(Output, SaveFolder);
+        Session.Boot();
+    }
+
+    /// <summary>Runs the actions and returns what they printed.</summary>
+    public string Run(params string[] actions)
+    {
+        int start = Output.GetStringBuilder().Length;
+        foreach (string action in actions) Session.Do(action);
+        return Output.ToString().Substring(start);
+    }
+}
