@@ -62,16 +62,18 @@ public class Session
     {
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
+        string[] args = arg == null ? new string[0] : arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         Component component = EngineHost.SceneObjects.Where(go => go.activeInHierarchy)
             .SelectMany(go => go.GetComponents<Component>())
             .LastOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
         if (component == null) { output.WriteLine("? no active " + typeName); return; }
         MethodInfo m = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .FirstOrDefault(mi => mi.Name == method && mi.GetParameters().Length == (arg == null ? 0 : 1));
+            .FirstOrDefault(mi => mi.Name == method && mi.GetParameters().Length == args.Length);
         if (m == null) { output.WriteLine("? no method " + target); return; }
-        object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+        ParameterInfo[] parameters = m.GetParameters();
+        object[] values = args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray();
         try {
-            m.Invoke(component, args);
+            m.Invoke(component, values);
         } catch (TargetInvocationException e) {
             output.WriteLine("Exception: " + e.InnerException);
         }

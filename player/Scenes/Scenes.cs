@@ -16,6 +16,9 @@ public static partial class Scenes
         switch (name) {
             case "Splash": Splash(); break;
             case "MainMenu": MainMenu(); break;
+            case "Comics": Comics(); break;
+            case "MapScene": MapScene(); break;
+            case "Game": Game(); break;
             default: Debug.LogError("The player has no scene " + name); break;
         }
     }
@@ -46,7 +49,7 @@ public static partial class Scenes
         GameObject loading = Obj("LoadingScreen", managers.transform);
         loading.SetActive(false);
         LoadingScreen loader = Add<LoadingScreen>(loading, ("spriteLocation", "LoadingScreen/LoadingSprite"), ("spineLocation", "LoadingScreen/LoadingSpine"));
-        Add<PPFrameManager>(managers, ("loader", loader), ("exitFramePrefab", Prefabs.ExitFrame()));
+        Prefabs.WireFrameManager(Add<PPFrameManager>(managers, ("loader", loader)));
 
         foreach (Type global in new[] { typeof(EventManager), typeof(Lanretor.AssetLoader.AssetLoader), typeof(PlayerManager),
                 typeof(AudioManager), typeof(BGMPlayer), typeof(LocalizationManager), typeof(TutorialManager), typeof(PlayfabManager),

@@ -7,7 +7,7 @@ using static Build;
 /// The prefabs that the game's code instantiates: frames, items and the Resources and bundle prefabs that the code
 /// asks for components.
 /// </summary>
-public static class Prefabs
+public static partial class Prefabs
 {
     static readonly Dictionary<string, GameObject> provided = new Dictionary<string, GameObject>();
 
@@ -31,6 +31,34 @@ public static class Prefabs
         T frame = Add<T>(prefab, fields);
         if (identifier != null) Set(frame, "identifier", identifier);
         return frame;
+    }
+
+    /// <summary>The frame prefabs in PPFrameManager's fields; each area's file builds its own.</summary>
+    public static void WireFrameManager(PPFrameManager manager)
+    {
+        manager.exitFramePrefab = ExitFrame();
+        manager.venueFramePrefab = VenueFrame();
+        manager.mapCoinsFramePrefab = MapCoinsFrame();
+        manager.mapUIFramePrefab = MapUIFrame();
+        manager.watchAdPrefab = WatchAdFrame();
+        manager.pauseFramePrefab = PauseFrame();
+        manager.shopFramePrefab = ShopFrame();
+        manager.guestUIFramePrefab = GuestFrame();
+        manager.gachaFramePrefab = GachaFrame();
+        manager.dailyRewardFramePrefab = DailyRewardFrame();
+        manager.dailyRewardCompleteFramePrefab = DailyRewardCompleteFrame();
+        manager.statsFramePrefab = StatsFrame();
+        manager.achievementsFramePrefab = AchievementsFrame();
+        manager.questRewardFramePrefab = QuestRewardFrame();
+        manager.optionsFramePrefab = OptionsFrame();
+        manager.reviewPrefab = ReviewFrame();
+        manager.grantPermissionsPrefab = GrantPermissionsFrame();
+        manager.inAppFramePrefab = InAppFrame();
+        manager.offersFramePrefab = OffersFrame();
+        manager.removeAdsPrefab = RemoveAdsFrame();
+        manager.purchasePrefab = PurchaseFrame();
+        manager.facebookFramePrefab = FacebookFrame();
+        manager.getSavePrefab = GetSaveFrame();
     }
 
     public static GameObject ExitFrame()
