@@ -134,7 +134,7 @@ public class Session
         EngineHost.Step();
     }
 
-    /// <summary>Prints the frame stack and the text of each active Text.</summary>
+    /// <summary>Prints the frame stack, the text of each active Text and the value of each active Slider.</summary>
     void Look()
     {
         output.WriteLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -151,6 +151,8 @@ public class Session
             if (!go.activeInHierarchy || InHiddenFrame(go)) continue;
             Text text = go.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) output.WriteLine("  " + go.name + ": " + text.text.Replace("\n", " / "));
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null && slider.enabled) output.WriteLine("  " + go.name + ": " + slider.value.ToString(CultureInfo.InvariantCulture));
         }
         output.WriteLine("==");
     }

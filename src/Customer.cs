@@ -229,6 +229,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
         orders = Bribedex.Singleton<GameManager>.Instance.GenerateOrderList(customerData.drinkPreference);
         remainingOrders = orders.Count;
+        foreach (OrderData o in orders) if (o is DrinkOrderData) Debug.Log("G4DEBUG order at " + position + ": " + string.Join("+", ((DrinkOrderData)o).Data.fills.Select(f => f.FillValue)));
 
         int remainingCups = 0;
         for (int i = 0; i < orders.Count; i++) {
@@ -364,7 +365,8 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
     /// <summary>
     /// Satisfaction is set from Patience before Patience is filled, so it starts from whatever
-    /// value the field holds. The patience bonus is added straight into customerData.maxPatience.
+    /// value the field holds. The patience bonus (venue and counter level) is added straight into
+    /// customerData.maxPatience.
     /// </summary>
     public void SetData(int aPosition, CustomerKey customerKey) {
         this.position = aPosition;
@@ -379,6 +381,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
         LoadUpgrades();
 
         float patienceBonus = Bribedex.Singleton<GameManager>.Instance.GetCurrentPatienceBonus();
+        patienceBonus += Bribedex.Singleton<GameManager>.Instance.GetCounterPatienceIncreaseForLevel(counterLevel);
         customerData.maxPatience += patienceBonus;
 
         Patience = customerData.maxPatience;
@@ -524,7 +527,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
     /// <summary>
     /// The tip is customerTip + itemTip + guestLevelBonus. customerTip comes from the satisfaction
-    /// level for the patience left, itemTip from the game's current tip bonus, and guestLevelBonus
+    /// level for the patience left, itemTip from the game's current tip bonus and the table level, and guestLevelBonus
     /// from the guest level when the customer has a level key. The tip shows the bill and this
     /// total.
     /// </summary>
@@ -544,6 +547,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
         float customerTip = customerData.tipValues.GetFloatForLevel(satisfaction);
 
         float itemTip = Bribedex.Singleton<GameManager>.Instance.GetCurrentTipBonus();
+        itemTip += Bribedex.Singleton<GameManager>.Instance.GetTableTipIncreaseForLevel(tableLevel);
 
         float totalTip = customerTip + itemTip + guestLevelBonus;
 
@@ -658,9 +662,8 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
     /// <summary>
     /// Shared path for every served order. It bills it, takes one off remainingOrders, and while
-    /// orders remain adds a flat 8 patience, capped at maxPatience. The per-item patience that
-    /// ProcessOrderCup and ProcessOrderSnack add to patienceToAdd is overwritten by the flat 8
-    /// here.
+    /// orders remain adds the per-item patience that ProcessOrderCup and ProcessOrderSnack put in
+    /// patienceToAdd plus a flat 8, capped at maxPatience.
     /// </summary>
     public void ProcessOrder(OrderData orderData, int tablePosition) {
         if (orderData.Type == OrderType.Cup) {
@@ -675,7 +678,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
         remainingOrders--;
 
         if(remainingOrders > 0) {
-            patienceToAdd = 8f;
+            patienceToAdd += 8f;
             Patience += patienceToAdd;
             Patience = Mathf.Min(Patience, customerData.maxPatience);
             audioSource.clip = orderFulfilledAudio;

@@ -64,8 +64,7 @@ public class CustomerWalker : MonoBehaviour {
     /// <param name="state">State after arriving.</param>
     private IEnumerator WalkTo(Vector3 from, Vector3 to, CustomerWalkState state) {
         if (responder != null) {
-            // This passes the state from before the walk, not the state it will end in.
-            responder.WillBeginWalking(this.state);
+            responder.WillBeginWalking(state);
         }
 
         float walkDistance = Vector3.Distance(from, to);

@@ -113,8 +113,9 @@ public class DailyRewardCompleteFrame : ScalingFrame
             PlayerData.Instance.EarnSapphireGems(sapphireCount);
         }
 
-        // Saved right away, so the base prize is kept even if the player leaves before the ad
-        // choice.
+        // The goal counts as done once its reward is granted. Saved right away, so the base prize
+        // is kept even if the player leaves before the ad choice.
+        PlayerData.Instance.SetKeyValue("DAILY_GOAL_DONE", 1);
         PlayerManager.Instance.Save();
 
         // Load the prize icon

@@ -136,9 +136,10 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 	public CupData GenerateRandomCup(PreferenceString drinkPref, int components)
 	{
 
-		// These flags go into RandomFill, and each layer replaces them with what the returned fill
-		// reports. Only the flags from the last layer decide which add-ons are attached below.
+		// These flags go into RandomFill as the add-ons already taken (unavailable, or picked by an
+		// earlier layer); the picks of every layer decide which add-ons are attached below.
 		bool[] addOnAvailable = {!addOnList.AreCondimentsAvailable(), !addOnList.AreGarnishesAvailable(), !runeList.AreRunesAvailable()};
+		bool[] addOnPicked = new bool[3];
 		int maxFill = 1;
 
 		// The chance of a multi-layer cup grows with the component count. For example, 5
@@ -157,12 +158,13 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 		{
 			FillExtended tmpFill = recipeList.RandomFill(fillColorSequence[i], drinkPref.GetPreferenceList(), addOnAvailable);
 			tmpCup.AddFill(tmpFill.fill);
-			addOnAvailable[0] = tmpFill.condiment;
-			addOnAvailable[1] = tmpFill.garnish;
-			addOnAvailable[2] = tmpFill.rune;
+			addOnPicked[0] |= tmpFill.condiment;
+			addOnPicked[1] |= tmpFill.garnish;
+			addOnPicked[2] |= tmpFill.rune;
+			for(int k = 0; k < 3; k++) { addOnAvailable[k] |= addOnPicked[k]; }
 		}
 
-		if(addOnAvailable[0]) //Condiments
+		if(addOnPicked[0]) //Condiments
 		{
 			AddOnData addOnData = addOnList.RandomCondiment();
 			if(addOnData != null)
@@ -171,7 +173,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 			}
 		}
 
-		if(addOnAvailable[1]) //Garnishes
+		if(addOnPicked[1]) //Garnishes
 		{
 			AddOnData addOnData = addOnList.RandomGarnish();
 			if(addOnData != null)
@@ -180,7 +182,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 			}
 		}
 
-		if(addOnAvailable[2]) //Runes
+		if(addOnPicked[2]) //Runes
 		{
 			RuneDetail runeDetail = runeList.RandomRune();
 			if(runeDetail != null)
@@ -392,13 +394,13 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 			if(snackList.AreSnacksLocked() || UnityEngine.Random.Range(0f,1f) < 0.8f) //Snacks are mandatory until they are unlocked
 			{
 				// At most two drink orders are made per customer. Further slots that pick a drink
-				// become snacks.
+				// become snacks, or are dropped while snacks are locked.
 				if(snacks < 2)
 				{
 					snacks++;
 					newOrderList.Add(GenerateDrinkOrder(drinkPref,components[i]));
 				}
-				else
+				else if(!snackList.AreSnacksLocked())
 				{
 					newOrderList.Add(GenerateSnackOrder());
 				}
@@ -861,7 +863,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 
 		//CALCULATE SATISFACTION LEVEL FOR DAY
 		float happinessOnDay = dayData.FloatForKey("CUSTOMERS_SATISFACTION_KEY");
-		float satisfactionOnDay = happinessOnDay / finishedOrders;
+		float satisfactionOnDay = finishedOrders == 0 ? 0 : happinessOnDay / finishedOrders;
 		dayData.SetFloatForKey("SATISFACTION_ON_DAY",satisfactionOnDay);
 
 		//CALCULATE MASTERY LEVEL FOR DAY

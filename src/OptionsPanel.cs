@@ -84,6 +84,7 @@ public class OptionsPanel : MonoBehaviour {
 	public void ChangeLanguageYesPressed() {
 		SmartLocalization.LanguageManager.Instance.ChangeLanguage(languageSelected);
 		PlayerData.Instance.SetStringValueForKey("LANGUAGE_SELECTED", languageSelected);
+		PlayerManager.Instance.Save();
 		changeLanguageModal.gameObject.SetActive(false);
 		// Re-syncing the dropdown also reverts it to the stored language when the player chose No.
 		SetLanguageShown();

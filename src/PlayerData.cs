@@ -48,7 +48,7 @@ public class PlayerData {
         InitializePlayerData();
     }
 
-    public float CurrentCoins { get { return 999999.0f; } }
+    public float CurrentCoins { get { return _currentCoins; } }
     public string CurrentCoinsString { get { return Constants.FormattedCoins(_currentCoins); } }
 
     public void EarnCoins(float coins) {
@@ -90,8 +90,8 @@ public class PlayerData {
         }
     }
 
-    public float CurrentRubies { get {  return 999999; } }
-    public float CurrentSapphires { get {  return 999999; } }
+    public float CurrentRubies { get {  return LevelForKey("BOOSTER1_QUANTITY"); } }
+    public float CurrentSapphires { get {  return LevelForKey("BOOSTER2_QUANTITY"); } }
 
     public bool FirstRun { get { return _firstRun; } }
 

@@ -83,6 +83,7 @@ public class PlayerManager : MonoBehaviour {
 			
 			Singleton<PlayfabManager>.Instance.UpdateSaveFile();
 		}
+		SaveShopData();
 		if(_phoneSettings != null){
 			_phoneSettings.UpdateSettings();
 			BinaryFormatter bf = new BinaryFormatter ();

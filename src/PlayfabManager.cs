@@ -142,6 +142,7 @@ public class PlayfabManager : Singleton<PlayfabManager>
 
     public void PlayfabLoginWithFacebook(){
         Debug.Log("PLAYFAB --- Facebook login start");
+        userAccessToken = AccessToken.CurrentAccessToken;
         var request = new LoginWithFacebookRequest { TitleId = PlayFabSettings.TitleId, AccessToken = userAccessToken.TokenString, CreateAccount = true };
         PlayFabClientAPI.LoginWithFacebook(request, OnFacebookLoginResult, OnFacebookLoginError);
     }

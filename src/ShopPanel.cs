@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,6 +51,8 @@ public class ShopPanel : MonoBehaviour, IShopPurchase {
     private List<Entry> entries = new List<Entry>();
     private ShopItemCategory category = ShopItemCategory.Items;
     private int selectedIndex = -1;
+    private int pendingIndex = -1;
+    private bool started;
 
     private bool inTransaction;
     private List<string> boughtKeys = new List<string>();
@@ -61,6 +64,19 @@ public class ShopPanel : MonoBehaviour, IShopPurchase {
     void Awake() {
         if (upgradePanel != null && upgradePanel.purchaseSource == null) {
             upgradePanel.purchaseSource = this;
+        }
+    }
+
+    /// <summary>
+    /// The upgrade panel picks its price layout in its Start, so a selection asked for before the
+    /// first frame (ShowShop sets the category right after instantiating) is shown once every
+    /// Start of the frame has run.
+    /// </summary>
+    IEnumerator Start() {
+        yield return null;
+        started = true;
+        if (pendingIndex >= 0) {
+            SelectIndex(pendingIndex);
         }
     }
 
@@ -88,6 +104,10 @@ public class ShopPanel : MonoBehaviour, IShopPurchase {
         }
         if (index < 0 || index >= entries.Count) {
             index = 0;
+        }
+        if (!started) {
+            pendingIndex = index;
+            return;
         }
         SelectIndex(index);
     }

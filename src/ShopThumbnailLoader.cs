@@ -109,6 +109,12 @@ public class ShopThumbnailLoader : IndicatorLoad
                 AssetLoader.Instance.LoadAssetBundle(bundle, DidLoadBundle);
             }
         }
+
+        // No bundle to wait for: nothing will call back, so the (empty) preview is done now.
+        if (assetsToLoad.Count == 0)
+        {
+            StopIndicator();
+        }
     }
 
     public void Unload()
@@ -170,7 +176,6 @@ public class ShopThumbnailLoader : IndicatorLoad
             go.transform.localRotation = Quaternion.Euler(pair.position.rotation);
         }
 
-        // If no assets qualified, no bundle loads and the indicator keeps running.
         StopIndicator();
     }
 

@@ -69,7 +69,7 @@ public class SocialManager : Bribedex.Singleton<SocialManager> {
 				List<string> permissions = new List<string>();
 				permissions.Add("public_profile");
 				permissions.Add("user_friends");
-				FB.LogInWithReadPermissions(permissions, null);
+				FB.LogInWithReadPermissions(permissions, AuthCallback);
 				
 			}
 		}

@@ -163,7 +163,7 @@ public class StatsTracker  {
 		// so this comparison must run before that save.
 		if(DateTime.Now.DayOfYear == SessionData.Instance.lastSession.DayOfYear + 1) {
 			PlayerData.Instance.IncrementStat("STATS_CONSECUTIVE_DAYS", 1);
-		} else if(DateTime.Now.Day == 1 && SessionData.Instance.lastSession.DayOfYear >= 365) {
+		} else if(DateTime.Now.DayOfYear == 1 && SessionData.Instance.lastSession.DayOfYear >= 365) {
 			// New year
 			PlayerData.Instance.IncrementStat("STATS_CONSECUTIVE_DAYS", 1);
 		} else if(DateTime.Now.DayOfYear == SessionData.Instance.lastSession.DayOfYear) {
@@ -305,9 +305,8 @@ public class StatsTracker  {
 		float totalCompletion = 0;
 		for(int i = 0; i < venueGoals.Length; i++) {
 			VenueGoal venueGoal = venueGoals[i];
-			// This division runs before any float conversion. Each goal contributes 1/Length of
-			// the total, and the result is clamped to the range 0 to 1.
-			float goalCompletion = PlayerData.Instance.GetStatInt(venueGoal.conditionKey) / venueGoal.amountRequired;
+			// Each goal contributes 1/Length of the total, and the result is clamped to the range 0 to 1.
+			float goalCompletion = (float)PlayerData.Instance.GetStatInt(venueGoal.conditionKey) / venueGoal.amountRequired;
 			goalCompletion = Mathf.Min(goalCompletion, 1);
 			totalCompletion += goalCompletion / venueGoals.Length;
 		}

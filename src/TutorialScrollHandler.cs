@@ -56,10 +56,12 @@ public class TutorialScrollHandler : TutorialEventHandler<ScrollPair> {
     /// <param name="pair">Pair.</param>
     protected override void DisablePair(ScrollPair pair) {
         base.DisablePair(pair);
-        // The current axis settings are captured before locking, so EnablePair can restore them.
-        // Disabling twice captures false and loses the originals.
-        pair.verticalEnabled = pair.obj.vertical;
-        pair.horizontalEnabled = pair.obj.horizontal;
+        // The current axis settings are captured before locking, so EnablePair can restore them;
+        // an already locked view keeps the captured originals.
+        if (pair.obj.vertical || pair.obj.horizontal) {
+            pair.verticalEnabled = pair.obj.vertical;
+            pair.horizontalEnabled = pair.obj.horizontal;
+        }
 
         pair.obj.vertical = false;
         pair.obj.horizontal = false;

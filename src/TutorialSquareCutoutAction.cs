@@ -70,13 +70,9 @@ public class TutorialSquareCutoutAction : TutorialAction {
         rectTransform.sizeDelta = Vector2.zero;
         
         string useAnchorString = data.table.GetValueForKey("UseAnchor");
-        // Any non-empty "UseAnchor" value turns anchoring on, including "false"; it must be read
-        // before the keys below, which branch on it.
-        if(useAnchorString != null && useAnchorString != string.Empty) {
-            useAnchor = true;
-        }else{
-            useAnchor = false;
-        }
+        // "UseAnchor" "true" turns anchoring on; it must be read before the keys below, which
+        // branch on it.
+        bool.TryParse(useAnchorString, out useAnchor);
 
         string minAnchorString = data.table.GetValueForKey("MinAnchor");
         if(minAnchorString != null && minAnchorString != string.Empty) {

@@ -412,6 +412,7 @@ public class VenuePanel : MonoBehaviour
         Application.OpenURL("market://details?id=com.example.potionpunch");
 
         PlayerData.Instance.SetKeyValue("GAME_ALREADY_RATED", 1);
+        PlayerData.Instance.SetStringValueForKey("LAST_VERSION_RATED", Application.version);
     }
 
     public void DidPressFeedback()

@@ -1,21 +1,99 @@
 using UnityEngine;
+using UnityEngine.UI;
+using SmartLocalization.Editor;
+using Lanretor.AssetLocation;
 using static Build;
 
 public static partial class Prefabs
 {
+    /// <summary>The statistics: the venue dropdown (tells the panel), the list of stat rows, the graph and its three toggles.</summary>
     public static GameObject StatsFrame()
     {
-        return Frame<StatsFrame>("StatsFrame", null).gameObject;
+        GameObject prefab = Prefab("StatsFrame");
+        Transform t = prefab.transform;
+        GameObject graph = Obj("Graph", t);
+        RectTransform area = (RectTransform)Obj("GraphArea", graph.transform).transform;
+        area.sizeDelta = new Vector2(520, 300);
+        GameObject bar = Prefab("StatsBar");
+        Add<StatsBar>(bar, ("amount", StatText(bar.transform, "BarAmount")), ("label", StatText(bar.transform, "BarDay")));
+        GameObject row = Prefab("StatsItem");
+        ((RectTransform)row.transform).sizeDelta = new Vector2(600, 60);
+        Add<StatsItem>(row, ("categoryText", StatKeyed(row.transform, "StatName")), ("scoreText", StatText(row.transform, "StatValue")));
+        Dropdown dropdown = Obj("VenueDropdown", t).AddComponent<Dropdown>();
+        dropdown.captionText = StatText(dropdown.transform, "VenueShown");
+        StatsPanel panel = Add<StatsPanel>(Obj("StatsPanel", t),
+            ("dropdown", dropdown), ("maxDaysOnGraph", 7), ("statsItemPrefab", row),
+            ("graphMaker", Add<GraphMaker>(graph, ("graphPosition", area), ("barPrefab", bar))),
+            ("dailyStatTitle", StatKeyed(t, "GraphTitle")),
+            ("graphButtonActive", new AssetLocation("ui/statsui", "stats_graph_button_on")),
+            ("graphButtonInactive", new AssetLocation("ui/statsui", "stats_graph_button_off")),
+            ("coinsButton", GraphToggle(t, "CoinsGraphButton")), ("goodsButton", GraphToggle(t, "GoodsGraphButton")),
+            ("customersButton", GraphToggle(t, "CustomersGraphButton")));
+        dropdown.onValueChanged.AddListener(panel.VenueSelectionChanged);
+        panel.coinsButton.GetComponent<Toggle>().onValueChanged.AddListener(panel.ShowGraphCoins);
+        panel.goodsButton.GetComponent<Toggle>().onValueChanged.AddListener(panel.ShowGraphGoods);
+        panel.customersButton.GetComponent<Toggle>().onValueChanged.AddListener(panel.ShowGraphCustomers);
+        StatFrameOn<StatsFrame>(prefab, "STATSFRAME", ("statsPanel", panel));
+        return prefab;
     }
 
+    static Text StatText(Transform parent, string name)
+    {
+        return Obj(name, parent).AddComponent<Text>();
+    }
+
+    /// <summary>A Text whose key the code sets.</summary>
+    static LocalizedText StatKeyed(Transform parent, string name)
+    {
+        return Scenes.Label(parent, name, "").GetComponent<LocalizedText>();
+    }
+
+    /// <summary>Frame&lt;T&gt; on a prefab whose parts are made first.</summary>
+    static T StatFrameOn<T>(GameObject prefab, string identifier, params (string, object)[] fields) where T : Lanretor.UI.Frame
+    {
+        prefab.AddComponent<CanvasGroup>();
+        T frame = Add<T>(prefab, fields);
+        Set(frame, "identifier", identifier);
+        return frame;
+    }
+
+    static Image GraphToggle(Transform parent, string name)
+    {
+        GameObject go = Obj(name, parent);
+        go.AddComponent<Toggle>();
+        return go.AddComponent<Image>();
+    }
+
+    /// <summary>The achievements: a row a achievement (name, description, reward, progress bar, claim button, tick).</summary>
     public static GameObject AchievementsFrame()
     {
-        return Frame<AchievementsFrame>("AchievementsFrame", null).gameObject;
+        GameObject prefab = Prefab("AchievementsFrame");
+        GameObject row = Prefab("AchievementsItem");
+        ((RectTransform)row.transform).sizeDelta = new Vector2(600, 120);
+        Transform r = row.transform;
+        row.AddComponent<AudioSource>();
+        GameObject progress = Obj("Progress", r);
+        Add<AchievementsItem>(row,
+            ("name", StatKeyed(r, "AchievementName")),
+            ("description", StatKeyed(r, "AchievementDescription")),
+            ("rewardText", StatText(r, "Reward")),
+            ("progressBarContainer", progress.AddComponent<Image>()),
+            ("progressBar", Obj("ProgressFill", progress.transform).AddComponent<Image>()),
+            ("claimButton", Scenes.Label(r, "ClaimButton", "Achievements.Claim").gameObject.AddComponent<Button>()),
+            ("checkIcon", Scenes.Label(r, "Claimed", "Achievements.Claimed").gameObject.AddComponent<Image>()),
+            ("claimCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1))));
+        foreach (string part in new[] { "bronzeBurst", "bronzeGlow", "silverBurst", "silverGlow", "goldBurst", "goldGlow", "crystalBurst", "crystalGlow" }) {
+            GameObject particles = Prefab(part);
+            particles.AddComponent<ParticleSystem>();
+            Set(row.GetComponent<AchievementsItem>(), part, particles);
+        }
+        AchievementsPanel panel = Add<AchievementsPanel>(Obj("AchievementsPanel", prefab.transform), ("achievementsItemPrefab", row));
+        StatFrameOn<AchievementsFrame>(prefab, "ACHIEVEMENTSFRAME", ("achievementsPanel", panel));
+        return prefab;
     }
 
     public static GameObject QuestRewardFrame()
     {
         return Frame<GoogleQuestRewardFrame>("QuestRewardFrame", null).gameObject;
     }
-
 }

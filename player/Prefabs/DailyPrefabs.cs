@@ -3,14 +3,16 @@ using static Build;
 
 public static partial class Prefabs
 {
+    /// <summary>The daily goal: its text, countdown, the prize, and the 30-day calendar (one cell a day).</summary>
     public static GameObject DailyRewardFrame()
     {
-        return Frame<DailyRewardFrame>("DailyRewardFrame", null).gameObject;
+        GameObject cell = Prefab("DailyRewardItem");
+        Add<DailyRewardItem>(cell);
+        return Frame<DailyRewardFrame>("DailyRewardFrame", "DAILYREWARDFRAME", ("rewardItemPrefab", cell)).gameObject;
     }
 
     public static GameObject DailyRewardCompleteFrame()
     {
-        return Frame<DailyRewardCompleteFrame>("DailyRewardCompleteFrame", null).gameObject;
+        return Frame<DailyRewardCompleteFrame>("DailyRewardCompleteFrame", "DAILYREWARDCOMPLETEFRAME").gameObject;
     }
-
 }

@@ -1,11 +1,185 @@
 using UnityEngine;
+using UnityEngine.UI;
+using Lanretor.Touch;
+using Spine.Unity;
 using static Build;
 
+/// <summary>
+/// The day's prefabs: its frames (pause, pregame, HUD, evaluation), the stations' items (dispenser, mixing and
+/// serving cups), the customers with their bubbles and tips, and the customer skeletons that the bundles hold.
+/// </summary>
 public static partial class Prefabs
 {
     public static GameObject PauseFrame()
     {
-        return Frame<PauseFrame>("PauseFrame", null).gameObject;
+        PauseFrame frame = Frame<PauseFrame>("PauseFrame", null);
+        Scenes.Label(frame.transform, "Title", "Pause.Title");
+        Scenes.Label(frame.transform, "ExitButton", "Pause.Exit");
+        return frame.gameObject;
     }
 
+    public static PregameFrame PregameFrame()
+    {
+        return Frame<PregameFrame>("PregameFrame", "PREGAMEFRAME");
+    }
+
+    /// <summary>The day's HUD: time, coins and served customers, each panel following its own event.</summary>
+    public static GameFrame GameFrame()
+    {
+        GameFrame frame = Frame<GameFrame>("GameFrame", null);
+        Add<TimePanel>(Obj("TimePanel", frame.transform));
+        Add<CoinPanel>(Obj("CoinPanel", frame.transform));
+        Add<CustomerPanel>(Obj("CustomerPanel", frame.transform));
+        Scenes.Label(frame.transform, "PauseButton", "Game.Pause");
+        return frame;
+    }
+
+    /// <summary>The end of the day: each of the day's numbers in the Text named after its field.</summary>
+    public static EvalFrame EvalFrame()
+    {
+        EvalFrame frame = Frame<EvalFrame>("EvalFrame", null);
+        Scenes.Label(frame.transform, "Title", "Eval.Title");
+        Scenes.Label(frame.transform, "NextDayButton", "Eval.NextDay");
+        Scenes.Label(frame.transform, "MapButton", "Eval.Map");
+        return frame;
+    }
+
+    /// <summary>A colour dispenser: a drop area for mixing cups, with its tap, fill art and refill button.</summary>
+    public static GameObject Dispenser()
+    {
+        GameObject prefab = Prefab("Dispenser");
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
+        DropArea area = DropArea(prefab, "Cup");
+        GameObject fill = Obj("FillPosition", prefab.transform);
+        fill.AddComponent<MeshRenderer>();
+        Dispenser dispenser = Add<Dispenser>(prefab, ("dropArea", area), ("dragParent", Obj("CupSlot", prefab.transform).transform),
+            ("fillPosition", fill), ("bubblesParticle", Particles(prefab, "Bubbles")));
+        dispenser.MaxCount = 1;
+        return prefab;
+    }
+
+    /// <summary>A mixing cup: dragged to dispensers, the work area, customers and the basin.</summary>
+    public static GameObject MixingCup()
+    {
+        GameObject prefab = Prefab("MixingCup");
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1f);
+        Draggable draggable = Add<Draggable>(prefab, ("category", "Cup"));
+        GameObject line = Obj("Line", prefab.transform);
+        line.AddComponent<MeshFilter>();
+        line.AddComponent<MeshRenderer>();
+        line.AddComponent<LineFillRenderer>();
+        Cup cup = Add<Cup>(prefab, ("draggable", draggable), ("lineRenderer", line.GetComponent<MeshRenderer>()));
+        Unwire(cup, "targetCup");
+        return prefab;
+    }
+
+    /// <summary>The cup on a customer's table (CupList's template): it takes pours, add-ons and runes.</summary>
+    public static GameObject ServingCup()
+    {
+        GameObject prefab = Prefab("ServingCup");
+        prefab.AddComponent<BoxCollider2D>();
+        Add<Draggable>(prefab, ("category", "ServingCup"));
+        Add<ServingCup>(prefab, ("dropArea", DropArea(prefab, "Cup", "AddOn", "Rune")), ("spriteFillPrefab", SpritePrefab("SpriteFill")));
+        return prefab;
+    }
+
+    /// <summary>A customer: walks in to a drop point, shows its order bubble and cups, pays with a tip.</summary>
+    public static GameObject Customer(bool special)
+    {
+        GameObject prefab = Prefab(special ? "SpecialCustomer" : "Customer");
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
+        DropArea area = DropArea(prefab, "Cup", "AddOn", "Rune", "Snack", "Booster");
+        CustomerWalker walker = Add<CustomerWalker>(prefab, ("bounceWidth", 1f));
+        GameObject cups = Obj("Cups", prefab.transform);
+        Transform[] cupPositions = new Transform[3];
+        for (int i = 0; i < 3; i++) {
+            cupPositions[i] = Obj("CupPosition" + i, cups.transform).transform;
+            cupPositions[i].localPosition = new Vector3(i - 1, -1.5f, 0);
+        }
+        CustomerSprite sprite = prefab.AddComponent<CustomerSprite>();
+        Customer customer = special ? prefab.AddComponent<SpecialCustomer>() : prefab.AddComponent<Customer>();
+        sprite.customer = customer;
+        foreach (var (field, value) in new (string, object)[] { ("walker", walker), ("dropArea", area), ("customerSprite", sprite),
+                ("cupPositions", cupPositions), ("orderPositions", new Transform[0]), ("tipPrefab", Tip()),
+                ("cupThumbPrefab", Thumb<DisplayCup>("CupThumb")), ("snackThumbPrefab", Thumb<SnackDisplay>("SnackThumb")),
+                ("orderBubblePrefab", Bubble<OrderBubble>("OrderBubble")), ("boosterBubblePrefab", Bubble<BoosterBubble>("BoosterBubble")) }) {
+            Set(customer, field, value);
+        }
+        if (special) Set(customer, "orderBubbleExtraPrefab", Bubble<OrderBubble>("OrderBubbleExtra"));
+        Wire(customer, 2);
+        Unwire(customer, "customerSpineRecycler");
+        return prefab;
+    }
+
+    /// <summary>The coins a paying customer leaves; a tap sends the coin that credits them.</summary>
+    static GameObject Tip()
+    {
+        GameObject prefab = Prefab("Tip");
+        prefab.AddComponent<BoxCollider2D>();
+        GameObject coin = Prefab("CoinParticle");
+        Add<CoinParticle>(coin);
+        Add<Tip>(prefab, ("coinParticlePrefab", coin.GetComponent<CoinParticle>()));
+        return prefab;
+    }
+
+    static GameObject Thumb<T>(string name) where T : Component
+    {
+        GameObject prefab = Prefab(name);
+        Add<T>(prefab);
+        return prefab;
+    }
+
+    static GameObject Bubble<T>(string name) where T : Component
+    {
+        GameObject prefab = Prefab(name);
+        Add<T>(prefab);
+        return prefab;
+    }
+
+    public static GameObject ExpensePrefab()
+    {
+        GameObject prefab = Prefab("Expense");
+        Add<ExpenseSprite>(prefab, ("text", Scenes.Label(prefab.transform, "Text", null)), ("animator", prefab.AddComponent<Animator>()));
+        return prefab;
+    }
+
+    /// <summary>The customer skeleton that a preset's bundle holds; the spine recycler pools it by preset key.</summary>
+    public static void CustomerSkeleton(string presetKey)
+    {
+        GameObject prefab = Prefab(presetKey);
+        prefab.AddComponent<MeshRenderer>();
+        prefab.AddComponent<SkeletonAnimation>();
+        prefab.AddComponent<CustomerSpineItem>().key = presetKey;
+        provided["bundle:" + presetKey] = prefab;
+    }
+
+    public static DropArea DropArea(GameObject go, params string[] categories)
+    {
+        if (go.GetComponent<BoxCollider2D>() == null) go.AddComponent<BoxCollider2D>();
+        DropArea area = go.AddComponent<DropArea>();
+        area.categories = new System.Collections.Generic.List<string>(categories);
+        return area;
+    }
+
+    public static ParticleSystem Particles(GameObject parent, string name)
+    {
+        GameObject go = Obj(name, parent.transform);
+        go.AddComponent<ParticleSystemRenderer>();
+        return go.AddComponent<ParticleSystem>();
+    }
+
+    static GameObject SpritePrefab(string name)
+    {
+        GameObject prefab = Prefab(name);
+        prefab.AddComponent<SpriteRenderer>();
+        return prefab;
+    }
+
+    /// <summary>Takes back a placeholder for a reference that the game sets itself at run time.</summary>
+    static void Unwire(Component component, string field)
+    {
+        Component placeholder = Get(component, field) as Component;
+        if (placeholder != null) Object.DestroyImmediate(placeholder.gameObject);
+        Set(component, field, null);
+    }
 }

@@ -16,7 +16,7 @@ public static partial class Prefabs
     {
         GameObject prefab;
         if (!provided.TryGetValue(path, out prefab) || prefab == null) {
-            prefab = Prefab(path);
+            prefab = path.StartsWith("Tutorial/") ? TutorialPrefab(path) : Prefab(path);
             prefab.AddComponent<Animator>();
             provided[path] = prefab;
         }
@@ -70,7 +70,7 @@ public static partial class Prefabs
 
     public static GameObject MainMenuFrame()
     {
-        MainMenuFrame frame = Frame<MainMenuFrame>("MainMenuFrame", "MAINMENUFRAME");
+        MainMenuFrame frame = Frame<MainMenuFrame>("MainMenuFrame", "MAINMENUFRAME", ("aboutFrame", AboutFrame()));
         Scenes.Label(frame.transform, "PlayButton", "MainMenu.Play");
         Scenes.Label(frame.transform, "OptionsButton", "MainMenu.Options");
         Scenes.Label(frame.transform, "AboutButton", "MainMenu.About");

@@ -53,12 +53,15 @@ public static partial class Scenes
 
         foreach (Type global in new[] { typeof(EventManager), typeof(Lanretor.AssetLoader.AssetLoader), typeof(PlayerManager),
                 typeof(AudioManager), typeof(BGMPlayer), typeof(LocalizationManager), typeof(TutorialManager), typeof(PlayfabManager),
-                typeof(SocialManager), typeof(AdManager), typeof(Purchaser), typeof(GameCenterController), typeof(AnalyticsManager) }) {
+                typeof(SocialManager), typeof(AdManager), typeof(Purchaser), typeof(GameCenterController), typeof(AnalyticsManager), typeof(AssetValidator) }) {
             GameObject go = Obj(global.Name, null, global == typeof(AudioManager) ? "AudioManager" : null);
             go.AddComponent<DontDestroyOnLoad>();
             if (global == typeof(TutorialManager)) {
                 go.AddComponent<Canvas>();
-                go.AddComponent<BoxCollider2D>();
+                go.AddComponent<TutorialSaver>();
+                // The tap-next catcher: the whole screen, in front of the scene.
+                go.AddComponent<BoxCollider2D>().size = new Vector2(40, 20);
+                go.transform.position = new Vector3(0, 0, -5);
             }
             Wire(go.AddComponent(global), 2);
         }

@@ -53,7 +53,7 @@ namespace Bribedex
 		}
 
 		/// <summary>
-		/// Starts a task that never ran, otherwise lifts a pause.
+		/// Starts a task that never ran, and lifts a pause (also one set before it started).
 		/// </summary>
 		public void StartOrResume()
 		{
@@ -61,10 +61,7 @@ namespace Bribedex
 			{
 				Start();
 			}
-			else
-			{
-				Resume();
-			}
+			Resume();
 		}
 
 		public void Stop()

@@ -1,15 +1,21 @@
-// Stand-in for the Facebook SDK (Facebook.Unity.FB): init succeeds, and logging in succeeds for the local user (id from
+// Stand-in for the Facebook SDK (Facebook.Unity.FB): init succeeds, asynchronously as the SDK's does (on the next frame,
+// through the SDK's own object, which lives as long as the run), and logging in succeeds for the local user (id from
 // the environment variable GAME_USER_ID, default "local-user"). The session is kept in the save folder
 // (Application.persistentDataPath/facebook/session.txt), so it outlives a restart as the SDK's does, until LogOut.
 // Graph queries answer an empty result; app requests answer cancelled (nobody picks friends headless).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 namespace Facebook.Unity {
     public static class FB {
-        public static bool IsInitialized { get; private set; }
+        static FacebookGameObject sdk;
+
+        public static bool IsInitialized {
+            get { return sdk != null && sdk.initialized; }
+        }
 
         public static bool IsLoggedIn {
             get { return IsInitialized && File.Exists(SessionPath); }
@@ -37,8 +43,18 @@ namespace Facebook.Unity {
         }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null) {
-            IsInitialized = true;
-            Debug.Log("FB: initialised");
+            if (sdk == null) {
+                GameObject go = new GameObject("UnityFacebookSDKPlugin");
+                UnityEngine.Object.DontDestroyOnLoad(go);
+                sdk = go.AddComponent<FacebookGameObject>();
+            }
+            sdk.StartCoroutine(FinishInit(onInitComplete));
+        }
+
+        static IEnumerator FinishInit(InitDelegate onInitComplete) {
+            yield return null;
+            if (!sdk.initialized) Debug.Log("FB: initialised");
+            sdk.initialized = true;
             if (onInitComplete != null) onInitComplete();
         }
 
@@ -85,5 +101,10 @@ namespace Facebook.Unity {
             result.ResultDictionary["cancelled"] = true;
             callback(result);
         }
+    }
+
+    // The SDK's object in the scene; init completes through it.
+    class FacebookGameObject : MonoBehaviour {
+        internal bool initialized;
     }
 }

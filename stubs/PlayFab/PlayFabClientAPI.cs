@@ -1,7 +1,8 @@
 // Stand-in for the PlayFab client SDK (PlayFab.PlayFabClientAPI), playing a game server: every call answers at once
 // through its callbacks. A login gives a stable player id derived from the device or Facebook identity; each player's
-// user data is kept in the save folder (Application.persistentDataPath/playfab/<playerId>/userdata.json) and given
-// back. Receipt validation always answers an error: no purchase is ever verified here.
+// user data is kept in the server's folder (GAME_SERVER_DIR, which several save folders may share as devices share a
+// server; else Application.persistentDataPath/playfab) under <playerId>/userdata.json and given back. Receipt
+// validation always answers an error: no purchase is ever verified here.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,7 +24,8 @@ namespace PlayFab {
         }
 
         static string PlayerFolder(string playFabId) {
-            return Path.Combine(Application.persistentDataPath, "playfab", playFabId);
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER_DIR");
+            return Path.Combine(string.IsNullOrEmpty(server) ? Path.Combine(Application.persistentDataPath, "playfab") : server, playFabId);
         }
 
         static string DataFile(string playFabId) {

@@ -103,6 +103,7 @@ namespace Lanretor.UI
 				if(PlayerData.Instance.LevelForKey("GAME_ALREADY_RATED") == 0 || (PlayerData.Instance.GetStringValueForKey("LAST_VERSION_RATED") != Application.version && Application.platform == RuntimePlatform.IPhonePlayer))
 				{
 					popUpQueue.Add(PopUpType.ReviewGame);
+					PlayerData.Instance.SetKeyValue("REVIEW_SHOWN_DAY", Balance.CountDaysCompleted());
 				}
 
 
@@ -360,14 +361,13 @@ namespace Lanretor.UI
 			}
 			else {
 				DailyTaskData dailyTask = dailyTaskList.GetDailyTaskForKey(PlayerData.Instance.GetStringValueForKey("DAILY_GOAL_KEY"));
-				// DAILY_GOAL_DONE is set to 1 at once, so the reward pop-up is queued a single
-				// time per goal even though this runs on every show and resume. Notification 2 is
-				// the "almost up" reminder from GenerateNewDailyGoal.
+				// DAILY_GOAL_DONE is set by DailyRewardCompleteFrame when it grants the reward, so a
+				// queued pop-up lost on quitting is queued again; it is queued once per map frame.
+				// Notification 2 is the "almost up" reminder from GenerateNewDailyGoal.
 				if (PlayerData.Instance.LevelForKey("DAILY_GOAL_PROGRESS") >= dailyTask.quantity &&
-					PlayerData.Instance.LevelForKey("DAILY_GOAL_DONE") == 0)
+					PlayerData.Instance.LevelForKey("DAILY_GOAL_DONE") == 0 && !popUpQueue.Contains(PopUpType.ReceiveReward))
 				{
 					popUpQueue.Add(PopUpType.ReceiveReward);
-					PlayerData.Instance.SetKeyValue("DAILY_GOAL_DONE", 1);
 					NotificationHandler.CancelNotification(2);
 				}
 

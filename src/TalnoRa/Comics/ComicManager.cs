@@ -61,6 +61,8 @@ namespace TalnoRa.Comics
             {
                 currentPage += 1;
                 currentPanel = 0;
+                ShowPage(pages[currentPage]);
+                ShowPanel(0);
             }
             else if (!didFinish)
             {

@@ -98,7 +98,10 @@ namespace UnityEngine {
 				return null;
 			}
 			if (e.ValueKind != JsonValueKind.Object) return t.IsValueType ? Activator.CreateInstance(t) : null;
-			object target = t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
+			// As the engine does, a class without a parameterless constructor is made without running one.
+			object target = t.IsValueType ? Activator.CreateInstance(t)
+				: t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			if (t == typeof(Color) && !HasProperty(e, "a")) target = new Color(0f, 0f, 0f, 1f);
 			if (t.Assembly == typeof(Object).Assembly) FillStub(target, e); else Fill(target, e);
 			return target;
