@@ -62,6 +62,7 @@ public class AdManager : Bribedex.Singleton<AdManager>
   {
     Debug.Log("AdManager start");
     VungleStart();
+    AdMobStart();
   }
 
   void OnEnable()
@@ -336,6 +337,10 @@ public class AdManager : Bribedex.Singleton<AdManager>
 
   public static void RequestInterstitial(string placementTag)
   {
+    if(PlayerData.Instance.LevelForKey("ADS_DISABLED") > 0)
+    {
+      return;
+    }
     Debug.Log("AdManager requested: Interstitial");
     // Only the HomeScreen location is checked and shown, whatever placementTag is.
     if(Chartboost.hasInterstitial(CBLocation.HomeScreen))

@@ -22,6 +22,6 @@ public class BuyGemsPanel : MonoBehaviour
 
 	public void DidPressBuyButton()
 	{
-		Debug.Log("YOU BOUGHT GEMS!! THANKS!!");
+		PPFrameManager.Instance.ShowInAppGems();
 	}
 }

@@ -229,7 +229,6 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
         orders = Bribedex.Singleton<GameManager>.Instance.GenerateOrderList(customerData.drinkPreference);
         remainingOrders = orders.Count;
-        foreach (OrderData o in orders) if (o is DrinkOrderData) Debug.Log("G4DEBUG order at " + position + ": " + string.Join("+", ((DrinkOrderData)o).Data.fills.Select(f => f.FillValue)));
 
         int remainingCups = 0;
         for (int i = 0; i < orders.Count; i++) {

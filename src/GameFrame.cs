@@ -18,6 +18,11 @@ public class GameFrame : MovingFrame
 	/// </summary>
 	public void DidPressPause()
 	{
+		// Blocked during a tutorial, as the back key is.
+		if (GameManager.Instance.hasTutorial || TutorialManager.Instance.currentData != null)
+		{
+			return;
+		}
 		if (PPFrameManager.Instance.CurrentFrame == this)
 		{
 			shouldHide = false;

@@ -1010,8 +1010,13 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 
 		//SHOW AD
 		int showAdPlaycount = PlayerData.Instance.LevelForKey("SHOW_LEVEL_AD");
-		// The ad counter counts down once per finished day, and once more in WillExit.
+		// The ad counter counts down once per finished day, and once more in WillExit; at 0 the
+		// interstitial is requested and the count starts again.
 		showAdPlaycount -= 1;
+		if (showAdPlaycount <= 0) {
+			AdManager.RequestInterstitial("LevelEnd");
+			showAdPlaycount = 2;
+		}
 		PlayerData.Instance.SetKeyValue("SHOW_LEVEL_AD",showAdPlaycount);
 
 		// Saving comes last so that stats, unlocks and the manager saves above are all written

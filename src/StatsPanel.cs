@@ -269,8 +269,9 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate
 		int listCount = Mathf.Min(resultList.Count, maxDaysOnGraph);
 
 		int[] saleList = new int[listCount];
+		// The day writes its coin total unrounded (e.g. "12.5"), so values are read as floats.
 		for (int i = 0; i < listCount; i++){
-			saleList[i] = resultList.GetIntForLevel(i);
+			saleList[i] = Mathf.RoundToInt(resultList.GetFloatForLevel(i));
 		}
 
 		// The x-axis starts so that the last point lands on the latest completed day. With 10 days

@@ -8,7 +8,7 @@ public class TextLocalizer : Text
     {
         set
         {
-            LanguageManager.Instance.GetTextValue(text);
+            m_Text = LanguageManager.Instance.GetTextValue(value);
         }
     }
 

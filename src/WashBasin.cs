@@ -74,7 +74,6 @@ public class WashBasin : MonoBehaviour, IDropDelegate {
     void Awake()
     {
         dropArea.dropDelegate = this;
-        cleaningTime = Singleton<GameManager>.Instance.GetCleaningTimeForLevel(PlayerData.Instance.LevelForKey("CLEANING_LEVEL"));
         cleaningCount = 0;
         isAnimating = false;
 

@@ -68,7 +68,7 @@ public class DailyTests
         // The check queues the reward pop-up; it is not shown before the player quits.
         play.Run("press MapFrame.CheckDailyGoalProgress", "press PlayerManager.Save", "quit");
         Play again = new Play(play.SaveFolder);
-        Assert.Contains("rewardText: You got 100 Coins", again.Run(ToMap.Skip(3).Concat(new[] { "look" }).ToArray()));
+        Assert.Contains("rewardText: You got 100 Coins", again.Run("wait 5", "press MainMenuFrame.DidPressPlay", "wait 8", "look"));
     }
 
     static int StreakAfter(double hoursSinceStart, int done, int streak)

@@ -14,10 +14,9 @@ public class FacebookTests
         return play.Run("press MainMenuFrame.DidPressFacebookLogin", "press FacebookFrame.DidPressConnect", "wait 1", "look");
     }
 
-    static string CloudFile(Play play, string server = null)
+    static string CloudFile(Play play)
     {
-        string id = PlayerData.Instance.GetStringValueForKey("PLAYFAB_ID");
-        return Path.Combine(server ?? Path.Combine(play.SaveFolder, "playfab"), id, "userdata.json");
+        return Path.Combine(play.SaveFolder, "playfab", PlayerData.Instance.GetStringValueForKey("PLAYFAB_ID"), "userdata.json");
     }
 
     static Dictionary<string, string> Cloud(string file)
@@ -26,12 +25,12 @@ public class FacebookTests
     }
 
     /// <summary>Runs the actions with a server folder that several save folders share, as two devices share a server.</summary>
-    static void WithSharedServer(Action<string> actions)
+    static void WithSharedServer(Action actions)
     {
         string server = Path.Combine(Path.GetTempPath(), "game-tests", "server-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("GAME_SERVER_DIR", server);
         try {
-            actions(server);
+            actions();
         } finally {
             Environment.SetEnvironmentVariable("GAME_SERVER_DIR", null);
         }
@@ -74,7 +73,7 @@ public class FacebookTests
     [Fact]
     public void ASecondDeviceWithItsOwnSaveReplacesItOnContinueOrKeepsItOnCancel()
     {
-        WithSharedServer(server => {
+        WithSharedServer(() => {
             Play first = new Play();
             first.Run("wait 5");
             Connect(first);
@@ -104,7 +103,7 @@ public class FacebookTests
     [Fact]
     public void AFreshSecondDeviceTakesTheCloudSaveAtOnce()
     {
-        WithSharedServer(server => {
+        WithSharedServer(() => {
             Play first = new Play();
             first.Run("wait 5");
             Connect(first);

@@ -13,7 +13,7 @@ public class GuestTests
         return play;
     }
 
-    static int SavedGuestLevel(Play play, string key)
+    static int SavedGuestLevel(string key)
     {
         PlayerManager.Instance.LoadPlayerData();
         return PlayerData.Instance.GetGuestLevel(key);
@@ -30,7 +30,7 @@ public class GuestTests
         screen = play.Run("press GuestPanel.DidPressBuy", "look");
         Assert.Contains("Level: Level 1", screen);
         Assert.Contains("Price: 1,500", screen);   // the next level costs one increment more
-        Assert.Equal(1, SavedGuestLevel(play, "GUEST_WITCH"));
+        Assert.Equal(1, SavedGuestLevel("GUEST_WITCH"));
         Assert.Equal(500, PlayerData.Instance.CurrentCoins);
     }
 
@@ -54,7 +54,7 @@ public class GuestTests
 
         screen = play.Run("press GatchaMailFrame.DidPressOpen", "look");
         string[] keys = { "GUEST_WITCH", "GUEST_KNIGHT", "GUEST_DRAGON" };
-        string drawn = keys.Single(k => SavedGuestLevel(play, k) == 1);
+        string drawn = keys.Single(k => SavedGuestLevel(k) == 1);
         Assert.Contains("GuestName: " + LanguageOf(drawn), screen);
         Assert.Equal(1000, PlayerData.Instance.CurrentCoins);
 
@@ -81,7 +81,7 @@ public class GuestTests
     }
 
     [Fact]
-    public void OwnedGuestsComeToTheVenueAndPayTheirLevelsBonus()
+    public void OnlyOwnedGuestsComeAndTheirShareSetsTheGuestChance()
     {
         Play play = new Play();
         play.Run("wait 5");
@@ -92,9 +92,28 @@ public class GuestTests
         area.SetActive(true);
 
         Assert.Equal(new[] { "guest_knight" }, generator.guestKeys.Select(k => k.raceKey));
-        Assert.Equal(1f / 3f * 0.5f, generator.guestChance, 4);
-        CustomerData data = Resources.Load<CustomerMasterList>("CustomerMasterList").CustomerDataWithKey(generator.guestKeys[0]);
-        Assert.Equal("GUEST_KNIGHT", data.levelKey);
-        Assert.Equal(10 + 2 * 3, data.paymentBonus.GetBonusForLevel(PlayerData.Instance.GetGuestLevel(data.levelKey)));
+        Assert.Equal(1f / 3f * 0.5f, generator.guestChance, 4);   // one of three guests owned
+    }
+
+    [Fact]
+    public void AnOwnedGuestComesToADayAtVenueZeroAndAddsItsBonusToTheTip()
+    {
+        Play play = new Play();
+        play.Run("wait 5", "press MainMenuFrame.DidPressDayPlus");
+        PlayerData.Instance.SetGuestLevel("GUEST_KNIGHT", 3);
+        play.Run("press MainMenuFrame.DidPressPlay", "wait 6", "tap Venue0", "wait 1", "press VenuePanel.SwitchVenue", "wait 8");
+
+        Customer knight = null;
+        for (int i = 0; i < 120 && knight == null; i++) {
+            play.Run("wait 1");
+            knight = Object.FindObjectsOfType<Customer>().FirstOrDefault(c => c.customerData != null && c.customerData.levelKey == "GUEST_KNIGHT");
+        }
+        Assert.NotNull(knight);
+
+        knight.currentBill = 10f;
+        knight.Leave(true);
+        string tips = play.Output.ToString().Split('\n').Last(l => l.Contains(" TIPS: "));
+        float[] parts = tips.Substring(tips.IndexOf("SAT:")).Split(' ').Select(p => float.Parse(p.Substring(p.IndexOf(':') + 1))).ToArray();
+        Assert.Equal(parts[0] + parts[1] + 10 + 2 * 3, parts[2], 3);   // level 3: base 10 and two increments of 3
     }
 }

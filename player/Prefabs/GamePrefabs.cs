@@ -48,7 +48,7 @@ public static partial class Prefabs
     public static GameObject Dispenser()
     {
         GameObject prefab = Prefab("Dispenser");
-        prefab.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.7f, 1.2f);
         DropArea area = DropArea(prefab, "Cup");
         GameObject fill = Obj("FillPosition", prefab.transform);
         fill.AddComponent<MeshRenderer>();
@@ -62,7 +62,7 @@ public static partial class Prefabs
     public static GameObject MixingCup()
     {
         GameObject prefab = Prefab("MixingCup");
-        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1f);
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
         Draggable draggable = Add<Draggable>(prefab, ("category", "Cup"));
         GameObject line = Obj("Line", prefab.transform);
         line.AddComponent<MeshFilter>();
@@ -79,7 +79,8 @@ public static partial class Prefabs
         GameObject prefab = Prefab("ServingCup");
         prefab.AddComponent<BoxCollider2D>();
         Add<Draggable>(prefab, ("category", "ServingCup"));
-        Add<ServingCup>(prefab, ("dropArea", DropArea(prefab, "Cup", "AddOn", "Rune")), ("spriteFillPrefab", SpritePrefab("SpriteFill")));
+        Add<ServingCup>(prefab, ("dropArea", DropArea(prefab, "Cup", "AddOn", "Rune")), ("spriteFillPrefab", SpritePrefab("SpriteFill")),
+            ("selectAudio", new System.Collections.Generic.List<AudioClip> { new AudioClip() }));
         return prefab;
     }
 
@@ -87,14 +88,14 @@ public static partial class Prefabs
     public static GameObject Customer(bool special)
     {
         GameObject prefab = Prefab(special ? "SpecialCustomer" : "Customer");
-        prefab.AddComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 2.5f);
         DropArea area = DropArea(prefab, "Cup", "AddOn", "Rune", "Snack", "Booster");
         CustomerWalker walker = Add<CustomerWalker>(prefab, ("bounceWidth", 1f));
         GameObject cups = Obj("Cups", prefab.transform);
         Transform[] cupPositions = new Transform[3];
         for (int i = 0; i < 3; i++) {
             cupPositions[i] = Obj("CupPosition" + i, cups.transform).transform;
-            cupPositions[i].localPosition = new Vector3(i - 1, -1.5f, 0);
+            cupPositions[i].localPosition = new Vector3((i - 1) * 0.6f, -1.2f, 0);
         }
         CustomerSprite sprite = prefab.AddComponent<CustomerSprite>();
         Customer customer = special ? prefab.AddComponent<SpecialCustomer>() : prefab.AddComponent<Customer>();

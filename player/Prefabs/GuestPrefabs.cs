@@ -37,16 +37,17 @@ public static partial class Prefabs
     /// <summary>The gacha mail: its price, and the guest that came.</summary>
     public static GameObject GachaFrame()
     {
-        GatchaMailFrame frame = Frame<GatchaMailFrame>("GachaFrame", "GACHAFRAME", ("modalPrefab", GuestModal()));
-        Scenes.Label(frame.transform, "Title", "GuestUI.Gacha_Mail");
-        Set(frame, "costText", Scenes.Label(frame.transform, "Cost", null));
-        GameObject result = Obj("Result", frame.transform);
-        Set(frame, "resultContainer", result);
-        Set(frame, "guestNameText", Scenes.Label(result.transform, "GuestName", null));
-        Set(frame, "guestRarityText", Scenes.Label(result.transform, "Rarity", null));
-        Set(frame, "guestLevelText", Scenes.Label(result.transform, "Level", null));
-        Wire(frame, 2);
-        return frame.gameObject;
+        GameObject prefab = Prefab("GachaFrame");
+        GameObject result = Obj("Result", prefab.transform);
+        prefab.AddComponent<CanvasGroup>();
+        GatchaMailFrame frame = Add<GatchaMailFrame>(prefab, ("modalPrefab", GuestModal()),
+            ("costText", Scenes.Label(prefab.transform, "Cost", null)), ("resultContainer", result),
+            ("guestNameText", Scenes.Label(result.transform, "GuestName", null)),
+            ("guestRarityText", Scenes.Label(result.transform, "Rarity", null)),
+            ("guestLevelText", Scenes.Label(result.transform, "Level", null)));
+        Set(frame, "identifier", "GACHAFRAME");
+        Scenes.Label(prefab.transform, "Title", "GuestUI.Gacha_Mail");
+        return prefab;
     }
 
     /// <summary>A guest cell: its portrait with the level label, the rarity particles and the sprite mask.</summary>

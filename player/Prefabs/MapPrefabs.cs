@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SmartLocalization.Editor;
 using TalnoRa.UI;
 using static Build;
 
@@ -15,6 +14,19 @@ public static partial class Prefabs
     }
 
     /// <summary>The venue card: coming soon, unlocked (goals, stats, high score, Play) or locked (prices, day rule).</summary>
+    /// <summary>The coin layer's burst: particles (an Image and a CurrencyItem) that fly to the top bar's targets.</summary>
+    public static GameObject CurrencyBurst()
+    {
+        GameObject particle = Prefab("CurrencyParticle");
+        particle.AddComponent<Image>();
+        Add<CurrencyItem>(particle, ("animator", particle.AddComponent<Animator>()));
+        AnimationCurve curve = AnimationCurve.Linear(0, 0, 1, 1);
+        GameObject burst = Prefab("CurrencyBurst");
+        Add<CurrencyBurst>(burst, ("particlePrefab", particle), ("awayMoveCurve", curve), ("awayAnimCurve", curve),
+            ("awayEaseCurve", curve), ("towardMoveCurve", curve), ("towardAnimCurve", curve), ("towardEaseCurve", curve));
+        return burst;
+    }
+
     public static GameObject VenueFrame()
     {
         GameObject prefab = Prefab("VenueFrame");
@@ -51,9 +63,9 @@ public static partial class Prefabs
         GameObject prefab = Prefab("MapCoinsFrame");
         prefab.tag = "CoinFrame";
         FrameOn<CoinFrame>(prefab, null,
-            ("coinsBar", MapMoneyBar(prefab.transform, "CoinBar", "Coins", "CoinTarget")),
-            ("rubyBar", MapMoneyBar(prefab.transform, "RubyBar", "Rubies", "RubyTarget")),
-            ("sapphireBar", MapMoneyBar(prefab.transform, "SapphireBar", "Sapphires", "SapphireTarget")));
+            ("coinsBar", MapMoneyBar(prefab.transform, "CoinBar", "CoinBalance", "CoinTarget")),
+            ("rubyBar", MapMoneyBar(prefab.transform, "RubyBar", "RubyBalance", "RubyTarget")),
+            ("sapphireBar", MapMoneyBar(prefab.transform, "SapphireBar", "SapphireBalance", "SapphireTarget")));
         return prefab;
     }
 

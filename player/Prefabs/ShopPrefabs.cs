@@ -11,7 +11,6 @@ public static partial class Prefabs
     public static GameObject ShopFrame()
     {
         GameObject root = Prefab("ShopFrame");
-        root.AddComponent<CanvasGroup>();
         ShopFrame frame = root.AddComponent<ShopFrame>();
         GameObject panelObject = Obj("ShopPanel", root.transform);
         ShopPanel panel = panelObject.AddComponent<ShopPanel>();
@@ -21,8 +20,8 @@ public static partial class Prefabs
         GameObject preview = Obj("Preview", upgradeObject.transform);
         ShopUpgradePanel upgrade = Add<ShopUpgradePanel>(upgradeObject,
             ("shopframe", frame), ("shopPanel", panel),
-            ("titleText", LocalizedLabel(upgradeObject.transform, "Title")),
-            ("detailsText", LocalizedLabel(upgradeObject.transform, "Details")),
+            ("titleText", Localized(upgradeObject.transform, "Title")),
+            ("detailsText", Localized(upgradeObject.transform, "Details")),
             ("buyButton", buy.AddComponent<Button>()),
             ("buyButtonText", Scenes.Label(buy.transform, "Label", "Shop.Purchase!").GetComponent<LocalizedText>()),
             ("purchaseModalPrefab", ShopPurchaseModal()),
@@ -35,7 +34,7 @@ public static partial class Prefabs
             ("itemList", ShopItems("Shop/ShopItems")), ("venueItemList", ShopItems("Shop/VenueShopItems")),
             ("upgradePanel", upgrade), ("listContainer", Obj("List", panelObject.transform).transform),
             ("listItemPrefab", ShopEntry()), ("categoryText", Scenes.Label(panelObject.transform, "Category", null)));
-        Add<ShopFrame>(root, ("shopPanel", panel), ("identifier", "SHOPFRAME"));
+        FrameOn<ShopFrame>(root, "SHOPFRAME", ("shopPanel", panel));
         return root;
     }
 
@@ -59,11 +58,6 @@ public static partial class Prefabs
         entry.AddComponent<Button>();
         Scenes.Label(entry.transform, "Label", null);
         return entry;
-    }
-
-    static LocalizedText LocalizedLabel(Transform parent, string name)
-    {
-        return Scenes.Label(parent, name, "").GetComponent<LocalizedText>();
     }
 
     /// <summary>The price in coins, rubies and sapphires: each a container with its amount.</summary>

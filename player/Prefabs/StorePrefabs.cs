@@ -22,7 +22,8 @@ public static partial class Prefabs
     static GameObject InAppItem()
     {
         GameObject prefab = Prefab("InAppItem");
-        Add<InAppItem>(prefab, ("itemName", Localized(prefab.transform, "Name")),
+        // The placer is set up before the item, whose Awake uses it.
+        Add<InAppItem>(prefab, ("placer", Add<Lanretor.AssetLoader.AssetPlacer>(prefab)), ("itemName", Localized(prefab.transform, "Name")),
             ("coinsCount", Scenes.Label(prefab.transform, "Quantity", null)),
             ("itemPrice", Scenes.Label(prefab.transform, "Price", null)));
         return prefab;
@@ -57,9 +58,14 @@ public static partial class Prefabs
 
     public static GameObject RemoveAdsFrame()
     {
-        RemoveAdsFrame frame = Frame<RemoveAdsFrame>("RemoveAdsFrame", null);
-        Scenes.Label(frame.transform, "Title", "RemoveAds.Title");
-        return frame.gameObject;
+        GameObject prefab = Prefab("RemoveAdsFrame");
+        prefab.AddComponent<CanvasGroup>();
+        Scenes.Label(prefab.transform, "Title", "RemoveAds.Title");
+        // The buy button's label is localized from its key, then shows the store's price once the frame starts.
+        TextLocalizer buy = Obj("BuyButton", prefab.transform).AddComponent<TextLocalizer>();
+        Set(buy, "m_Text", "RemoveAds.Buy");
+        Add<RemoveAdsFrame>(prefab, ("buyButtonText", buy));
+        return prefab;
     }
 
     /// <summary>The purchase result: title and message set by key.</summary>

@@ -12,26 +12,27 @@ public static partial class Scenes
     /// </summary>
     static void Game()
     {
+        // The screen is a portrait phone's: the camera shows x in -2.8..2.8 and y in -5..5.
         Add<GameManager>(Obj("GameManager"), ("gameFramePrefab", Prefabs.GameFrame()),
             ("pregameFramePrefab", Prefabs.PregameFrame()), ("evalFramePrefab", Prefabs.EvalFrame()));
         Set(Resources.Load<CupList>("CupList"), "cupTemplate", Prefabs.ServingCup());
         Add<ExpenseSpriter>(Obj("ExpenseSpriter", null, "ExpenseSpriter"), ("expensePrefab", Prefabs.ExpensePrefab()));
 
-        GameObject work = At(Obj("WorkArea"), 4, -3.5f);
-        work.AddComponent<BoxCollider2D>().size = new Vector2(3f, 1f);
-        Add<WorkArea>(work, ("dropArea", Prefabs.DropArea(work, "Cup")), ("freePositions", Row(work.transform, "WorkSpot", 3, -1, 0)));
+        GameObject work = At(Obj("WorkArea"), 1.4f, 0);
+        work.AddComponent<BoxCollider2D>().size = new Vector2(2.4f, 0.8f);
+        Add<WorkArea>(work, ("dropArea", Prefabs.DropArea(work, "Cup")), ("freePositions", Row(work.transform, "WorkSpot", 3, 0.6f, 0, 0.8f)));
 
-        GameObject basin = At(Obj("WashBasin"), 6.5f, -3.5f);
+        GameObject basin = At(Obj("WashBasin"), 2, -2.5f);
         WashBasin washBasin = Add<WashBasin>(basin, ("dropArea", Prefabs.DropArea(basin, "Cup", "ServingCup")), ("bubbles", Prefabs.Particles(basin, "Bubbles")));
 
         GameObject dispensers = Obj("Dispensers");
         DispenserManager dispenserManager = Add<DispenserManager>(dispensers, ("dispenserPrefab", Prefabs.Dispenser()),
-            ("positions", Row(dispensers.transform, "Dispenser", 3, -6, -1).ToArray()), ("targetArea", work.GetComponent<DropArea>()));
+            ("positions", Row(dispensers.transform, "Dispenser", 3, -2.2f, 0, 0.8f).ToArray()), ("targetArea", work.GetComponent<DropArea>()));
 
         GameObject cups = Obj("CupArea");
         GameObject cupDrop = At(Obj("CupReturn", cups.transform), 0, -20);
         CupArea cupArea = Add<CupArea>(cups, ("dropArea", Prefabs.DropArea(cupDrop)), ("cupPrefab", Prefabs.MixingCup()),
-            ("cupPositions", Row(cups.transform, "MixingCup", 4, -1.5f, -3.5f)), ("symbolSprites", Sprites(cups.transform, "Symbol", 4)));
+            ("cupPositions", Row(cups.transform, "MixingCup", 4, -2.1f, -2.5f, 0.7f)), ("symbolSprites", Sprites(cups.transform, "Symbol", 4)));
 
         GameObject customers = Obj("CustomerArea");
         GameObject generator = Obj("CustomerGenerator");
@@ -41,8 +42,8 @@ public static partial class Scenes
             Prefabs.CustomerSkeleton(preset.prefab.assetName);
         }
         Add<CustomerArea>(customers, ("customerPrefab", Prefabs.Customer(false)), ("specialCustomerPrefab", Prefabs.Customer(true)),
-            ("dropPoints", Row(customers.transform, "DropPoint", 3, -4, 2, 4)), ("customerGenerator", customerGenerator), ("spineRecycler", recycler),
-            ("leftStart", At(Obj("LeftStart", customers.transform), -12, 2).transform), ("rightStart", At(Obj("RightStart", customers.transform), 12, 2).transform));
+            ("dropPoints", Row(customers.transform, "DropPoint", 3, -1.8f, 2.5f, 1.8f)), ("customerGenerator", customerGenerator), ("spineRecycler", recycler),
+            ("leftStart", At(Obj("LeftStart", customers.transform), -5, 2.5f).transform), ("rightStart", At(Obj("RightStart", customers.transform), 5, 2.5f).transform));
 
         Add<UpgradeManager>(Obj("UpgradeManager"), ("dispenserManager", dispenserManager), ("cupArea", cupArea),
             ("grillManager", Add<Grill>(Obj("Grill"))), ("tableManager", Add<TableManager>(Obj("Tables"), ("washBasin", washBasin))),

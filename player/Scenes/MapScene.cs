@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using SmartLocalization.Editor;
 using static Build;
 
 public static partial class Scenes
@@ -19,7 +20,7 @@ public static partial class Scenes
         Add<TutorialLoader>(Obj("TutorialLoader"));
         GameObject blur = Obj("BlurShaderPanel", null, "BlurBackground");
         Add<BlurShaderPanel>(blur, ("image", blur.AddComponent<Image>()));
-        Add<PPCurrencySpawner>(Obj("CoinLayer", null, "CoinLayer"));
+        Add<PPCurrencySpawner>(Obj("CoinLayer", null, "CoinLayer"), ("burstPrefab", Prefabs.CurrencyBurst()));
         Add<LoadingIndicator>(Obj("LoadingIndicator", null, "LoadingIndicator"));
     }
 
@@ -32,11 +33,11 @@ public static partial class Scenes
         MapVenue venue = go.AddComponent<MapVenue>();
         Transform label = Obj(name + "Label", go.transform).transform;
         MapVenueLabel mapLabel = Add<MapVenueLabel>(label.gameObject, ("mapVenue", venue),
-            ("mapLabel", Label(label, name + "Name", "").GetComponent<SmartLocalization.Editor.LocalizedText>()),
-            ("mapLabelBoosted", Label(label, name + "NameBoosted", "").GetComponent<SmartLocalization.Editor.LocalizedText>()),
+            ("mapLabel", Label(label, name + "Name", "").GetComponent<LocalizedText>()),
+            ("mapLabelBoosted", Label(label, name + "NameBoosted", "").GetComponent<LocalizedText>()),
             ("progressText", Label(label, name + "Progress", null)),
             ("boostQtyText", Label(label, name + "Boosts", null)),
-            ("boostQtyLabel", Label(label, name + "BoostWord", "").GetComponent<SmartLocalization.Editor.LocalizedText>()),
+            ("boostQtyLabel", Label(label, name + "BoostWord", "").GetComponent<LocalizedText>()),
             ("lockImageActive", Obj(name + "Lock", label).AddComponent<Image>()),
             ("lockImageInactive", Obj(name + "LockClosed", label).AddComponent<Image>()));
         Add<MapVenue>(go, ("venueIndex", index), ("venueCollider", collider), ("label", mapLabel));

@@ -1,0 +1,104 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A business day from a fresh save: Play → the comic → day 0 of venue 0. The day-0 tutorial is marked done
+/// through PlayerData, so the day runs on its own; the seed is fixed, so the customers and their orders are the
+/// same each run (an orange mix at DropPoint0 first, then a red potion at DropPoint2, then a yellow one).
+/// </summary>
+public class DayTests
+{
+    static Play StartDay()
+    {
+        Play play = new Play();
+        play.Run("wait 5");
+        PlayerData.Instance.SetKeyValue("TUTORIAL_VENUE0_DAY0_START", 1);
+        play.Run("press MainMenuFrame.DidPressPlay", "wait 6", "press ComicManager.DidTap", "wait 4",
+            "press ComicManager.DidTap", "wait 3", "press ComicManager.DidTap", "wait 6");
+        return play;
+    }
+
+    static string ServeOrange(Play play)
+    {
+        return play.Run("wait 6", "drag MixingCup0 Dispenser0", "wait 2", "drag WorkSpot0 Dispenser1", "wait 2",
+            "drag WorkSpot0 DropPoint0", "wait 2", "tap Tip(Clone)", "wait 2", "look");
+    }
+
+    [Fact]
+    public void TheComicsEndLoadsTheGameSceneWithTheDaysHud()
+    {
+        string screen = StartDay().Run("look");
+        Assert.Contains("== scene Game", screen);
+        Assert.Contains("frames (top first): GameFrame (GAMEFRAME)", screen);
+    }
+
+    [Fact]
+    public void AServedCustomerPaysItsBillAndTip()
+    {
+        string screen = ServeOrange(StartDay()); System.IO.File.WriteAllText("/tmp/G4-test-out.txt", screen);
+        Assert.Contains("EARNED: (10,4)", screen);
+        Assert.Contains("priceText: 14", screen);
+        Assert.Contains("customerText: 1", screen);
+    }
+
+    [Fact]
+    public void TheDayEndsWithTheEvaluationCreditsItsTotalAndStartsTheNextDay()
+    {
+        Play play = StartDay();
+        ServeOrange(play);
+        string screen = play.Run("wait 80", "look");
+        // The other customers are left to go angry: 1 of 3 happy, who paid 10 and tipped 4; no emblem.
+        Assert.Contains("frames (top first): EvalFrame (EVALFRAME)", screen);
+        Assert.Contains("customersText: 1 / 3", screen);
+        Assert.Equal(10 + 4 + 0, Number(screen, "totalText"));
+        Assert.Equal(0, Number(screen, "emblemsText"));
+        Assert.Equal(14, Number(screen, "balanceText"));
+        Assert.Equal(14f, PlayerData.Instance.CurrentCoins);
+        Assert.Equal(1, PlayerData.Instance.GetDaysForCurrentVenue());
+
+        Assert.Contains("frames (top first): GameFrame (GAMEFRAME)", play.Run("press EvalFrame.DidPressNextDay", "wait 4", "look"));
+        new Play(play.SaveFolder).Run("wait 5");
+        Assert.Equal(14f, PlayerData.Instance.CurrentCoins);
+    }
+
+    static int Number(string screen, string name)
+    {
+        string line = screen.Split('\n').Last(l => l.StartsWith("  " + name + ": "));
+        return int.Parse(line.Substring(name.Length + 4));
+    }
+
+    [Fact]
+    public void PauseStopsTheDaysClockAndTheExitLeavesForTheMap()
+    {
+        Play play = StartDay();
+        Assert.Contains("frames (top first): PauseFrame, GameFrame (GAMEFRAME)", play.Run("key Escape", "wait 90", "look"));
+        Assert.Contains("frames (top first): GameFrame (GAMEFRAME)", play.Run("key Escape", "wait 2", "look"));
+        Assert.Contains("== scene MapScene", play.Run("press GameFrame.DidPressPause", "press PauseFrame.DidPressExit", "wait 8", "look"));
+    }
+
+    [Fact]
+    public void OrdersKeepToTwoDrinksWhileSnacksAreLockedAndCupsMatchByFillAndSize()
+    {
+        StartDay().Run("wait 6");
+        GameManager game = GameManager.Instance;
+        game.GetVenueForIndex(0).orderCount.UpgradeSequence = "3";
+        var orders = game.GenerateOrderList(new PreferenceString("6/1/0/0/0"));
+        Assert.InRange(orders.Count, 1, 2);
+        Assert.All(orders, o => Assert.Equal(OrderType.Cup, o.Type));
+
+        Customer customer = Object.FindObjectOfType<Customer>();
+        CupData red = Cup(game, 1), orange = Cup(game, 3), empty = new CupData(CupSize.Small);
+        Assert.Equal(0, customer.CompareCups(red, Cup(game, 1)));
+        Assert.Equal(1, customer.CompareCups(red, empty));
+        Assert.Equal(100, customer.CompareCups(red, orange));
+        Assert.Equal(100, customer.CompareCups(red, new CupData(CupSize.Medium)));
+    }
+
+    static CupData Cup(GameManager game, short fill)
+    {
+        CupData cup = new CupData(CupSize.Small);
+        cup.AddFill(game.FillForKey(fill));
+        return cup;
+    }
+}

@@ -1,0 +1,142 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+    static readonly string[] ToMap = { "wait 5", "press MainMenuFrame.DidPressDayPlus", "press MainMenuFrame.DidPressPlay", "wait 6" };
+    static readonly string[] ToDay = { "press PPFrameManager.ShowVenue 0", "wait 2", "press VenueFrame.DidPressPlay", "wait 10" };
+
+    static PlayerData Data { get { return PlayerData.Instance; } }
+
+    /// <summary>Boots to the map with these coins and opens the shop from its upgrades button.</summary>
+    static Play Shop(float coins)
+    {
+        Play play = new Play();
+        play.Run(ToMap);
+        Data.EarnCoins(coins);
+        play.Run("press MapFrame.DidPressUpgrades", "wait 1");
+        return play;
+    }
+
+    static int SavedLevel(string key)
+    {
+        PlayerManager.Instance.LoadPlayerData();
+        return Data.LevelForKey(key);
+    }
+
+    /// <summary>Boots with these levels set and plays into the first day at venue 0.</summary>
+    static Play Day(params (string key, int level)[] levels)
+    {
+        Play play = new Play();
+        play.Run(ToMap);
+        foreach (var (key, level) in levels) Data.SetKeyValue(key, level);
+        play.Run(ToDay);
+        return play;
+    }
+
+    static Dispenser RedDispenser()
+    {
+        return Object.FindObjectsOfType<Dispenser>().Single(d => d.posIndex == 0);
+    }
+
+    [Fact]
+    public void BuyingTheRedCapacityFromTheMapSpendsItsPriceAndRaisesTheSavedLevel()
+    {
+        Play play = Shop(1000);
+        string screen = play.Run("look");
+        Assert.Contains("frames (top first): ShopFrame (SHOPFRAME), MapFrame (MAPFRAME)", screen);
+        Assert.Contains("Title: Red Capacity", screen);
+        Assert.Contains("CoinPrice: 150", screen);
+        Assert.Contains("Label: Red Capacity 1/3", screen);
+        Assert.Contains("Label: Mixing Cups 0/2", screen);
+
+        screen = play.Run("press ShopPanel.SelectKey RED_DISP_CAPACITY", "press ShopUpgradePanel.DidPressBuyButton", "look");
+        Assert.Contains("Label: Red Capacity 2/3", screen);
+        Assert.Contains("CoinPrice: 400", screen);
+        Assert.Equal(850, Data.CurrentCoins);
+        Assert.Equal(2, SavedLevel("RED_DISP_CAPACITY"));
+
+        // Back on the map the badge counts what 850 coins buy again: the three dispensers' levels, the four
+        // furniture levels and venue 0's four upgrades (items still at level 0 are not counted).
+        screen = play.Run("press ShopFrame.DidPressBack", "wait 1", "look");
+        Assert.Contains("UpgradesCount: 17", screen);
+    }
+
+    [Fact]
+    public void TheNextDaysDispenserAndMixingCupsFollowTheBoughtLevels()
+    {
+        Day();
+        Assert.Equal(3, (int)Build.Get(RedDispenser(), "maxFill"));
+        Assert.Equal(2, Object.FindObjectsOfType<Cup>().Length);
+
+        Day(("RED_DISP_CAPACITY", 3), ("RED_DISP_FILLRATE", 2), ("RED_DISP_RESTOCK", 3), ("MIXINGCUP_COUNT", 2));
+        Dispenser red = RedDispenser();
+        Assert.Equal(5, (int)Build.Get(red, "maxFill"));
+        Assert.Equal(0.8f, (float)Build.Get(red, "fillRate"));
+        Assert.Equal(1f, (float)Build.Get(red, "restockRate"));
+        Assert.Equal(4, Object.FindObjectsOfType<Cup>().Length);
+    }
+
+    [Fact]
+    public void WithoutThePriceTheBuyOpensThePurchaseModalToTheCoinStore()
+    {
+        Play play = Shop(100);
+        string screen = play.Run("press ShopUpgradePanel.DidPressBuyButton", "look");
+        Assert.Contains("Title: Not enough coins", screen);
+        Assert.Equal(100, Data.CurrentCoins);
+        Assert.Equal(1, Data.LevelForKey("RED_DISP_CAPACITY"));
+
+        screen = play.Run("press ShopPurchaseModal.PurchaseMoreCurrency", "wait 1", "look");
+        Assert.Contains("frames (top first): InAppFrame (INAPPFRAME)", screen);
+    }
+
+    [Fact]
+    public void AMaxedItemCannotBeBought()
+    {
+        Play play = Shop(5000);
+        Data.SetKeyValue("RED_DISP_CAPACITY", 3);
+        string screen = play.Run("press ShopPanel.SelectKey RED_DISP_FILLRATE", "press ShopPanel.SelectKey RED_DISP_CAPACITY", "look");
+        Assert.DoesNotContain("CoinPrice:", screen);
+        Assert.False(Object.FindObjectOfType<ShopUpgradePanel>().GetComponentInChildren<UnityEngine.UI.Button>().interactable);
+
+        play.Run("press ShopUpgradePanel.DidPressBuyButton");
+        Assert.Equal(3, Data.LevelForKey("RED_DISP_CAPACITY"));
+        Assert.Equal(5000, Data.CurrentCoins);
+        ShopPanel panel = Object.FindObjectOfType<ShopPanel>();
+        Assert.False(panel.CanBuyKey("RED_DISP_CAPACITY", 4));
+        Assert.False(panel.CanBuyKey("RED_DISP_FILLRATE", 1));   // not the next level
+        Assert.True(panel.CanBuyKey("RED_DISP_FILLRATE", 2));
+    }
+
+    [Fact]
+    public void AVenueEntryPricesAndBuysEachOfItsUpgradesByOneLevel()
+    {
+        Play play = Shop(5000);
+        string screen = play.Run("press ShopFrame.DidPressVenues", "wait 1", "look");
+        Assert.Contains("Category: Venues", screen);
+        Assert.Contains("Title: Starluck", screen);
+        Assert.Contains("CoinPrice: 1,000", screen);   // four upgrades at 250
+
+        play.Run("press ShopUpgradePanel.DidPressBuyButton");
+        Assert.Equal(4000, Data.CurrentCoins);
+        foreach (string key in new[] { "DURATION_VENUE0", "PATIENCE_VENUE0", "TIP_VENUE0", "ARRIVAL_VENUE0" })
+            Assert.Equal(2, SavedLevel(key));
+    }
+
+    [Fact]
+    public void TheCounterTableCleaningAndVenueLevelsChangePatienceTipsAndWashTime()
+    {
+        Day();
+        Customer customer = Object.FindObjectOfType<Customer>();
+        float basePatience = customer.customerData.maxPatience;
+        Assert.Equal(2f, Object.FindObjectOfType<WashBasin>().cleaningTime);
+
+        Play play = Day(("COUNTER_LEVEL", 3), ("TABLE_LEVEL", 3), ("CLEANING_LEVEL", 3), ("PATIENCE_VENUE0", 3), ("TIP_VENUE0", 3));
+        customer = Object.FindObjectOfType<Customer>();
+        Assert.Equal(basePatience + 4f + 4f, customer.customerData.maxPatience);   // counter and venue patience
+        Assert.Equal(1f, Object.FindObjectOfType<WashBasin>().cleaningTime);
+        customer.LeavePay();
+        Assert.Contains("ITEM:4 ", play.Output.ToString());   // table and venue tips
+    }
+}
