@@ -11,6 +11,11 @@ public class DayTests
 {
     static Play StartDay()
     {
+        // A new boot destroys the last test's scene without OnDisable, so its CupArea would stay subscribed to
+        // the static cup-return events; they are cleared as a scene unload would.
+        foreach (string e in new[] { "OnCupReturn", "OnChangeSymbolColor" }) {
+            typeof(CupArea).GetField(e, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+        }
         Play play = new Play();
         play.Run("wait 5");
         PlayerData.Instance.SetKeyValue("TUTORIAL_VENUE0_DAY0_START", 1);
@@ -36,7 +41,7 @@ public class DayTests
     [Fact]
     public void AServedCustomerPaysItsBillAndTip()
     {
-        string screen = ServeOrange(StartDay()); System.IO.File.WriteAllText("/tmp/G4-test-out.txt", screen);
+        string screen = ServeOrange(StartDay());
         Assert.Contains("EARNED: (10,4)", screen);
         Assert.Contains("priceText: 14", screen);
         Assert.Contains("customerText: 1", screen);

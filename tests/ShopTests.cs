@@ -79,16 +79,30 @@ public class ShopTests
     }
 
     [Fact]
-    public void WithoutThePriceTheBuyOpensThePurchaseModalToTheCoinStore()
+    public void WithoutThePriceTheBuyOpensThePurchaseModalToTheCoinOrGemStore()
     {
         Play play = Shop(100);
         string screen = play.Run("press ShopUpgradePanel.DidPressBuyButton", "look");
         Assert.Contains("Title: Not enough coins", screen);
         Assert.Equal(100, Data.CurrentCoins);
         Assert.Equal(1, Data.LevelForKey("RED_DISP_CAPACITY"));
-
         screen = play.Run("press ShopPurchaseModal.PurchaseMoreCurrency", "wait 1", "look");
         Assert.Contains("frames (top first): InAppFrame (INAPPFRAME)", screen);
+        Assert.Contains("Title: Get more coins!", screen);
+
+        // The mixing cups also cost rubies: with the coins but not the rubies the modal offers gems.
+        play = Shop(1000);
+        screen = play.Run("press ShopPanel.SelectKey MIXINGCUP_COUNT", "look");
+        Assert.Contains("RubyPrice: 5", screen);
+        screen = play.Run("press ShopUpgradePanel.DidPressBuyButton", "press ShopPurchaseModal.PurchaseMoreCurrency", "wait 1", "look");
+        Assert.Contains("Title: Get more gems!", screen);
+        Assert.Equal(0, Data.LevelForKey("MIXINGCUP_COUNT"));
+
+        Data.EarnRubyGems(5);
+        play.Run("press PPFrameManager.ShowShop Items 0", "wait 1", "press ShopPanel.SelectKey MIXINGCUP_COUNT", "press ShopUpgradePanel.DidPressBuyButton");
+        Assert.Equal(1, SavedLevel("MIXINGCUP_COUNT"));
+        Assert.Equal(500, Data.CurrentCoins);
+        Assert.Equal(0, Data.CurrentRubies);
     }
 
     [Fact]

@@ -19,17 +19,14 @@ public class TutorialTests
     public void ANewGamesFirstDayFollowsItsTutorialToItsEndAndNotAgain()
     {
         Play play = new Play();
-        string screen = play.Run(ToDayZero); System.IO.File.WriteAllText("/tmp/g11/dbg.txt", play.Output.ToString());
+        string screen = play.Run(ToDayZero);
         Assert.Contains("TutorialText: Welcome to your potion café!", screen);
         screen = play.Run("key Escape", "press GameFrame.DidPressPause", "look");
         Assert.Contains("frames (top first): GameFrame (GAMEFRAME)\n", screen);
         Assert.Contains("TutorialText: Here comes your first customer.", play.Run("tap TutorialManager", "look"));
-        string dbg = play.Run("wait 8", "look"); System.IO.File.WriteAllText("/tmp/g11/dbg2.txt", play.Output.ToString());
-        Assert.Contains("HighlightText: She wants a red potion.", dbg);
-        dbg = play.Run("drag MixingCup0 Dispenser0", "wait 4", "look"); System.IO.File.WriteAllText("/tmp/g11/dbg3.txt", play.Output.ToString());
-        Assert.Contains("HighlightText: Now drag the potion to her.", dbg);
-        dbg = play.Run("drag WorkSpot0 Customer(Clone)", "wait 2", "look"); System.IO.File.WriteAllText("/tmp/g11/dbg4.txt", play.Output.ToString());
-        Assert.Contains("TutorialText: Well done!", dbg);
+        Assert.Contains("HighlightText: She wants a red potion.", play.Run("wait 8", "look"));
+        Assert.Contains("HighlightText: Now drag the potion to her.", play.Run("drag MixingCup0 Dispenser0", "wait 4", "look"));
+        Assert.Contains("TutorialText: Well done!", play.Run("drag WorkSpot0 Customer(Clone)", "wait 2", "look"));
         Assert.DoesNotContain("TutorialText", play.Run("tap TutorialManager", "look"));
         Assert.Equal(1, PlayerData.Instance.LevelForKey("TUTORIAL_VENUE0_DAY0_START"));
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using SmartLocalization.Editor;
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,16 +65,13 @@ public static partial class Prefabs
     static ShopPrice ShopPrice(Transform parent, string name)
     {
         GameObject price = Obj(name, parent);
-        (string, object)[] fields = new (string, object)[7];
-        string[] currencies = { "coin", "ruby", "sapphire" };
-        for (int i = 0; i < currencies.Length; i++) {
-            string title = char.ToUpper(currencies[i][0]) + currencies[i].Substring(1);
-            GameObject container = Obj(title + "s", price.transform);
-            fields[2 * i] = (currencies[i] + "PriceContainer", container);
-            fields[2 * i + 1] = (currencies[i] + "PriceText", Scenes.Label(container.transform, title + "Price", null));
+        List<(string, object)> fields = new List<(string, object)>();
+        foreach (string currency in new[] { "Coin", "Ruby", "Sapphire" }) {
+            GameObject container = Obj(currency + "s", price.transform);
+            fields.Add((currency.ToLower() + "PriceContainer", container));
+            fields.Add((currency.ToLower() + "PriceText", Scenes.Label(container.transform, currency + "Price", null)));
         }
-        fields[6] = ("gemsContainer", Obj("Gems", price.transform));
-        return Add<ShopPrice>(price, fields);
+        return Add<ShopPrice>(price, fields.ToArray());
     }
 
     /// <summary>A rating row: the current and the next level's bar, and the item's thumbnail.</summary>

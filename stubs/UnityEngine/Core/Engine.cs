@@ -547,6 +547,10 @@ namespace UnityEngine {
 
 		// ---- reset ----
 		internal static void Reset() {
+			// The last run's behaviours are disabled first, as when a player closes, so they let go of static events.
+			foreach (GameObject go in s_Objects.ToArray()) {
+				foreach (Component c in go.m_Components.ToArray()) if (c is MonoBehaviour mb && !mb.m_Destroyed) Disable(mb);
+			}
 			foreach (GameObject go in s_Objects) {
 				foreach (Component c in go.m_Components) c.m_Destroyed = true;
 				go.m_Destroyed = true;
