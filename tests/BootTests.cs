@@ -35,3 +35,23 @@ public class BootTests
         Assert.Contains("textUI: Finished Days: 2", screen);
     }
 }
+
+public class ScriptTests
+{
+    static string[] Script(string name, [System.Runtime.CompilerServices.CallerFilePath] string testFile = "")
+    {
+        return File.ReadAllLines(Path.Combine(Path.GetDirectoryName(testFile), "..", "player", "scripts", name));
+    }
+
+    [Fact]
+    public void TheFirstDayScriptPlaysTheComicTheTutorialAndADayToItsEvaluationAndTheNextDay()
+    {
+        Play play = new Play();
+        string screen = play.Run(Script("first-day.txt"));
+        Assert.Contains("frames (top first): EvalFrame (EVALFRAME)", screen);
+        Assert.Contains("customersText: 2 / 3", screen);
+        Assert.Contains("balanceText: 24", screen);
+        Assert.Equal(24, PlayerData.Instance.CurrentCoins);
+        Assert.EndsWith("frames (top first): GameFrame (GAMEFRAME)", screen.Substring(0, screen.LastIndexOf("\n  PauseButton")).TrimEnd());
+    }
+}

@@ -50,6 +50,7 @@ public class ShopTests
         Assert.Contains("CoinPrice: 150", screen);
         Assert.Contains("Label: Red Capacity 1/3", screen);
         Assert.Contains("Label: Mixing Cups 0/2", screen);
+        Assert.Equal("Preview", GameObject.Find("RED_DISP").transform.parent.name);   // from ShopThumbnailList
 
         screen = play.Run("press ShopPanel.SelectKey RED_DISP_CAPACITY", "press ShopUpgradePanel.DidPressBuyButton", "look");
         Assert.Contains("Label: Red Capacity 2/3", screen);
