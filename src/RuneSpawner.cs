@@ -29,9 +29,9 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate {
     [SerializeField]
     AudioClip refreshAudio;
 
-    private int _priceLevel;
+    private int _priceLevel = -1;
     private float _price;
-    private int _cooldownLevel;
+    private int _cooldownLevel = -1;
     private float _cooldown;
     public Coroutine cooldownRoutine;
 
@@ -48,12 +48,11 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate {
     public bool canMake = true;
 
     /// <summary>
-    /// Compares the new level with the price, not with the level, so a reload of the bundle can be
-    /// skipped or repeated unexpectedly.
+    /// Reloads the bundle only when the level changes (the first call always loads it).
     /// </summary>
     public void SetPriceLevel(int level)
     {
-        if (_price != level) {
+        if (_priceLevel != level) {
             _priceLevel = level;
             _price = runeDetail.price.GetFloatForLevel(level);
             // Sprites and runeData are built in DidLoadBundle; until it returns, touches spawn
@@ -63,12 +62,12 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate {
     }
 
     /// <summary>
-    /// The level is replaced at once by the restock time in seconds, which Cooldown waits for.
+    /// The level's restock time in seconds, which Cooldown waits for.
     /// </summary>
     public void SetCooldownLevel(int level)
     {
-        if (_cooldown != level) {
-            _cooldown = level;
+        if (_cooldownLevel != level) {
+            _cooldownLevel = level;
             _cooldown = runeDetail.restockTime.GetFloatForLevel(level);
         }
     }

@@ -54,4 +54,15 @@ public class ScriptTests
         Assert.Equal(24, PlayerData.Instance.CurrentCoins);
         Assert.EndsWith("frames (top first): GameFrame (GAMEFRAME)", screen.Substring(0, screen.LastIndexOf("\n  PauseButton")).TrimEnd());
     }
+
+    [Fact]
+    public void TheMapScriptBuysTheNextVenueWithLinkAndOfferRewardsThenBoostsADayByAnAd()
+    {
+        string screen = new Play().Run(Script("map.txt"));
+        Assert.Contains("Goal1: Serve 20 customers in a day", screen);
+        Assert.Contains("Title: Not enough gems", screen);
+        Assert.Equal(2, PlayerData.Instance.LevelForKey("VENUES_UNLOCKED"));
+        Assert.Contains("boostText: 7", screen);
+        Assert.Contains("Venue0Boosts: 2", screen);
+    }
 }

@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class DayTests
 {
-    static Play StartDay()
+    static Play StartDay(params (string key, int level)[] keys)
     {
         // A new boot destroys the last test's scene without OnDisable, so its CupArea would stay subscribed to
         // the static cup-return events; they are cleared as a scene unload would.
@@ -19,6 +19,7 @@ public class DayTests
         Play play = new Play();
         play.Run("wait 5");
         PlayerData.Instance.SetKeyValue("TUTORIAL_VENUE0_DAY0_START", 1);
+        foreach (var (key, level) in keys) PlayerData.Instance.SetKeyValue(key, level);
         play.Run("press MainMenuFrame.DidPressPlay", "wait 6", "press ComicManager.DidTap", "wait 4",
             "press ComicManager.DidTap", "wait 3", "press ComicManager.DidTap", "wait 6");
         return play;
@@ -105,5 +106,33 @@ public class DayTests
         CupData cup = new CupData(CupSize.Small);
         cup.AddFill(game.FillForKey(fill));
         return cup;
+    }
+
+    [Fact]
+    public void Explore()
+    {
+        Play play = StartDay(("CONDIMENT_1_UNLOCK", 1), ("GARNISH_1_UNLOCK", 1), ("SNACK_1_UNLOCK", 1), ("RUNE_1_UNLOCK", 1),
+            ("BOOSTER1_UNLOCK", 1), ("BOOSTER1_QUANTITY", 3), ("VENUE0_RED_DISPENSER", 3));
+        string o = play.Run("wait 1", "look");
+        EventManager.Instance.TriggerEvent(new TutorialActionEvent("PauseCustomerWalkin", null, Table("IsPaused", "true")));
+        EventManager.Instance.TriggerEvent(new TutorialActionEvent("SpawnCustomer", null, Table("Index", "1", "RaceKey", "HUMAN", "PresetKey", "human1",
+            "SkinKey", "default", "Orders", "0|1|2|CONDIMENT_1|RUNE_1;1|0;2|BOOSTER1", "InstantBooster", "true")));
+        o += play.Run("wait 4", "look", "drag Booster0 DropPoint1", "wait 1", "look");
+        o += "GEMS " + Object.FindObjectOfType<BoosterMaker>().GetQuantity() + "\n";
+        o += play.Run( "drag MixingCup0 Dispenser1", "wait 2", "drag WorkSpot0 DropPoint1", "wait 2",
+            "look");
+        foreach (var sc in Object.FindObjectsOfType<ServingCup>()) o += "SC " + sc.name + " parent=" + sc.transform.parent?.name + " drag=" + (sc.GetComponent<Lanretor.Touch.Draggable>() != null) + "\n";
+        o += play.Run("drag Condiment0 DropPoint1", "wait 1");
+        foreach (var sc in Object.FindObjectsOfType<ServingCup>()) o += "SC " + sc.name + " parent=" + sc.transform.parent?.name + " drag=" + (sc.GetComponent<Lanretor.Touch.Draggable>() != null) + "\n";
+        o += play.Run( "drag Rune0 DropPoint1", "wait 1", "tap SnackButton0", "wait 4", "drag SnackSpot0 DropPoint1", "wait 2", "look",
+            "tap Tip(Clone)", "wait 1", "tap Refill0", "wait 5", "drag MixingCup1 Dispenser0", "wait 2", "drag MixingCup1 Dispenser2", "wait 2", "drag WorkSpot0 WashBasin", "wait 2", "look");
+        System.IO.File.WriteAllText("/tmp/G4b-explore.txt", o);
+    }
+
+    static ActionSearchTable Table(params string[] pairs)
+    {
+        ActionSearchTable table = new ActionSearchTable();
+        for (int i = 0; i < pairs.Length; i += 2) table.table.Add(new ActionKeyPair(pairs[i], pairs[i + 1]));
+        return table;
     }
 }

@@ -46,7 +46,7 @@ public class MapTests
     {
         Play play = Map();
         Data.SetKeyValue("VENUE0_DAYS", 30);
-        Data.EarnCoins(6000);
+        Data.EarnCoins(2000);
         Data.EarnRubyGems(5);
         Data.EarnSapphireGems(5);
         string screen = play.Run("tap Venue1", "wait 1", "press VenuePanel.DidPressBuyButton", "wait 1", "look");
@@ -76,9 +76,9 @@ public class MapTests
     }
 
     [Theory]
-    [InlineData(6000, 30, true)]
-    [InlineData(4999, 30, false)]
-    [InlineData(6000, 29, false)]
+    [InlineData(2000, 30, true)]
+    [InlineData(999, 30, false)]
+    [InlineData(2000, 29, false)]
     public void AVenueIsBoughtOnlyWithItsPriceAndThirtyDaysAtTheVenueBefore(int coins, int days, bool bought)
     {
         Play play = Map();
@@ -88,9 +88,9 @@ public class MapTests
         Data.EarnSapphireGems(5);
         string screen = play.Run("tap Venue1", "wait 1", "press VenuePanel.DidPressBuyButton", "wait 1", "look");
         Assert.Equal(bought ? 2 : 1, Data.LevelForKey("VENUES_UNLOCKED"));
-        Assert.Equal(bought ? coins - 5000 : coins, Data.CurrentCoins);
+        Assert.Equal(bought ? coins - 1000 : coins, Data.CurrentCoins);
         Assert.Equal(!bought, screen.Contains("Title: Not enough"));
-        if (coins < 5000) Assert.Contains("Title: Not enough coins", screen);
+        if (coins < 1000) Assert.Contains("Title: Not enough coins", screen);
     }
 
     [Fact]
@@ -98,7 +98,7 @@ public class MapTests
     {
         Play play = Map();
         string screen = play.Run("tap Venue1", "wait 1", "look");
-        Assert.Contains("Coins: 5,000", screen);
+        Assert.Contains("Coins: 1,000", screen);
         Assert.Contains("DayCondition: Play 30 days at Starluck Café to unlock", screen);
         screen = play.Run("press VenueFrame.DidPressBack", "wait 1", "tap Venue4", "wait 1", "look");
         Assert.Contains("ComingSoon: Coming soon", screen);

@@ -15,6 +15,9 @@ public sealed class Play
     {
         SaveFolder = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(SaveFolder);
+        // A new start is a new process: the store connection that Purchaser keeps in statics starts empty.
+        foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+            typeof(Purchaser).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         Session = new Session(Output, SaveFolder);
         Session.Boot();
     }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -14,8 +13,6 @@ public class StoreTests
     /// <summary>A new start of the app: the store connection that Purchaser keeps in statics is dropped, as a new process has none.</summary>
     static Play Boot()
     {
-        foreach (string field in new[] { "m_StoreController", "m_StoreExtensionProvider" })
-            typeof(Purchaser).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         return new Play();
     }
 

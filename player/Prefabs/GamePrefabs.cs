@@ -49,13 +49,22 @@ public static partial class Prefabs
     {
         GameObject prefab = Prefab("Dispenser");
         prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.7f, 1.2f);
-        DropArea area = DropArea(prefab, "Cup");
+        DropArea area = DropArea(prefab, "mixingcups");
         GameObject fill = Obj("FillPosition", prefab.transform);
         fill.AddComponent<MeshRenderer>();
         Dispenser dispenser = Add<Dispenser>(prefab, ("dropArea", area), ("dragParent", Obj("CupSlot", prefab.transform).transform),
-            ("fillPosition", fill), ("bubblesParticle", Particles(prefab, "Bubbles")));
+            ("fillPosition", fill), ("bubblesParticle", Particles(prefab, "Bubbles")), ("refiller", Refiller(prefab)));
         dispenser.MaxCount = 1;
         return prefab;
+    }
+
+    /// <summary>The refill badge above a container: shown when it is empty, tapped to refill it.</summary>
+    static Refiller Refiller(GameObject container)
+    {
+        GameObject badge = Obj("Refiller", container.transform);
+        badge.transform.localPosition = new Vector3(0, 0.9f, 0);
+        badge.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.4f);
+        return Add<Refiller>(badge);
     }
 
     /// <summary>A mixing cup: dragged to dispensers, the work area, customers and the basin.</summary>
@@ -63,7 +72,7 @@ public static partial class Prefabs
     {
         GameObject prefab = Prefab("MixingCup");
         prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
-        Draggable draggable = Add<Draggable>(prefab, ("category", "Cup"));
+        Draggable draggable = Add<Draggable>(prefab, ("category", "mixingcups"));
         GameObject line = Obj("Line", prefab.transform);
         line.AddComponent<MeshFilter>();
         line.AddComponent<MeshRenderer>();
@@ -78,8 +87,8 @@ public static partial class Prefabs
     {
         GameObject prefab = Prefab("ServingCup");
         prefab.AddComponent<BoxCollider2D>();
-        Add<Draggable>(prefab, ("category", "ServingCup"));
-        Add<ServingCup>(prefab, ("dropArea", DropArea(prefab, "Cup", "AddOn", "Rune")), ("spriteFillPrefab", SpritePrefab("SpriteFill")),
+        Add<Draggable>(prefab, ("category", "servingcup"));
+        Add<ServingCup>(prefab, ("dropArea", DropArea(prefab, "mixingcups", "AddOn", "Rune")), ("spriteFillPrefab", SpritePrefab("SpriteFill")),
             ("selectAudio", new System.Collections.Generic.List<AudioClip> { new AudioClip() }));
         return prefab;
     }
@@ -89,7 +98,7 @@ public static partial class Prefabs
     {
         GameObject prefab = Prefab(special ? "SpecialCustomer" : "Customer");
         prefab.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 2.5f);
-        DropArea area = DropArea(prefab, "Cup", "AddOn", "Rune", "Snack", "Booster");
+        DropArea area = DropArea(prefab, "mixingcups", "AddOn", "Rune", "Snack", "Booster");
         CustomerWalker walker = Add<CustomerWalker>(prefab, ("bounceWidth", 1f));
         GameObject cups = Obj("Cups", prefab.transform);
         Transform[] cupPositions = new Transform[3];
@@ -152,6 +161,64 @@ public static partial class Prefabs
         prefab.AddComponent<SkeletonAnimation>();
         prefab.AddComponent<CustomerSpineItem>().key = presetKey;
         provided["bundle:" + presetKey] = prefab;
+    }
+
+    /// <summary>A condiment jar or garnish sack: a press spawns the add-on that is dragged onto a cup.</summary>
+    public static GameObject AddOnMaker()
+    {
+        GameObject prefab = Prefab("AddOnMaker");
+        prefab.AddComponent<BoxCollider2D>();
+        Add<AddOnMaker>(prefab, ("addOnPrefab", Dragged<AddOn>("AddOn")));
+        return prefab;
+    }
+
+    /// <summary>A rune spawner: a press spawns the rune that is dragged onto a cup; then it cools down.</summary>
+    public static GameObject RuneSpawner()
+    {
+        GameObject prefab = Prefab("RuneSpawner");
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
+        GameObject rune = Dragged<Rune>("Rune");
+        Unwire(rune.GetComponent<Rune>(), "cupTarget");
+        Add<RuneSpawner>(prefab, ("runePrefab", rune));
+        return prefab;
+    }
+
+    /// <summary>A gem bag: a press spawns the booster that is dragged onto a customer's booster bubble.</summary>
+    public static GameObject BoosterMaker()
+    {
+        GameObject prefab = Prefab("BoosterMaker");
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.8f);
+        Add<BoosterMaker>(prefab, ("boosterPrefab", Dragged<Booster>("Booster")), ("sparkleParticle", Particles(prefab, "Sparkle")));
+        return prefab;
+    }
+
+    /// <summary>A snack that cooks on the grill, then is dragged to a customer.</summary>
+    public static GameObject Snack()
+    {
+        GameObject prefab = Prefab("Snack");
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        Add<Draggable>(prefab, ("category", "Snack"));
+        Add<Snack>(prefab, ("smokeParticle", Particles(prefab, "Smoke")), ("sparkParticle", Particles(prefab, "Sparks")));
+        return prefab;
+    }
+
+    /// <summary>What a maker spawns under the finger: a draggable of the item's own category (its type name).</summary>
+    static GameObject Dragged<T>(string name) where T : Component
+    {
+        GameObject prefab = Prefab(name);
+        prefab.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        Add<Draggable>(prefab, ("category", name));
+        Add<T>(prefab);
+        return prefab;
+    }
+
+    /// <summary>The particle effect that the rune data names (spawner, dragged rune and cup): particles with a RuneEffect.</summary>
+    static GameObject RuneEffect(string name)
+    {
+        GameObject prefab = Prefab(name);
+        prefab.AddComponent<ParticleSystemRenderer>();
+        prefab.AddComponent<RuneEffect>().particleSystems = new System.Collections.Generic.List<ParticleSystem> { prefab.AddComponent<ParticleSystem>() };
+        return prefab;
     }
 
     public static DropArea DropArea(GameObject go, params string[] categories)

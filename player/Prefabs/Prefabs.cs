@@ -16,7 +16,7 @@ public static partial class Prefabs
     {
         GameObject prefab;
         if (!provided.TryGetValue(path, out prefab) || prefab == null) {
-            prefab = path.StartsWith("Tutorial/") ? TutorialPrefab(path) : Prefab(path);
+            prefab = path.StartsWith("Tutorial/") ? TutorialPrefab(path) : path == "RuneEffect" ? RuneEffect(path) : Prefab(path);
             prefab.AddComponent<Animator>();
             provided[path] = prefab;
         }

@@ -20,14 +20,17 @@ public static partial class Scenes
 
         GameObject work = At(Obj("WorkArea"), 1.4f, 0);
         work.AddComponent<BoxCollider2D>().size = new Vector2(2.4f, 0.8f);
-        Add<WorkArea>(work, ("dropArea", Prefabs.DropArea(work, "Cup")), ("freePositions", Row(work.transform, "WorkSpot", 3, 0.6f, 0, 0.8f)));
+        Add<WorkArea>(work, ("dropArea", Prefabs.DropArea(work, "mixingcups")), ("freePositions", Row(work.transform, "WorkSpot", 3, 0.6f, 0, 0.8f)));
 
         GameObject basin = At(Obj("WashBasin"), 2, -2.5f);
-        WashBasin washBasin = Add<WashBasin>(basin, ("dropArea", Prefabs.DropArea(basin, "Cup", "ServingCup")), ("bubbles", Prefabs.Particles(basin, "Bubbles")));
+        WashBasin washBasin = Add<WashBasin>(basin, ("dropArea", Prefabs.DropArea(basin, "mixingcups", "servingcup")), ("bubbles", Prefabs.Particles(basin, "Bubbles")));
 
         GameObject dispensers = Obj("Dispensers");
+        List<Transform> dispenserPositions = Row(dispensers.transform, "Dispenser", 3, -2.2f, 0, 0.8f);
+        // Where each dispenser's refill badge sits, to tap it by name.
+        foreach (Transform position in dispenserPositions) At(Obj(position.name.Replace("Dispenser", "Refill"), position), position.position.x, 0.9f);
         DispenserManager dispenserManager = Add<DispenserManager>(dispensers, ("dispenserPrefab", Prefabs.Dispenser()),
-            ("positions", Row(dispensers.transform, "Dispenser", 3, -2.2f, 0, 0.8f).ToArray()), ("targetArea", work.GetComponent<DropArea>()));
+            ("positions", dispenserPositions.ToArray()), ("targetArea", work.GetComponent<DropArea>()));
 
         GameObject cups = Obj("CupArea");
         GameObject cupDrop = At(Obj("CupReturn", cups.transform), 0, -20);
@@ -45,12 +48,32 @@ public static partial class Scenes
             ("dropPoints", Row(customers.transform, "DropPoint", 3, -1.8f, 2.5f, 1.8f)), ("customerGenerator", customerGenerator), ("spineRecycler", recycler),
             ("leftStart", At(Obj("LeftStart", customers.transform), -5, 2.5f).transform), ("rightStart", At(Obj("RightStart", customers.transform), 5, 2.5f).transform));
 
+        // The add-on makers, rune spawner and gem bag stand in a row at the bottom; each is made where its item is unlocked.
+        GameObject addOns = Obj("AddOns"), runes = Obj("Runes"), boosters = Obj("Boosters");
         Add<UpgradeManager>(Obj("UpgradeManager"), ("dispenserManager", dispenserManager), ("cupArea", cupArea),
-            ("grillManager", Add<Grill>(Obj("Grill"))), ("tableManager", Add<TableManager>(Obj("Tables"), ("washBasin", washBasin))),
-            ("addOnManager", Add<AddOnManager>(Obj("AddOns"))), ("venueManager", Add<VenueManager>(Obj("Venue"))),
-            ("runeManager", Add<RuneManager>(Obj("Runes"))), ("boosterManager", Add<BoosterManager>(Obj("Boosters"))),
+            ("grillManager", Grill()), ("tableManager", Add<TableManager>(Obj("Tables"), ("washBasin", washBasin))),
+            ("addOnManager", Add<AddOnManager>(addOns, ("addOnPrefab", Prefabs.AddOnMaker()),
+                ("condimentPositions", Row(addOns.transform, "Condiment", 1, -2.2f, -4).ToArray()), ("garnishPositions", Row(addOns.transform, "Garnish", 1, -1.3f, -4).ToArray()))),
+            ("venueManager", Add<VenueManager>(Obj("Venue"))),
+            ("runeManager", Add<RuneManager>(runes, ("runeSpawnerPrefab", Prefabs.RuneSpawner()), ("positions", Row(runes.transform, "Rune", 1, -0.4f, -4).ToArray()))),
+            ("boosterManager", Add<BoosterManager>(boosters, ("boosterMakerPrefab", Prefabs.BoosterMaker()), ("positions", Row(boosters.transform, "Booster", 1, 0.5f, -4).ToArray()))),
             ("counter", Add<Counter>(Obj("Counter"))), ("spineRecycler", recycler));
         Add<GameFrameLoader>(Obj("GameFrameLoader"));
+    }
+
+    /// <summary>The grill with one snack maker: its button (SnackButton0) cooks a snack at SnackSpot0 on coal Coal0.</summary>
+    static Grill Grill()
+    {
+        GameObject grill = Obj("Grill");
+        GameObject maker = At(Obj("SnackMaker0", grill.transform), 0.6f, -1.3f);
+        GameObject button = At(Obj("SnackButton0", grill.transform), 1.5f, -1.3f);
+        button.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
+        DropArea area = Prefabs.DropArea(maker, "Snack");
+        maker.GetComponent<BoxCollider2D>().size = new Vector2(0.8f, 0.6f);
+        SnackMaker snackMaker = Add<SnackMaker>(maker, ("dropArea", area), ("button", Add<GenericButton>(button)), ("snackPrefab", Prefabs.Snack()),
+            ("dropPoints", new List<Transform> { At(Obj("SnackSpot0", maker.transform), 0.6f, -1.3f).transform }),
+            ("coals", new List<Coal> { Add<Coal>(At(Obj("Coal0", maker.transform), 0.6f, -1.5f)) }));
+        return Add<Grill>(grill, ("makers", new[] { snackMaker }));
     }
 
     static GameObject At(GameObject go, float x, float y)
