@@ -108,25 +108,70 @@ public class DayTests
         return cup;
     }
 
-    [Fact]
-    public void Explore()
+    /// <summary>With the random customers held back, a customer walks in to DropPoint1 with these orders.</summary>
+    static Play Customer(string orders, params (string key, int level)[] keys)
     {
-        Play play = StartDay(("CONDIMENT_1_UNLOCK", 1), ("GARNISH_1_UNLOCK", 1), ("SNACK_1_UNLOCK", 1), ("RUNE_1_UNLOCK", 1),
-            ("BOOSTER1_UNLOCK", 1), ("BOOSTER1_QUANTITY", 3), ("VENUE0_RED_DISPENSER", 3));
-        string o = play.Run("wait 1", "look");
+        Play play = StartDay(keys);
         EventManager.Instance.TriggerEvent(new TutorialActionEvent("PauseCustomerWalkin", null, Table("IsPaused", "true")));
-        EventManager.Instance.TriggerEvent(new TutorialActionEvent("SpawnCustomer", null, Table("Index", "1", "RaceKey", "HUMAN", "PresetKey", "human1",
-            "SkinKey", "default", "Orders", "0|1|2|CONDIMENT_1|RUNE_1;1|0;2|BOOSTER1", "InstantBooster", "true")));
-        o += play.Run("wait 4", "look", "drag Booster0 DropPoint1", "wait 1", "look");
-        o += "GEMS " + Object.FindObjectOfType<BoosterMaker>().GetQuantity() + "\n";
-        o += play.Run( "drag MixingCup0 Dispenser1", "wait 2", "drag WorkSpot0 DropPoint1", "wait 2",
-            "look");
-        foreach (var sc in Object.FindObjectsOfType<ServingCup>()) o += "SC " + sc.name + " parent=" + sc.transform.parent?.name + " drag=" + (sc.GetComponent<Lanretor.Touch.Draggable>() != null) + "\n";
-        o += play.Run("drag Condiment0 DropPoint1", "wait 1");
-        foreach (var sc in Object.FindObjectsOfType<ServingCup>()) o += "SC " + sc.name + " parent=" + sc.transform.parent?.name + " drag=" + (sc.GetComponent<Lanretor.Touch.Draggable>() != null) + "\n";
-        o += play.Run( "drag Rune0 DropPoint1", "wait 1", "tap SnackButton0", "wait 4", "drag SnackSpot0 DropPoint1", "wait 2", "look",
-            "tap Tip(Clone)", "wait 1", "tap Refill0", "wait 5", "drag MixingCup1 Dispenser0", "wait 2", "drag MixingCup1 Dispenser2", "wait 2", "drag WorkSpot0 WashBasin", "wait 2", "look");
-        System.IO.File.WriteAllText("/tmp/G4b-explore.txt", o);
+        EventManager.Instance.TriggerEvent(new TutorialActionEvent("SpawnCustomer", null, Table("Index", "1", "RaceKey", "HUMAN",
+            "PresetKey", "human1", "SkinKey", "default", "Orders", orders, "InstantBooster", "true")));
+        play.Run("wait 4");
+        return play;
+    }
+
+    [Fact]
+    public void ACondimentAGarnishAndARuneFromTheirMakersCompleteTheOrderOnlyWithAll()
+    {
+        Play play = Customer("0|1|2|CONDIMENT_1,GARNISH_1|RUNE_1", ("CONDIMENT_1_UNLOCK", 1), ("GARNISH_1_UNLOCK", 1), ("RUNE_1_UNLOCK", 1));
+        string screen = play.Run("drag MixingCup0 Dispenser1", "wait 2", "drag WorkSpot0 DropPoint1", "wait 2",
+            "drag Condiment0 DropPoint1", "wait 1", "drag Garnish0 DropPoint1", "wait 1", "look");
+        Assert.DoesNotContain("TIPS", screen);
+        // The yellow potion (5), condiment (2), garnish (2) and rune (3).
+        Assert.Contains("EARNED: (12,", play.Run("drag Rune0 DropPoint1", "wait 2", "tap Tip(Clone)", "wait 2"));
+    }
+
+    [Fact]
+    public void ASnackFromTheGrillIsServedOnceCooked()
+    {
+        Play play = Customer("1|0", ("SNACK_1_UNLOCK", 1));
+        Assert.DoesNotContain("TIPS", play.Run("tap SnackButton0", "drag SnackSpot0 DropPoint1", "wait 1"));
+        Assert.Contains("EARNED: (4,", play.Run("wait 3", "drag SnackSpot0 DropPoint1", "wait 2", "tap Tip(Clone)", "wait 2"));
+    }
+
+    [Fact]
+    public void AGemBoosterGoesOnlyToACustomerWithABoosterBubble()
+    {
+        Play play = Customer("0|1|1||;2|BOOSTER1", ("BOOSTER1_UNLOCK", 1), ("BOOSTER1_QUANTITY", 3));
+        BoosterMaker bag = Object.FindObjectOfType<BoosterMaker>();
+        play.Run("drag Booster0 DropPoint0", "wait 1");
+        Assert.Equal(3, bag.GetQuantity());
+        play.Run("drag Booster0 DropPoint1", "wait 1");
+        Assert.Equal(2, bag.GetQuantity());
+        Assert.Contains("EARNED: (6,", play.Run("drag MixingCup0 Dispenser0", "wait 2", "drag WorkSpot0 DropPoint1", "wait 2", "tap Tip(Clone)", "wait 2"));
+    }
+
+    [Fact]
+    public void AMixingCupWashedInTheBasinComesBackEmpty()
+    {
+        Play play = StartDay();
+        play.Run("wait 6", "drag MixingCup0 Dispenser0", "wait 2");
+        Assert.Contains(Object.FindObjectsOfType<Cup>(), c => c.FillData != null);
+        int cups = Object.FindObjectsOfType<Cup>().Length;
+        play.Run("drag WorkSpot0 WashBasin", "wait 2");
+        Assert.DoesNotContain(Object.FindObjectsOfType<Cup>(), c => c.FillData != null);
+        Assert.Equal(cups, Object.FindObjectsOfType<Cup>().Length);
+        Assert.Contains(Object.FindObjectsOfType<Cup>(), c => c.transform.position == GameObject.Find("MixingCup0").transform.position);
+    }
+
+    [Fact]
+    public void AnEmptyDispenserRefillsFromItsBadge()
+    {
+        Play play = StartDay(("VENUE0_RED_DISPENSER", 3));
+        play.Run("wait 6", "drag MixingCup0 Dispenser0", "wait 2");
+        Assert.DoesNotContain(Object.FindObjectsOfType<Cup>(), c => c.FillData != null);
+        Assert.Contains("Text: -3", play.Run("tap Refill0", "wait 1", "look"));
+        play.Run("wait 5", "drag MixingCup0 Dispenser0", "wait 2");
+        Assert.Contains(Object.FindObjectsOfType<Cup>(), c => c.FillData != null);
     }
 
     static ActionSearchTable Table(params string[] pairs)
