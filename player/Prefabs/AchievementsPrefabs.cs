@@ -33,7 +33,7 @@ public static partial class Prefabs
         panel.coinsButton.GetComponent<Toggle>().onValueChanged.AddListener(panel.ShowGraphCoins);
         panel.goodsButton.GetComponent<Toggle>().onValueChanged.AddListener(panel.ShowGraphGoods);
         panel.customersButton.GetComponent<Toggle>().onValueChanged.AddListener(panel.ShowGraphCustomers);
-        StatFrameOn<StatsFrame>(prefab, "STATSFRAME", ("statsPanel", panel));
+        FrameOn<StatsFrame>(prefab, "STATSFRAME", ("statsPanel", panel));
         return prefab;
     }
 
@@ -46,15 +46,6 @@ public static partial class Prefabs
     static LocalizedText StatKeyed(Transform parent, string name)
     {
         return Scenes.Label(parent, name, "").GetComponent<LocalizedText>();
-    }
-
-    /// <summary>Frame&lt;T&gt; on a prefab whose parts are made first.</summary>
-    static T StatFrameOn<T>(GameObject prefab, string identifier, params (string, object)[] fields) where T : Lanretor.UI.Frame
-    {
-        prefab.AddComponent<CanvasGroup>();
-        T frame = Add<T>(prefab, fields);
-        Set(frame, "identifier", identifier);
-        return frame;
     }
 
     static Image GraphToggle(Transform parent, string name)
@@ -88,7 +79,7 @@ public static partial class Prefabs
             Set(row.GetComponent<AchievementsItem>(), part, particles);
         }
         AchievementsPanel panel = Add<AchievementsPanel>(Obj("AchievementsPanel", prefab.transform), ("achievementsItemPrefab", row));
-        StatFrameOn<AchievementsFrame>(prefab, "ACHIEVEMENTSFRAME", ("achievementsPanel", panel));
+        FrameOn<AchievementsFrame>(prefab, "ACHIEVEMENTSFRAME", ("achievementsPanel", panel));
         return prefab;
     }
 

@@ -10,10 +10,9 @@ public static partial class Prefabs
     /// <summary>A Text that the code fills (no key).</summary>
     static Text Plain(Transform parent, string name)
     {
-        return Obj(name, parent).AddComponent<Text>();
+        return Scenes.Label(parent, name, null);
     }
 
-    /// <summary>The venue card: coming soon, unlocked (goals, stats, high score, Play) or locked (prices, day rule).</summary>
     /// <summary>The coin layer's burst: particles (an Image and a CurrencyItem) that fly to the top bar's targets.</summary>
     public static GameObject CurrencyBurst()
     {
@@ -27,6 +26,7 @@ public static partial class Prefabs
         return burst;
     }
 
+    /// <summary>The venue card: coming soon, unlocked (goals, stats, high score, Play) or locked (prices, day rule).</summary>
     public static GameObject VenueFrame()
     {
         GameObject prefab = Prefab("VenueFrame");
@@ -74,15 +74,6 @@ public static partial class Prefabs
         GameObject bar = Obj(name, parent, tag);
         bar.AddComponent<AudioSource>();
         return Add<ShopMoneyBar>(bar, ("priceText", Plain(bar.transform, textName)));
-    }
-
-    /// <summary>Frame&lt;T&gt; on a prefab whose parts are made first.</summary>
-    static T FrameOn<T>(GameObject prefab, string identifier, params (string, object)[] fields) where T : Lanretor.UI.Frame
-    {
-        prefab.AddComponent<CanvasGroup>();
-        T frame = Add<T>(prefab, fields);
-        if (identifier != null) Set(frame, "identifier", identifier);
-        return frame;
     }
 
     /// <summary>The map's buttons and badges (MAPFRAME).</summary>

@@ -26,7 +26,12 @@ public static partial class Prefabs
     /// <summary>A frame prefab: the frame component with its identifier, and its fields filled.</summary>
     public static T Frame<T>(string name, string identifier, params (string, object)[] fields) where T : Lanretor.UI.Frame
     {
-        GameObject prefab = Prefab(name);
+        return FrameOn<T>(Prefab(name), identifier, fields);
+    }
+
+    /// <summary>Frame&lt;T&gt; on a prefab whose parts are made first.</summary>
+    static T FrameOn<T>(GameObject prefab, string identifier, params (string, object)[] fields) where T : Lanretor.UI.Frame
+    {
         prefab.AddComponent<CanvasGroup>();
         T frame = Add<T>(prefab, fields);
         if (identifier != null) Set(frame, "identifier", identifier);

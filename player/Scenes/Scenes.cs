@@ -23,14 +23,6 @@ public static partial class Scenes
         }
     }
 
-    static void Camera(string tag = "MainCamera")
-    {
-        GameObject camera = Obj("Main Camera", null, tag);
-        UnityEngine.Camera c = camera.AddComponent<UnityEngine.Camera>();
-        c.orthographicSize = 5;
-        camera.transform.position = new Vector3(0, 0, -10);
-    }
-
     /// <summary>A child with a Text whose key comes from the language file.</summary>
     public static Text Label(Transform parent, string name, string key)
     {
