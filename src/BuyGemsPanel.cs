@@ -22,6 +22,6 @@ public class BuyGemsPanel : MonoBehaviour
 
 	public void DidPressBuyButton()
 	{
-		PPFrameManager.Instance.ShowInAppGems();
+		Debug.Log("YOU BOUGHT GEMS!! THANKS!!");
 	}
 }

@@ -185,7 +185,7 @@ public class SocialManager : Bribedex.Singleton<SocialManager> {
 					if(result.ResultList.Count > 0){
 						int count = 0;
 						foreach(object o in result.ResultList){
-							string data = (string)((Dictionary<string, object>)o)["id"];
+							string data = (string)o;
 							if(global::PlayerData.Instance.fbFriends.Contains(data)){
 								global::PlayerData.Instance.fbFriends.Remove(data);
 								count ++;
