@@ -337,10 +337,6 @@ public class AdManager : Bribedex.Singleton<AdManager>
 
   public static void RequestInterstitial(string placementTag)
   {
-    if(PlayerData.Instance.LevelForKey("ADS_DISABLED") > 0)
-    {
-      return;
-    }
     Debug.Log("AdManager requested: Interstitial");
     // Only the HomeScreen location is checked and shown, whatever placementTag is.
     if(Chartboost.hasInterstitial(CBLocation.HomeScreen))

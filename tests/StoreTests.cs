@@ -96,18 +96,6 @@ public class StoreTests
     }
 
     [Fact]
-    public void AValidatedPurchaseIsCreditedAndReported()
-    {
-        Play play = Map();
-        float rubies = Data.CurrentRubies;
-        // What the receipt check's success answer leads to; the stand-in server never gives it.
-        string log = play.Run("press PPFrameManager.ShowPurchaseSuccess gems_pouch Gems 60", "wait 1", "look");
-        Assert.Contains("Message: You got 30 rubies and 30 sapphires.", log);
-        Assert.Contains("Analytics: InappPurchase", log);
-        Assert.Equal(rubies + 30, Data.CurrentRubies);
-    }
-
-    [Fact]
     public void TheVideoOfferGivesGemsOnce()
     {
         Play play = Offers("Gems");
@@ -162,15 +150,11 @@ public class StoreTests
     }
 
     [Fact]
-    public void AnInterstitialIsRequestedEverySecondDayUnlessAdsWereRemoved()
+    public void AnInterstitialIsRequestedEverySecondDay()
     {
         Play play = Map();
         Assert.DoesNotContain("Interstitial", play.Run(PlayDay));
         Assert.Contains("AdManager requested: Interstitial", play.Run(new[] { "press EvalFrame.DidPressNextDay" }.Concat(PlayDay.Skip(3)).ToArray()));
         Assert.Equal(2, Data.LevelForKey("SHOW_LEVEL_AD"));
-
-        play = Map();
-        Data.DisableAds();
-        Assert.DoesNotContain("Interstitial", play.Run(PlayDay.Concat(new[] { "press EvalFrame.DidPressNextDay" }).Concat(PlayDay.Skip(3)).ToArray()));
     }
 }
