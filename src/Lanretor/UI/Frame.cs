@@ -41,6 +41,8 @@ namespace Lanretor.UI
 
 		internal bool destroyOnHide;
 
+		internal bool focused;
+
 		public string Identifier {
 			get {
 				return identifier;
@@ -222,6 +224,7 @@ namespace Lanretor.UI
 
 		public virtual void DidFocus()
 		{
+			focused = true;
 			if (Callback() != null)
 			{
 				Callback().FrameDidFocus(this);
@@ -230,6 +233,7 @@ namespace Lanretor.UI
 
 		public virtual void DidUnfocus()
 		{
+			focused = false;
 			if (Callback() != null)
 			{
 				Callback().FrameDidUnfocus(this);

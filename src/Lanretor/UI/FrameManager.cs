@@ -128,6 +128,13 @@ namespace Lanretor.UI
 			Frame current = CurrentFrame;
 			if (current != null)
 			{
+				// A frame covered while it was still showing had the top first: it takes its focus
+				// before it gives it up, so each unfocus follows a focus (the top bar shows its
+				// balances under the map).
+				if (!current.focused)
+				{
+					current.DidFocus();
+				}
 				current.DidUnfocus();
 				if (hideCurrent && current.shouldHide)
 				{
