@@ -140,6 +140,24 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheBoughtCondimentGarnishSnackAndRuneAppearInTheNextDay()
+    {
+        Play play = Shop(400);
+        foreach (string key in new[] { "CONDIMENT_1_UNLOCK", "GARNISH_1_UNLOCK", "SNACK_1_UNLOCK", "RUNE_1_UNLOCK" })
+            play.Run("press ShopPanel.SelectKey " + key, "press ShopUpgradePanel.DidPressBuyButton");
+        Assert.Equal(0, Data.CurrentCoins);
+        Assert.Equal(1, SavedLevel("RUNE_1_UNLOCK"));
+
+        play.Run("press ShopFrame.DidPressBack", "wait 1");
+        play.Run(ToDay);
+        Assert.Equal(2, Object.FindObjectsOfType<AddOnMaker>().Length);
+        Assert.Single(Object.FindObjectsOfType<SnackMaker>());
+        Assert.Single(Object.FindObjectsOfType<RuneSpawner>());
+        AddOnList addOns = (AddOnList)Build.Get(GameManager.Instance, "addOnList");
+        Assert.True(addOns.AreCondimentsAvailable() && addOns.AreGarnishesAvailable());   // the orders can ask for them
+    }
+
+    [Fact]
     public void TheCounterTableCleaningAndVenueLevelsChangePatienceTipsAndWashTime()
     {
         Day();
