@@ -362,7 +362,7 @@ public class ShopPanel : MonoBehaviour, IShopPurchase {
         }
         string key = entry.group != null ? entry.group.key : entry.item.key;
         if (key != null) {
-            ShopDisplayData.Instance.shownItems[key] = true;
+            ShopDisplayData.Instance.shownItems[key] = 1;
         }
     }
 

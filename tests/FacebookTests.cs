@@ -118,6 +118,38 @@ public class FacebookTests
     }
 
     [Fact]
+    public void TheCloudSaveIsTakenAfterTheShopWasOpened()
+    {
+        WithSharedServer(() => {
+            Play first = new Play();
+            first.Run("wait 5", "press MainMenuFrame.DidPressDayPlus", "press MainMenuFrame.DidPressPlay", "wait 8", "key Escape",
+                "press MapFrame.DidPressUpgrades", "wait 2", "tap TutorialManager", "press ShopFrame.DidPressBack", "wait 1",
+                "press MapFrame.DidPressFacebook", "wait 1", "press FacebookFrame.DidPressConnect", "wait 1", "press GetSaveFrame.ButtonConfirm", "quit");
+
+            Play second = new Play();
+            string screen = second.Run("wait 5") + Connect(second);
+            Assert.Contains("Message: Your café is up to date.", screen);
+            screen += second.Run("press GetSaveFrame.ButtonConfirm", "wait 1", "look");
+            Assert.Contains("textUI: Finished Days: 1", screen);
+            Assert.Equal(1000f, PlayerData.Instance.CurrentCoins);
+            Assert.DoesNotContain("Exception", screen + new Play(first.SaveFolder).Run("wait 5"));
+        });
+    }
+
+    [Fact]
+    public void TheLoginReportsTheProfilesGenderToAnalytics()
+    {
+        Environment.SetEnvironmentVariable("GAME_USER_GENDER", "female");
+        try {
+            Play play = new Play();
+            play.Run("wait 5");
+            Assert.Contains("Analytics: user gender Female", Connect(play));
+        } finally {
+            Environment.SetEnvironmentVariable("GAME_USER_GENDER", null);
+        }
+    }
+
+    [Fact]
     public void AResumeTakesANewerCloudSaveOnly()
     {
         Play play = new Play();

@@ -2,7 +2,8 @@
 // through the SDK's own object, which lives as long as the run), and logging in succeeds for the local user (id from
 // the environment variable GAME_USER_ID, default "local-user"). The session is kept in the save folder
 // (Application.persistentDataPath/facebook/session.txt), so it outlives a restart as the SDK's does, until LogOut.
-// Graph queries answer an empty result; app requests answer cancelled (nobody picks friends headless).
+// The graph query `me` answers the local user's profile (the id, and the gender from GAME_USER_GENDER when set); other
+// graph queries answer an empty result; app requests answer cancelled (nobody picks friends headless).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -90,6 +91,11 @@ namespace Facebook.Unity {
             if (!IsLoggedIn) {
                 result.Error = "No active session";
                 result.RawResult = "{\"error\":\"No active session\"}";
+            } else if (query.Split('?')[0] == "me") {
+                result.ResultDictionary["id"] = LoadSession().UserId;
+                string gender = Environment.GetEnvironmentVariable("GAME_USER_GENDER");
+                if (!string.IsNullOrEmpty(gender)) result.ResultDictionary["gender"] = gender;
+                result.RawResult = System.Text.Json.JsonSerializer.Serialize(result.ResultDictionary);
             }
             callback(result);
         }
