@@ -30,7 +30,7 @@ public class RemoveAdsFrame : ScalingFrame
         
     }
 	
-	public void DidPressBack() {
+	public override void DidPressBack() {
         PPFrameManager.Instance.HideCurrent(true);
         // The frame below is shown again, and the blur is hidden if one is present.
         PPFrameManager.Instance.FrameFromTop(1).Show(true);

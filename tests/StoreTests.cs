@@ -96,6 +96,17 @@ public class StoreTests
     }
 
     [Fact]
+    public void TheBackKeyClosesTheRemoveAdsFrameAndShowsTheMapAgain()
+    {
+        Play play = Map();
+        play.Run("press MapFrame.DidPressUpgrades", "wait 2", "tap TutorialManager", "press ShopFrame.DidPressBack", "wait 1", "key Escape", "wait 1");
+        Assert.Contains("frames (top first): RemoveAdsFrame, MapFrame", play.Run("press CoinFrame.DidPressRemoveAds", "wait 1", "look"));
+        string screen = play.Run("key Escape", "wait 1", "look");
+        Assert.Contains("frames (top first): MapFrame (MAPFRAME), CoinFrame", screen);
+        Assert.Contains("CoinBalance: 0", screen);
+    }
+
+    [Fact]
     public void TheVideoOfferGivesGemsOnce()
     {
         Play play = Offers("Gems");
