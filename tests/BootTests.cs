@@ -22,6 +22,7 @@ public class BootTests
         Assert.Contains("frames (top first): MainMenuFrame (MAINMENUFRAME)", play.Run("key Escape", "look"));
         play.Run("key Escape", "press ExitFrame.DidPressConfirm");
         Assert.True(play.Session.HasQuit);
+        Assert.True(File.Exists(Path.Combine(play.SaveFolder, "sessionData.dat")));   // PlayerManager.OnApplicationQuit
     }
 
     [Fact]

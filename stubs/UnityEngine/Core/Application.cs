@@ -40,7 +40,7 @@ namespace UnityEngine {
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-		public static void Quit() { EngineHost.QuitHandler?.Invoke(); }
+		public static void Quit() { EngineHost.ApplicationQuit(); EngineHost.QuitHandler?.Invoke(); }
 	}
 
 	public enum RuntimePlatform {
