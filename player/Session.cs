@@ -41,7 +41,11 @@ public class Session
         if (words.Length == 0 || words[0].StartsWith("#")) return;
         switch (words[0]) {
             case "wait": EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-            case "press": Press(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null); break;
+            case "press":
+                // A button's onClick calls a method with no argument or one.
+                if (words.Length > 3) output.WriteLine("? press takes no argument or one: " + line);
+                else Press(words[1], words.Length > 2 ? words[2] : null);
+                break;
             case "tap": Tap(words[1]); break;
             case "drag": Drag(words[1], words[2]); break;
             case "key":
@@ -62,7 +66,7 @@ public class Session
     {
         int dot = target.LastIndexOf('.');
         string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
-        string[] args = arg == null ? new string[0] : arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string[] args = arg == null ? new string[0] : new[] { arg };
         Component component = EngineHost.SceneObjects.Where(go => go.activeInHierarchy)
             .SelectMany(go => go.GetComponents<Component>())
             .LastOrDefault(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
@@ -87,39 +91,54 @@ public class Session
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
+    /// <summary>The last active object of that name; NAME#N the Nth (from 1), in the order that look lists them.</summary>
     GameObject Find(string name)
     {
-        GameObject go = EngineHost.SceneObjects.LastOrDefault(o => o.activeInHierarchy && o.name == name);
+        int hash = name.LastIndexOf('#'), n = 0;
+        if (hash <= 0 || !int.TryParse(name.Substring(hash + 1), out n)) hash = name.Length;
+        GameObject[] found = EngineHost.SceneObjects.Where(o => o.activeInHierarchy && o.name == name.Substring(0, hash)).ToArray();
+        GameObject go = n == 0 ? found.LastOrDefault() : n > 0 && n <= found.Length ? found[n - 1] : null;
         if (go == null) output.WriteLine("? no active object " + name);
         return go;
     }
 
+    /// <summary>A UI object: no 2D collider, and it or a parent takes the event system's pointer calls.</summary>
+    static bool IsUI(GameObject go)
+    {
+        return go.GetComponent<Collider2D>() == null && go.GetComponentInParent<UnityEngine.EventSystems.IEventSystemHandler>() != null;
+    }
+
+    /// <summary>A UI object's position is its screen point (an overlay canvas); a scene object's is seen through the camera.</summary>
     static Vector3 ScreenPoint(GameObject go)
     {
         Camera cam = Camera.main;
-        return cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
+        return cam != null && !IsUI(go) ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
     }
 
-    /// <summary>Mouse down and up on the object.</summary>
+    /// <summary>Mouse down and up on the object (on a UI object: the event system's pointer down, up and click).</summary>
     void Tap(string name)
     {
         GameObject go = Find(name);
         if (go == null) return;
         Vector3 point = ScreenPoint(go);
+        EngineHost.SetPointerTarget(IsUI(go) ? go : null);
         EngineHost.SetMousePosition(point);
         EngineHost.SetMouseButton(true);
         EngineHost.Step();
         EngineHost.SetMouseButton(false);
         EngineHost.Step();
+        EngineHost.SetPointerTarget(null);
         EngineHost.Step();
     }
 
-    /// <summary>Mouse down on FROM, moved to TO's position over a few frames, released there.</summary>
+    /// <summary>Mouse down on FROM, moved to TO's position over a few frames, released there (from a UI object: the event
+    /// system's drag handlers).</summary>
     void Drag(string from, string to)
     {
         GameObject source = Find(from), target = Find(to);
         if (source == null || target == null) return;
         Vector3 start = ScreenPoint(source), end = ScreenPoint(target);
+        EngineHost.SetPointerTarget(IsUI(source) ? source : null);
         EngineHost.SetMousePosition(start);
         EngineHost.SetMouseButton(true);
         EngineHost.Step();
@@ -131,6 +150,7 @@ public class Session
         EngineHost.Step();
         EngineHost.SetMouseButton(false);
         EngineHost.Step();
+        EngineHost.SetPointerTarget(null);
         EngineHost.Step();
     }
 

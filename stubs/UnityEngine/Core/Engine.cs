@@ -97,6 +97,7 @@ namespace UnityEngine {
 
 		// ---- activation ----
 		internal static void ComponentAdded(Component c) {
+			if (c is Animator animator) Animator.s_Playing.Add(animator);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null) return;
 			s_Behaviours.Add(mb);
@@ -306,8 +307,10 @@ namespace UnityEngine {
 			RunStarts();
 			ProcessColliders();
 			ProcessMouse();
+			EventSystems.PointerInput.Process();
 			CallOnAll("Update");
 			ResumeCoroutines(false);
+			Animator.Advance(Time.deltaTime);
 			CallOnAll("LateUpdate");
 			ResumeCoroutines(true);
 			ProcessDestroys();
@@ -396,7 +399,8 @@ namespace UnityEngine {
 
 		static void ProcessMouse() {
 			if (Input.s_MouseDown) {
-				s_MouseTarget = HitTest();
+				// A pointer on a UI object does not reach the 2D colliders behind it.
+				s_MouseTarget = EventSystems.PointerInput.s_Target == null ? HitTest() : null;
 				if (s_MouseTarget != null) SendToObject(s_MouseTarget.m_GameObject, "OnMouseDown", true);
 			} else if (Input.s_Mouse && s_MouseTarget) {
 				SendToObject(s_MouseTarget.m_GameObject, "OnMouseDrag", true);
@@ -569,6 +573,8 @@ namespace UnityEngine {
 			s_PendingSceneOp = null;
 			Time.Reset();
 			Input.Reset();
+			EventSystems.PointerInput.Reset();
+			Animator.s_Playing.Clear();
 			Resources.s_Cache.Clear();
 			Random.InitState(Random.DefaultSeed());
 			EngineHost.Errors.Clear();

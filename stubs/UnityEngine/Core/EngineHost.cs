@@ -59,6 +59,12 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>The UI object under the pointer from the next frame on (null: none), which the event system's handlers get.</summary>
+		public static void SetPointerTarget(GameObject uiObject) { EventSystems.PointerInput.s_Target = uiObject; }
+
+		/// <summary>An event of the clip that the Animator plays when it starts: at that time it calls the function on the object's scripts.</summary>
+		public static void AddAnimationEvent(Animator animator, float time, string function) { animator.AddEvent(time, function); }
+
 		public static void SetMousePosition(Vector3 screenPos) { Input.s_PendingMousePosition = screenPos; }
 		/// <summary>Button state from the next frame on (GetMouseButtonDown/Up are true in the frame it changes).</summary>
 		public static void SetMouseButton(bool down) { Input.s_PendingMouse = down; }

@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine's Animator (UnityEngine): keeps the parameters and states it is given and records the triggers.
+// Stand-in for the Unity engine's Animator (UnityEngine): keeps the parameters and states it is given and records the triggers;
+// the clip events of the state it starts in call their functions when the state reaches them.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -8,6 +10,12 @@ namespace UnityEngine {
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         Dictionary<string, int> m_Ints = new Dictionary<string, int>();
         List<string> m_Triggers = new List<string>();
+        // The events of the clip that plays when the Animator starts (the controller's default state), as the host gives
+        // them (EngineHost.AddAnimationEvent): its time in seconds and the function it calls.
+        List<(float time, string function)> m_Events = new List<(float, string)>();
+        float m_Time = -1f;   // how far the state has played; below 0 while the Animator is not playing
+
+        internal static readonly List<Animator> s_Playing = new List<Animator>();
 
         public float speed { get; set; } = 1f;
 
@@ -41,5 +49,22 @@ namespace UnityEngine {
         public void Play(string stateName) { currentState = stateName; }
         public void Play(string stateName, int layer) { currentState = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
+
+        internal void AddEvent(float time, string function) { m_Events.Add((time, function)); }
+
+        // Plays the clip events: while the Animator is active and enabled its state plays on, and each event whose time
+        // it passes calls its function on the object's scripts (as SendMessage does); enabled again, the state starts over.
+        internal static void Advance(float deltaTime) {
+            s_Playing.RemoveAll(a => a.m_Destroyed);
+            foreach (Animator a in s_Playing.ToArray()) {
+                if (a.m_Events.Count == 0) continue;
+                if (!a.isActiveAndEnabled || a.m_GameObject.m_IsAsset) { a.m_Time = -1f; continue; }
+                float from = Math.Max(a.m_Time, 0f), to = from + deltaTime * a.speed;
+                a.m_Time = to;
+                foreach (var e in a.m_Events.ToArray()) {
+                    if (e.time >= from && e.time < to) EngineHost.SendMessage(a.m_GameObject, e.function);
+                }
+            }
+        }
     }
 }
