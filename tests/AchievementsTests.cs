@@ -12,7 +12,7 @@ public class AchievementsTests
     static PlayerData Data { get { return PlayerData.Instance; } }
 
     [Fact]
-    public void AMetAchievementIsClaimedForItsRewardShownClaimedAndSaved()
+    public void AMetAchievementIsClaimedByItsRowsButtonForItsRewardShownClaimedAndSaved()
     {
         Play play = new Play();
         play.Run(DayThenMap);
@@ -20,15 +20,16 @@ public class AchievementsTests
         string screen = play.Run("press MapFrame.DidPressAchievements", "wait 2", "look");
         Assert.Contains("AchievementName: First Day", screen);
         Assert.Contains("ClaimButton: Claim", screen);
-        // The claim button of the met row (press would reach the last row).
-        Object.FindObjectsOfType<AchievementsItem>().Single(item => ((Button)Build.Get(item, "claimButton")).gameObject.activeSelf).DidPressClaim();
-        screen = play.Run("wait 2", "look", "quit");
+        // Only the met row shows its claim button.
+        screen = play.Run("tap ClaimButton", "wait 2", "look", "quit");
         Assert.Contains("Claimed: Claimed", screen);
         Assert.DoesNotContain("ClaimButton: Claim", screen);
         Assert.Equal(before + 100, Data.CurrentCoins);
         new Play(play.SaveFolder);
         Assert.Equal(1, Data.GetAchievementLevel("ACHV_FIRST_DAY"));
+        Assert.Equal(0, Data.GetAchievementLevel("ACHV_SERVE_50") + Data.GetAchievementLevel("ACHV_EARN_5000"));
         Assert.Equal(before + 100, Data.CurrentCoins);
+        Assert.Equal(0, Data.CurrentRubies + Data.CurrentSapphires);
     }
 
     [Fact]

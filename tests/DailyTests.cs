@@ -44,7 +44,7 @@ public class DailyTests
     }
 
     [Fact]
-    public void AMetGoalCreditsTheStreaksRewardAndTheAdDoublesItSaved()
+    public void AMetGoalCreditsTheStreaksRewardWhoseCoinsReachTheTopBarAndTheAdDoublesItSaved()
     {
         Play play = OnMapWithDaysGoal();
         float before = Data.CurrentCoins;
@@ -52,6 +52,7 @@ public class DailyTests
             .Concat(new[] { "press EvalFrame.DidPressMap", "wait 10", "look" }).ToArray());
         Assert.Contains("frames (top first): DailyRewardCompleteFrame", screen);
         Assert.Contains("rewardText: You got 100 Coins", screen);
+        Assert.Contains("CoinBalance: " + (before + 100), screen);
         Assert.Equal(before + 100, Data.CurrentCoins);
         Assert.Equal(1, Data.LevelForKey("DAILY_GOAL_DONE"));
         Assert.Contains("200 Coins", play.Run("press DailyRewardCompleteFrame.DidPressWatchAd", "wait 3", "look"));

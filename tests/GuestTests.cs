@@ -24,7 +24,7 @@ public class GuestTests
     {
         Play play = Guests(1500);
         string screen = play.Run("look");
-        Assert.Contains("GuestName: GuestUI.Name_Witch", screen);
+        Assert.Contains("GuestName: Hedge Witch", screen);
         Assert.Contains("Price: 1,000", screen);
 
         screen = play.Run("press GuestPanel.DidPressBuy", "look");
@@ -32,6 +32,20 @@ public class GuestTests
         Assert.Contains("Price: 1,500", screen);   // the next level costs one increment more
         Assert.Equal(1, SavedGuestLevel("GUEST_WITCH"));
         Assert.Equal(500, PlayerData.Instance.CurrentCoins);
+    }
+
+    [Fact]
+    public void ASwipeAcrossTheCarouselSnapsToTheNextGuestWhoCanThenBeBought()
+    {
+        Play play = Guests(2500);
+        string screen = play.Run("drag GuestItem(Clone)#2 GuestItem(Clone)#1", "wait 2", "look");
+        Assert.Contains("GuestName: Wandering Knight", screen);
+        Assert.Contains("Price: 2,500", screen);
+
+        play.Run("press GuestPanel.DidPressBuy");
+        Assert.Equal(1, SavedGuestLevel("GUEST_KNIGHT"));
+        Assert.Equal(0, PlayerData.Instance.GetGuestLevel("GUEST_WITCH"));
+        Assert.Equal(0, PlayerData.Instance.CurrentCoins);
     }
 
     [Fact]

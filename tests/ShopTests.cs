@@ -100,7 +100,7 @@ public class ShopTests
         Assert.Equal(0, Data.LevelForKey("MIXINGCUP_COUNT"));
 
         Data.EarnRubyGems(5);
-        play.Run("press PPFrameManager.ShowShop Items 0", "wait 1", "press ShopPanel.SelectKey MIXINGCUP_COUNT", "press ShopUpgradePanel.DidPressBuyButton");
+        play.Run("press InAppFrame.DidPressBack", "wait 1", "press MapFrame.DidPressUpgrades", "wait 1", "press ShopPanel.SelectKey MIXINGCUP_COUNT", "press ShopUpgradePanel.DidPressBuyButton");
         Assert.Equal(1, SavedLevel("MIXINGCUP_COUNT"));
         Assert.Equal(500, Data.CurrentCoins);
         Assert.Equal(0, Data.CurrentRubies);

@@ -42,12 +42,6 @@ public class StoreTests
         return play;
     }
 
-    static void PressOffer(string productId)
-    {
-        EngineHost.SceneObjects.Select(go => go.GetComponent<OffersItem>())
-            .Last(item => item != null && item.GetInAppData().productID == productId).DidPressBuyButton();
-    }
-
     [Fact]
     public void TheCoinStoreListsThePacksWithTheStorePrices()
     {
@@ -63,11 +57,14 @@ public class StoreTests
     {
         Play play = Map();
         float coins = Data.CurrentCoins;
-        string screen = play.Run("press CoinFrame.DidPressCoins", "wait 1", "press InAppPanel.BuyItem coins_pouch", "wait 1", "look");
+        string screen = play.Run("press CoinFrame.DidPressCoins", "wait 1", "tap BuyButton#2", "wait 1", "look");
         Assert.Contains("payment declined for coins_pouch", screen);
         Assert.Contains("Title: Purchase failed", screen);
         Assert.Equal(coins, Data.CurrentCoins);
         Assert.Contains("frames (top first): InAppFrame", play.Run("press PurchaseFrame.PurchaseComplete", "wait 1", "look"));
+        // A button calls a method with no argument or one: the purchase with an amount is not reached.
+        Assert.Contains("? press takes no argument or one", play.Run("press InAppPanel.BuyItem gems_crate Gems 2000", "wait 1"));
+        Assert.Equal(0, Data.CurrentRubies + Data.CurrentSapphires);
     }
 
     [Fact]
@@ -127,14 +124,12 @@ public class StoreTests
     {
         Play play = Offers("Coins");
         float coins = Data.CurrentCoins;
-        PressOffer("fb_like");
-        play.Run("pause", "resume");
+        play.Run("tap BuyButton#1", "pause", "resume");
         Assert.Equal(coins, Data.CurrentCoins);
 
         play = SignedInOffers();
         coins = Data.CurrentCoins;
-        PressOffer("fb_like");
-        Assert.Contains("Message: Thanks for liking our page!", play.Run("wait 1", "pause", "resume", "look"));
+        Assert.Contains("Message: Thanks for liking our page!", play.Run("tap BuyButton#1", "wait 1", "pause", "resume", "look"));
         Assert.Equal(coins + 500, Data.CurrentCoins);
     }
 
@@ -143,8 +138,7 @@ public class StoreTests
     {
         Play play = SignedInOffers();
         float coins = Data.CurrentCoins;
-        PressOffer("fb_invite");
-        Assert.Contains("Title: Invites sent!", play.Run("wait 1", "look"));
+        Assert.Contains("Title: Invites sent!", play.Run("tap BuyButton#2", "wait 1", "look"));
         play.Run("press EarningModal.Confirm", "pause", "resume", "wait 1");
         Assert.Equal(coins, Data.CurrentCoins);
     }

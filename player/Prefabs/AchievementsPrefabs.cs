@@ -64,7 +64,7 @@ public static partial class Prefabs
         Transform r = row.transform;
         row.AddComponent<AudioSource>();
         GameObject progress = Obj("Progress", r);
-        Add<AchievementsItem>(row,
+        AchievementsItem item = Add<AchievementsItem>(row,
             ("name", StatKeyed(r, "AchievementName")),
             ("description", StatKeyed(r, "AchievementDescription")),
             ("rewardText", StatText(r, "Reward")),
@@ -76,8 +76,9 @@ public static partial class Prefabs
         foreach (string part in new[] { "bronzeBurst", "bronzeGlow", "silverBurst", "silverGlow", "goldBurst", "goldGlow", "crystalBurst", "crystalGlow" }) {
             GameObject particles = Prefab(part);
             particles.AddComponent<ParticleSystem>();
-            Set(row.GetComponent<AchievementsItem>(), part, particles);
+            Set(item, part, particles);
         }
+        ((Button)Get(item, "claimButton")).onClick.AddListener(item.DidPressClaim);
         AchievementsPanel panel = Add<AchievementsPanel>(Obj("AchievementsPanel", prefab.transform), ("achievementsItemPrefab", row));
         FrameOn<AchievementsFrame>(prefab, "ACHIEVEMENTSFRAME", ("achievementsPanel", panel));
         return prefab;

@@ -11,8 +11,11 @@ public static partial class Prefabs
         return Frame<DailyRewardFrame>("DailyRewardFrame", "DAILYREWARDFRAME", ("rewardItemPrefab", cell)).gameObject;
     }
 
+    /// <summary>The met goal's reward: its animation's event calls ReceiveReward, and the coins fly to the top bar.</summary>
     public static GameObject DailyRewardCompleteFrame()
     {
-        return Frame<DailyRewardCompleteFrame>("DailyRewardCompleteFrame", "DAILYREWARDCOMPLETEFRAME").gameObject;
+        GameObject prefab = Frame<DailyRewardCompleteFrame>("DailyRewardCompleteFrame", "DAILYREWARDCOMPLETEFRAME").gameObject;
+        EngineHost.AddAnimationEvent(prefab.AddComponent<Animator>(), 0.5f, "ReceiveReward");
+        return prefab;
     }
 }

@@ -12,9 +12,13 @@ public static partial class Prefabs
     {
         GameObject prefab = Prefab("GuestFrame");
         GameObject panelObject = Obj("GuestPanel", prefab.transform);
+        // A carousel as wide as the screen that snaps the guest under its centre to the centre.
         EnhancedScroller scroller = Add<EnhancedScroller>(Obj("Scroller", panelObject.transform),
-            ("scrollDirection", EnhancedScroller.ScrollDirectionEnum.Horizontal), ("snapping", true));
+            ("scrollDirection", EnhancedScroller.ScrollDirectionEnum.Horizontal), ("snapping", true),
+            ("snapWatchOffset", 0.5f), ("snapJumpToOffset", 0.5f), ("snapCellCenterOffset", 0.5f));
+        ((RectTransform)scroller.transform).sizeDelta = new Vector2(1200, 600);
         Add<ScrollRect>(scroller.gameObject);
+        scroller.gameObject.AddComponent<MenuSnapController>();
         GameObject currency = Obj("BuyButton", panelObject.transform);
         Add<CurrencyIcon>(currency, ("priceText", Scenes.Label(currency.transform, "Price", null)));
         GuestPanel panel = Add<GuestPanel>(panelObject,
@@ -22,7 +26,7 @@ public static partial class Prefabs
             ("guestItemPrefab", GuestItemCell()),
             ("spacingPrefab", Prefab("GuestSpacing").AddComponent<EnhancedScrollerCellView>().gameObject),
             ("currency", currency.GetComponent<CurrencyIcon>()),
-            ("bannerText", Scenes.Label(panelObject.transform, "GuestName", null)),
+            ("bannerText", Obj("GuestName", panelObject.transform).AddComponent<TextLocalizer>()),
             ("modalPrefab", GuestModal()),
             ("parentFrame", prefab.AddComponent<GuestFrame>()));
         Object.DestroyImmediate(panel.selectedItem.gameObject);   // nothing is selected before the first snap

@@ -22,10 +22,12 @@ public static partial class Prefabs
     static GameObject InAppItem()
     {
         GameObject prefab = Prefab("InAppItem");
+        Button buy = Obj("BuyButton", prefab.transform).AddComponent<Button>();
         // The placer is set up before the item, whose Awake uses it.
-        Add<InAppItem>(prefab, ("placer", Add<Lanretor.AssetLoader.AssetPlacer>(prefab)), ("itemName", Localized(prefab.transform, "Name")),
+        InAppItem item = Add<InAppItem>(prefab, ("placer", Add<Lanretor.AssetLoader.AssetPlacer>(prefab)), ("itemName", Localized(prefab.transform, "Name")),
             ("coinsCount", Scenes.Label(prefab.transform, "Quantity", null)),
-            ("itemPrice", Scenes.Label(prefab.transform, "Price", null)));
+            ("itemPrice", Scenes.Label(prefab.transform, "Price", null)), ("buyButton", buy.gameObject.AddComponent<Image>()));
+        buy.onClick.AddListener(item.DidPressBuyButton);
         return prefab;
     }
 
@@ -37,8 +39,9 @@ public static partial class Prefabs
         OffersFrame frame = prefab.AddComponent<OffersFrame>();
         GameObject panel = Obj("OffersPanel", prefab.transform);
         GameObject item = Prefab("OffersItem");
-        Add<OffersItem>(item, ("itemName", Localized(item.transform, "Name")),
+        OffersItem offer = Add<OffersItem>(item, ("itemName", Localized(item.transform, "Name")),
             ("coinsCount", Scenes.Label(item.transform, "Quantity", null)));
+        Obj("BuyButton", item.transform).AddComponent<Button>().onClick.AddListener(offer.DidPressBuyButton);
         Add<OffersPanel>(panel, ("inAppFrame", frame), ("title", Localized(panel.transform, "Title")),
             ("targetParent", Obj("Offers", panel.transform).transform), ("inAppItemPrefab", item),
             ("purchaseModalPrefab", EarningModal()));
