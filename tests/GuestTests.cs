@@ -37,10 +37,10 @@ public class GuestTests
     [Fact]
     public void ASwipeAcrossTheCarouselSnapsToTheNextGuestWhoCanThenBeBought()
     {
-        Play play = Guests(2500);
+        Play play = Guests(1500);
         string screen = play.Run("drag GuestItem(Clone)#2 GuestItem(Clone)#1", "wait 2", "look");
         Assert.Contains("GuestName: Wandering Knight", screen);
-        Assert.Contains("Price: 2,500", screen);
+        Assert.Contains("Price: 1,500", screen);
 
         play.Run("press GuestPanel.DidPressBuy");
         Assert.Equal(1, SavedGuestLevel("GUEST_KNIGHT"));
