@@ -29,6 +29,10 @@ public class TutorialTests
         Assert.Contains("TutorialText: Well done!", play.Run("drag WorkSpot0 Customer(Clone)", "wait 2", "look"));
         Assert.DoesNotContain("TutorialText", play.Run("tap TutorialManager", "look"));
         Assert.Equal(1, PlayerData.Instance.LevelForKey("TUTORIAL_VENUE0_DAY0_START"));
+        // The red-fill and serve cut-outs lie inside the camera's view (viewport 0..1).
+        var cutouts = System.Text.RegularExpressions.Regex.Matches(play.Output.ToString(), @"MIN: \(([-\d.]+),([-\d.]+)\) ANCMAX: \(([-\d.]+),([-\d.]+)\)");
+        Assert.Equal(2, cutouts.Count);
+        Assert.All(cutouts, m => Assert.All(new[] { 1, 2, 3, 4 }, g => Assert.InRange(float.Parse(m.Groups[g].Value, System.Globalization.CultureInfo.InvariantCulture), 0f, 1f)));
 
         // The day runs on to its end; the first day's end has its own tutorial over the evaluation.
         screen = play.Run("wait 70", "key Escape", "look");
