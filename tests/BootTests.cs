@@ -59,7 +59,7 @@ public class ScriptTests
     public void TheMapScriptBuysTheNextVenueWithLinkAndOfferRewardsThenBoostsADayByAnAd()
     {
         string screen = new Play().Run(Script("map.txt"));
-        Assert.Contains("Goal1: Serve 20 customers in a day", screen);
+        Assert.Contains("Goal1: Serve 3 customers in a day", screen);
         Assert.Contains("Title: Not enough gems", screen);
         Assert.Equal(2, PlayerData.Instance.LevelForKey("VENUES_UNLOCKED"));
         Assert.Contains("boostText: 7", screen);

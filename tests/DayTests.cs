@@ -101,6 +101,21 @@ public class DayTests
         Assert.Equal(100, customer.CompareCups(red, new CupData(CupSize.Medium)));
     }
 
+    [Fact]
+    public void ThreeCustomersServedInADayMeetTheFirstVenueGoalShownDoneOnTheVenueFrame()
+    {
+        Play play = StartDay();
+        ServeOrange(play);
+        foreach (string point in new[] { "DropPoint1", "DropPoint0" }) {
+            play.Run("drag MixingCup0 Dispenser0", "wait 2", "drag WorkSpot0 Dispenser1", "wait 2", "drag WorkSpot0 " + point, "wait 2", "tap Tip(Clone)");
+        }
+        play.Run("wait 80", "press EvalFrame.DidPressMap", "wait 8", "tap Venue0", "wait 1");
+        Assert.Equal(1, PlayerData.Instance.GetStatInt("VENUE0_GOAL1"));
+        Assert.Equal(1, PlayerData.Instance.GetStatInt("VENUE0_STATS_GOALS_DONE"));
+        Assert.Equal(1f, GameObject.Find("Goal1Fill").GetComponent<UnityEngine.UI.Image>().fillAmount);
+        Assert.True(GameObject.Find("Goal2Fill").GetComponent<UnityEngine.UI.Image>().fillAmount < 1f);
+    }
+
     static CupData Cup(GameManager game, short fill)
     {
         CupData cup = new CupData(CupSize.Small);

@@ -32,7 +32,7 @@ public class MapTests
         string screen = play.Run("tap Venue0", "wait 1", "look");
         Assert.Contains("frames (top first): VenueFrame, MapFrame (MAPFRAME), CoinFrame", screen);
         Assert.Contains("VenueTitle: Starluck Café", screen);
-        Assert.Contains("Goal1: Serve 20 customers in a day", screen);
+        Assert.Contains("Goal1: Serve 3 customers in a day", screen);
         Assert.Contains("Days: 1", screen);
 
         Assert.Contains("== scene Game", play.Run("press VenuePanel.SwitchVenue", "wait 8", "look"));
@@ -73,6 +73,22 @@ public class MapTests
         Assert.Contains("Venue0Boosts: 3", screen);
         Assert.Contains("Venue0NameBoosted: Starluck", screen);
         Assert.Equal(3, Data.LevelForKey("VENUE0_BOOSTS_LEFT"));
+    }
+
+    [Fact]
+    public void ABoughtVenueOnePlaysADayWithDwarvesAmongItsCustomers()
+    {
+        Play play = Map();
+        Data.SetKeyValue("VENUE0_DAYS", 30);
+        Data.EarnCoins(1000);
+        Data.EarnRubyGems(5);
+        Data.EarnSapphireGems(5);
+        play.Run("tap Venue1", "wait 1", "press VenuePanel.DidPressBuyButton", "wait 1");
+        Assert.Contains("frames (top first): GameFrame (GAMEFRAME)", play.Run("tap Venue1", "wait 1", "press VenuePanel.SwitchVenue", "wait 30", "look"));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Customer>(), c => c.customerData.customerKey.raceKey == "dwarf");
+        Assert.Contains("frames (top first): EvalFrame", play.Run("wait 150", "look"));
+        Assert.Equal(1, Data.LevelForKey("VENUE1_DAYS"));
+        Assert.Equal(1, Data.GetStatInt("VENUE1_STATS_DAYS_COMPLETED"));
     }
 
     [Theory]
@@ -132,7 +148,7 @@ public class MapTests
     [Fact]
     public void TheMapLabelShowsTheGoalsProgressInPart()
     {
-        string screen = Map(() => Data.SetStatValue("VENUE0_STATS_MOST_CUSTOMERS_IN_A_DAY", 10)).Run("look");
+        string screen = Map(() => Data.SetStatValue("VENUE0_STATS_MOST_EARNINGS_IN_A_DAY", 50)).Run("look");
         // One goal of three half met: a sixth.
         Assert.Contains("Venue0Progress: 16%", screen);
     }

@@ -158,6 +158,24 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheRubyBagBoughtInTheShopServesAGemToACustomerInTheNextDay()
+    {
+        Play play = Shop(100);
+        Data.EarnRubyGems(3);
+        play.Run("press ShopPanel.SelectKey BOOSTER1_UNLOCK", "press ShopUpgradePanel.DidPressBuyButton", "tap TutorialManager", "press ShopFrame.DidPressBack", "wait 1");
+        Assert.Equal(1, SavedLevel("BOOSTER1_UNLOCK"));
+        play.Run(ToDay);
+        // An orange mix at DropPoint1, then a customer at DropPoint2 whose booster bubble shows.
+        play.Run("drag MixingCup0 Dispenser0", "wait 2", "drag WorkSpot0 Dispenser1", "wait 2", "drag WorkSpot0 DropPoint1", "wait 2", "tap Tip(Clone)", "wait 22");
+        BoosterMaker bag = Object.FindObjectOfType<BoosterMaker>();
+        play.Run("drag Booster0 DropPoint2", "wait 1");
+        Assert.Equal(2, bag.GetQuantity());
+        Assert.Contains("EARNED: (11,", play.Run("drag MixingCup0 Dispenser0", "wait 2", "drag WorkSpot0 Dispenser1", "wait 2", "drag WorkSpot0 DropPoint2", "wait 2", "tap Tip(Clone)", "wait 2"));
+        play.Run("wait 100");
+        Assert.Equal(2f, Data.CurrentRubies);
+    }
+
+    [Fact]
     public void TheCounterTableCleaningAndVenueLevelsChangePatienceTipsAndWashTime()
     {
         Day();
