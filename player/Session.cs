@@ -154,7 +154,7 @@ public class Session
         EngineHost.Step();
     }
 
-    /// <summary>Prints the frame stack, the text of each active Text and the value of each active Slider.</summary>
+    /// <summary>Prints the frame stack, the text of each active Text and the value of each active Slider and filled Image.</summary>
     void Look()
     {
         output.WriteLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -173,6 +173,8 @@ public class Session
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) output.WriteLine("  " + go.name + ": " + text.text.Replace("\n", " / "));
             Slider slider = go.GetComponent<Slider>();
             if (slider != null && slider.enabled) output.WriteLine("  " + go.name + ": " + slider.value.ToString(CultureInfo.InvariantCulture));
+            Image fill = go.GetComponent<Image>();
+            if (fill != null && fill.enabled && fill.type == Image.Type.Filled) output.WriteLine("  " + go.name + ": " + fill.fillAmount.ToString(CultureInfo.InvariantCulture));
         }
         output.WriteLine("==");
     }

@@ -39,6 +39,7 @@ public static partial class Prefabs
         for (int i = 0; i < 3; i++) {
             goals.Add(new GoalItem { goalText = Localized(info.transform, "Goal" + (i + 1)).GetComponent<Text>(),
                 goalProgressFill = Obj("Goal" + (i + 1) + "Fill", info.transform).AddComponent<Image>() });
+            goals[i].goalProgressFill.type = Image.Type.Filled;
         }
         GameObject coins = Obj("CoinPrice", unlock.transform), rubies = Obj("RubyPrice", unlock.transform), sapphires = Obj("SapphirePrice", unlock.transform);
         VenuePanel panel = Add<VenuePanel>(Obj("VenuePanel", t),
