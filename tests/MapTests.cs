@@ -42,7 +42,7 @@ public class MapTests
     }
 
     [Fact]
-    public void WithThirtyDaysAndThePriceTheNextVenueIsBought()
+    public void WithThirtyDaysAndThePriceTheNextVenueIsBoughtAndPlayed()
     {
         Play play = Map();
         Data.SetKeyValue("VENUE0_DAYS", 30);
@@ -59,8 +59,15 @@ public class MapTests
         Assert.Contains("CoinBalance: 1,000", screen);
         Assert.Equal(1, Data.LevelForKey("VENUE1_LOCK_REMOVED"));
 
+        // A day there, with dwarves among its customers.
+        Assert.Contains("frames (top first): GameFrame (GAMEFRAME)", play.Run("tap Venue1", "wait 1", "press VenuePanel.SwitchVenue", "wait 30", "look"));
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Customer>(), c => c.customerData.customerKey.raceKey == "dwarf");
+        Assert.Contains("frames (top first): EvalFrame", play.Run("wait 150", "look"));
+        Assert.Equal(1, Data.GetStatInt("VENUE1_STATS_DAYS_COMPLETED"));
+
         new Play(play.SaveFolder).Run("wait 5");
         Assert.Equal(2, Data.LevelForKey("VENUES_UNLOCKED"));
+        Assert.Equal(1, Data.LevelForKey("VENUE1_DAYS"));
     }
 
     [Fact]
@@ -73,22 +80,6 @@ public class MapTests
         Assert.Contains("Venue0Boosts: 3", screen);
         Assert.Contains("Venue0NameBoosted: Starluck", screen);
         Assert.Equal(3, Data.LevelForKey("VENUE0_BOOSTS_LEFT"));
-    }
-
-    [Fact]
-    public void ABoughtVenueOnePlaysADayWithDwarvesAmongItsCustomers()
-    {
-        Play play = Map();
-        Data.SetKeyValue("VENUE0_DAYS", 30);
-        Data.EarnCoins(1000);
-        Data.EarnRubyGems(5);
-        Data.EarnSapphireGems(5);
-        play.Run("tap Venue1", "wait 1", "press VenuePanel.DidPressBuyButton", "wait 1");
-        Assert.Contains("frames (top first): GameFrame (GAMEFRAME)", play.Run("tap Venue1", "wait 1", "press VenuePanel.SwitchVenue", "wait 30", "look"));
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Customer>(), c => c.customerData.customerKey.raceKey == "dwarf");
-        Assert.Contains("frames (top first): EvalFrame", play.Run("wait 150", "look"));
-        Assert.Equal(1, Data.LevelForKey("VENUE1_DAYS"));
-        Assert.Equal(1, Data.GetStatInt("VENUE1_STATS_DAYS_COMPLETED"));
     }
 
     [Theory]
