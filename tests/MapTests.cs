@@ -62,6 +62,14 @@ public class MapTests
         // A day there, with dwarves among its customers.
         Assert.Contains("frames (top first): GameFrame (GAMEFRAME)", play.Run("tap Venue1", "wait 1", "press VenuePanel.SwitchVenue", "wait 30", "look"));
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<Customer>(), c => c.customerData.customerKey.raceKey == "dwarf");
+        // Whatever race is drawn, a customer is found for every drop point.
+        CustomerGenerator generator = UnityEngine.Object.FindObjectOfType<CustomerGenerator>();
+        int dropPoints = UnityEngine.Object.FindObjectOfType<CustomerArea>().dropPoints.Count;
+        for (int round = 0; round < 20; round++) {
+            var seated = new System.Collections.Generic.List<CustomerKey>();
+            while (seated.Count < dropPoints)
+                seated.Add(Assert.IsType<CustomerKey>(generator.RequestCustomerKey(false, seated)));
+        }
         Assert.Contains("frames (top first): EvalFrame", play.Run("wait 150", "look"));
         Assert.Equal(1, Data.GetStatInt("VENUE1_STATS_DAYS_COMPLETED"));
 
