@@ -33,8 +33,12 @@ public class AddOnManager : MonoBehaviour, IFrameLoad
 	void Awake ()
     {
         addOns = new Hashtable();
-        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
+
+    void OnEnable()
+    {
+        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
+    }
 
     void OnDisable()
     {

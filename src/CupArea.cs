@@ -46,7 +46,6 @@ public class CupArea : MonoBehaviour, IDropDelegate, IFrameLoad
 	void Awake()
 	{
 		dropArea.dropDelegate = this;
-        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
 
 	#region External Methods
@@ -84,6 +83,7 @@ public class CupArea : MonoBehaviour, IDropDelegate, IFrameLoad
 		// Subscribed in OnEnable, so a disabled area neither respawns cups nor recolours symbols.
 		OnCupReturn += MakeNewCup;
 		OnChangeSymbolColor += ChangeSymbolColor;
+		Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
 
 	void OnDisable()

@@ -39,9 +39,12 @@ public class DispenserManager : MonoBehaviour, IFrameLoad
     {
         dispensers = new Hashtable();
         dispenserCount = 0;
-
-        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
+
+    void OnEnable()
+    {
+        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
+    }
 
     void OnDisable()
     {

@@ -40,8 +40,6 @@ public class Grill : MonoBehaviour, IFrameLoad{
 			ParticleSystemRenderer ps = sr.GetComponent<ParticleSystemRenderer>();
 			ps.sortingOrder = 64;
 		}
-		
-		Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
 	
 	private Coroutine emberRoutine;
@@ -109,6 +107,10 @@ public class Grill : MonoBehaviour, IFrameLoad{
 			unlockedSnacks.Add(snackKey);
 		}
     }
+	
+	void OnEnable(){
+		Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
+	}
 	
 	void OnDisable(){
 		if(Singleton<EventManager>.Instance != null){

@@ -58,7 +58,6 @@ public class OldCupArea : MonoBehaviour, IDraggableDelegate, IFrameLoad
       count--;
     }
 
-    Bribedex.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);  
     // The pool name must match the Spawn key in OnMouseDown.
     ObjectRecycler.AddPool(new RecyclablePool()
       {
@@ -99,6 +98,7 @@ public class OldCupArea : MonoBehaviour, IDraggableDelegate, IFrameLoad
     OnCupReturn += CupWasReturned;
     OnCupAcquire += CupWasAcquired;
     Bribedex.Singleton<EventManager>.Instance.AddListener<GamePhaseEvent> (GamePhaseDidChange);
+    Bribedex.Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
   }
   
   void OnDisable()

@@ -84,6 +84,10 @@ public class WashBasin : MonoBehaviour, IDropDelegate {
         // Needs an object tagged ExpenseSpriter in the scene, or GetComponent is called on null
         // and Awake throws.
         expenseSpriter = GameObject.FindGameObjectWithTag("ExpenseSpriter").GetComponent<ExpenseSpriter>();
+    }
+
+    void OnEnable()
+    {
         Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
     }
 
