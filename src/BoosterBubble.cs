@@ -39,6 +39,11 @@ public class BoosterBubble : MonoBehaviour
 
 	public void HideInstantly()
 	{
+		if (routine != null)
+		{
+			StopCoroutine(routine);
+			routine = null;
+		}
 		transform.localScale = Vector3.zero;
 		isActive = false;
 	}

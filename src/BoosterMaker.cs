@@ -147,11 +147,8 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
             gemRenderer.sprite = graphicSprite;
         }
 
-        if (currentQuantity == 0)
-        {
-            // The sparkle is turned off at zero, and no shown code turns it back on.
-            sparkleParticle.gameObject.SetActive(false);
-        }
+        // The sparkle is off at zero and back on once the bag is refilled.
+        sparkleParticle.gameObject.SetActive(currentQuantity > 0);
     }
 
     private void CheckIfEmpty(bool justEmptied)

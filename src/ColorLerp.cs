@@ -14,9 +14,6 @@ public class ColorLerp : MonoBehaviour
         particle = GetComponent<ColorParticle>();
     }
 
-    /// <summary>
-    /// The endColor argument is never used. The routine lerps toward the targetColor field.
-    /// </summary>
     public void LerpColor(Color startColor, Color endColor, float duration)
     {
         StartCoroutine(LerpRoutine(startColor, endColor, duration));
@@ -33,9 +30,9 @@ public class ColorLerp : MonoBehaviour
         particle.SetColor(startColor);
         while (startTime < duration) {
             startTime += Time.deltaTime;
-            particle.SetColor(Color.Lerp(startColor, targetColor, startTime / duration));
+            particle.SetColor(Color.Lerp(startColor, endColor, startTime / duration));
             yield return null;
         }
-        particle.SetColor(targetColor);
+        particle.SetColor(endColor);
     }
 }

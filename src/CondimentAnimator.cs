@@ -6,8 +6,8 @@ using UnityEngine;
 public class CondimentAnimator : MonoBehaviour {
 
     /// <summary>
-    /// Renderers are created as needed and reused; they are never removed when fewer points are
-    /// needed.
+    /// Renderers are created as needed and reused; when fewer points are needed the spare ones are
+    /// hidden, not removed.
     /// </summary>
     private List<SpriteRenderer> spriters;
 
@@ -82,14 +82,18 @@ public class CondimentAnimator : MonoBehaviour {
 
                 var point = fillPoints[i];
 
-                // Spare renderers beyond the point count keep their old positions and bobbing
-                // stays stopped.
+                spriteRenderer.enabled = true;
                 spriteRenderer.transform.localPosition = point;
                
                 if(fillAmount > 0) {
                     // Each item starts half a radian later in the cycle, so items bob out of step.
                     coroutines.Add(StartCoroutine(BobRoutine(spriteRenderer.transform, 0.01f, i * 0.5f)));
                 }
+            }
+
+            // Spare renderers beyond the point count are hidden.
+            for (int i = fillPoints.Count; i < spriters.Count; i++) {
+                spriters[i].enabled = false;
             }
         }
     }
