@@ -330,7 +330,7 @@ public class Dispenser : DraggableContainer, IGenericButtonDelegate, IRefillable
         FillLevel level;
         if (fillPercent > 0.7f) {
             level = FillLevel.Full;
-        } else if (fillPercent > 0.4) {
+        } else if (fillPercent > 0.4f) {
             level = FillLevel.Half;
         } else if (fillPercent > 0) {
             level = FillLevel.NearEmpty;

@@ -279,7 +279,10 @@ public class Gnome : MonoBehaviour
         shouldTalk = false;
         if(talkRoutine!=null)
         {
-            talkSource.Stop();
+            if (talkSource != null)
+            {
+                talkSource.Stop();
+            }
             StopCoroutine(talkRoutine);
             talkRoutine = null;
         }
