@@ -28,8 +28,12 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
 	void Awake ()
     {
 		boosters = new Hashtable();
-        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
+
+    void OnEnable()
+    {
+        Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
+    }
 
     void OnDisable()
     {

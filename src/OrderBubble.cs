@@ -28,6 +28,10 @@ public class OrderBubble : MonoBehaviour {
     }
 
     public void HideInstantly() {
+        if (routine != null) {
+            StopCoroutine(routine);
+            routine = null;
+        }
         transform.localScale = Vector3.zero;
     }
 

@@ -16,6 +16,9 @@ public class RuneManager : MonoBehaviour, IFrameLoad {
 	// Use this for initialization
 	void Awake () {
 		runes = new Hashtable();
+	}
+	
+	void OnEnable(){
 		Singleton<EventManager>.Instance.AddListener<TutorialActionEvent>(DidReceiveTutorialActionEvent);
 	}
 	
