@@ -77,11 +77,16 @@ public class CupData {
     }
 
     /// <summary>
-    /// Runes and the running totals are left as they were.
+    /// Runes go too, and the running totals start again from zero.
     /// </summary>
     public void Empty() {
         fills.Clear();
         addOns.Clear();
+        runes.Clear();
+
+        price = 0;
+        patience = 0;
+        discardCost = 0;
     }
 
     /// <summary>

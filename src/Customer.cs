@@ -821,10 +821,10 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
         if (order.cupSize != serving.cupSize)
             return 100;
 
-        // Loops over the serving's fills and indexes the order's fills with the same index, so a
-        // serving with more fills than the order reads past the end of order.fills.
+        // Loops over the serving's fills and compares them with the order's fills at the same
+        // index; a serving with more fills than the order can never match it.
         for (int i = 0; i < serving.fills.Count; i++) {
-            if (order.fills[i] != serving.fills[i]) {
+            if (i >= order.fills.Count || order.fills[i] != serving.fills[i]) {
                 return 100;
             }
         }

@@ -88,6 +88,8 @@ public class DisplayCup : MonoBehaviour
         for (int i = 0; i < thumbnailData.FillCount; i++) {
             Sprite fillSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.FillForIndex(i), typeof(Sprite)) as Sprite;
             fills.Add(AddSprite(thumbIndex++, fillSprite, "fill" + (i + 1)));
+            // Hidden until Fill shows it, so slots the order does not use stay empty.
+            fills[fills.Count - 1].gameObject.SetActive(false);
         }
 
         Sprite fillTopSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.FillTopForIndex(0), typeof(Sprite)) as Sprite;

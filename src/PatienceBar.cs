@@ -26,7 +26,7 @@ public class PatienceBar : PatienceBarBase  {
     barSprite.color = color;
   }
 
-  public virtual void SetProgress(float percentage)
+  public override void SetProgress(float percentage)
   {
     Vector3 localScale = transform.localScale;
     // percentage is a fraction: 0.5 gives half the starting length. It isn't clamped here.

@@ -102,10 +102,13 @@ public class PotionMasterList : ScriptableObject {
                 }
             } else if(currentFill == 5) {
                 fillExtended.condiment = true;
+                prefFilterArray[currentFill] = 0;
             } else if(currentFill == 6) {
                 fillExtended.garnish = true;
+                prefFilterArray[currentFill] = 0;
             } else if(currentFill == 7) {
                 fillExtended.rune = true;
+                prefFilterArray[currentFill] = 0;
             }
         } 
         // Returns a null fill if the combined bits match no unlocked recipe.

@@ -240,7 +240,7 @@ public class ServingCup : MonoBehaviour, IDraggable, IDropDelegate
 
 	/// <summary>
 	/// Destroys every child of this transform, including any rune particle objects parented to it,
-	/// then forgets the fills.
+	/// then forgets the fills and the rune particles' renderers.
 	/// </summary>
 	private void Purge() {
 		Empty();
@@ -248,6 +248,7 @@ public class ServingCup : MonoBehaviour, IDraggable, IDropDelegate
 			Object.Destroy(childFill.gameObject);
 		}
 		fills.Clear();
+		runeEffects.Clear();
 	}
 
 	/// <summary>

@@ -98,7 +98,8 @@ public class WorkArea : MonoBehaviour, IDropDelegate {
         return StartCoroutine(PopRoutine());
     }
     /// <summary>
-    /// Destroys cups one at a time, one second apart, and ends at once on an empty table.
+    /// Destroys cups one at a time, one second apart, freeing each cup's slot, and ends at once on
+    /// an empty table.
     /// </summary>
     private IEnumerator PopRoutine()
     {
@@ -107,6 +108,7 @@ public class WorkArea : MonoBehaviour, IDropDelegate {
         {
             foreach(Cup cup in cups)
             {
+                isOccupied[freePositions.IndexOf(cup.transform.parent)] = false;
                 Destroy(cup.gameObject);
                 yield return new WaitForSeconds(1f);
             }

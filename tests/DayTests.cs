@@ -99,6 +99,9 @@ public class DayTests
         Assert.Equal(1, customer.CompareCups(red, empty));
         Assert.Equal(100, customer.CompareCups(red, orange));
         Assert.Equal(100, customer.CompareCups(red, new CupData(CupSize.Medium)));
+        CupData twoLayers = Cup(game, 1);
+        twoLayers.AddFill(game.FillForKey(1));
+        Assert.Equal(100, customer.CompareCups(red, twoLayers));
     }
 
     [Fact]
