@@ -39,8 +39,14 @@ public class LineFillRenderer : MonoBehaviour
 
     void CreateMesh(int nodes, float nodeSpacing)
     {
+        if (mesh != null) Destroy(mesh);
         mesh = new Mesh();
         meshFilter.mesh = mesh;
+
+        for (var i = 0; i < nodes; i++)
+        {
+            centers[i] = new Vector3(0, i * nodeSpacing, 0);
+        }
 
         var edges = nodes - 1;
         var vertices = new Vector3[nodes * 2];
@@ -88,8 +94,8 @@ public class LineFillRenderer : MonoBehaviour
 
     public void SetLength(float length)
     {
-        // Negative spacing grows the strip downward. Only the mesh is rebuilt here; centers keep
-        // the spacing set in Start, and UpdateMesh overwrites vertices from centers.
+        // Negative spacing grows the strip downward. CreateMesh respaces centers, which UpdateMesh
+        // then sways every frame.
         CreateMesh(nodeCount, -(length / nodeCount));
     }
 

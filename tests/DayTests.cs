@@ -49,6 +49,15 @@ public class DayTests
     }
 
     [Fact]
+    public void APouredStreamReachesDownToTheServingCup()
+    {
+        StartDay().Run("wait 6", "drag MixingCup0 Dispenser0", "wait 2", "drag WorkSpot0 DropPoint0", "wait 0.5");
+        Cup cup = Object.FindObjectsOfType<Cup>().Single(c => c.targetCup != null);
+        Mesh stream = cup.GetComponentInChildren<LineFillRenderer>().GetComponent<MeshFilter>().sharedMesh;
+        Assert.Equal(-0.9f * cup.targetCup.fillHeight, stream.vertices.Min(v => v.y), 3);
+    }
+
+    [Fact]
     public void TheDayEndsWithTheEvaluationCreditsItsTotalAndStartsTheNextDay()
     {
         Play play = StartDay();
