@@ -87,6 +87,12 @@ namespace Lanretor.AssetLoader
 				// bundle.
 				AssetLoader.Instance.LoadAssetBundle(placerItem.assetBundleName, OnAssetBundleLoad);
 			}
+
+			// With no targets no bundle calls back, so the end callback fires here.
+			if (targets.Count == 0 && endEvent != null)
+			{
+				endEvent();
+			}
 		}
 
 		protected void OnAssetBundleLoad(string bundlename)
@@ -107,8 +113,7 @@ namespace Lanretor.AssetLoader
 				placers.Clear();
 				assetTable.Remove(bundlename);
 
-				// The end callback fires only when every item has been placed; with an empty
-				// target list it never fires.
+				// The end callback fires only when every item has been placed.
 				if (count == 0 && endEvent != null)
 				{
 					endEvent();

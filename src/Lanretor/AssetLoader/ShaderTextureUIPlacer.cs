@@ -24,8 +24,12 @@ namespace Lanretor.AssetLoader
 				Graphic graphic = placerItem.target.GetComponent<Graphic>();
 				Texture2D texture = AssetLoader.Instance.ObjectForKey<Texture2D>(placerItem.assetName, typeof(Texture2D));
 
-				// The texture is set on whatever material the Graphic returns, so other graphics
-				// sharing that material may show the change too.
+				// A Graphic with no material of its own returns the shared default one, so it gets
+				// its own copy first; other graphics sharing an assigned material may show the change too.
+				if (graphic.material == graphic.defaultMaterial)
+				{
+					graphic.material = new Material(graphic.material);
+				}
 				graphic.material.SetTexture(placerItem.propertyName, texture);
 			}
 			else

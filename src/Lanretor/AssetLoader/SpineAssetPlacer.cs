@@ -43,9 +43,17 @@ namespace Lanretor.AssetLoader
 			if (placerItem.target != null)
 			{
 				Spine.Unity.SkeletonAnimation target = placerItem.target.GetComponent<Spine.Unity.SkeletonAnimation>();
-				// Clearing covers only SkeletonAnimation, and GetComponent is not null-checked,
-				// unlike in place.
-				target.skeletonDataAsset = null;
+				// As in place, either component may be absent, so each is checked and cleared separately.
+				if (target != null)
+				{
+					target.skeletonDataAsset = null;
+				}
+
+				Spine.Unity.SkeletonGraphic graphicTarget = placerItem.target.GetComponent<Spine.Unity.SkeletonGraphic>();
+				if (graphicTarget != null)
+				{
+					graphicTarget.skeletonDataAsset = null;
+				}
 			}
 			else
 			{
