@@ -76,6 +76,7 @@ public class AchievementsItem : EnhancedScrollerCellView
 
 	private GameObject burstPrefab;
 	private GameObject glowPrefab;
+	private Material iconMaterial;
 
 	private float burstScale = 60;
 	private float glowScale = 65;
@@ -162,6 +163,11 @@ public class AchievementsItem : EnhancedScrollerCellView
 		// material.
 		Material newMaterial = GameObject.Instantiate(icon.material);
 		newMaterial.SetFloat("_Progress", 0);
+		if (iconMaterial != null)
+		{
+			Destroy(iconMaterial);
+		}
+		iconMaterial = newMaterial;
 		icon.material = newMaterial;
 
 		titleOutline.enabled = false;

@@ -18,4 +18,9 @@ public class SpriteWaver : MonoBehaviour
         // clock.
         Spriter.material.SetFloat("_RunTime", time);
     }
+
+    void OnDestroy()
+    {
+        if (Spriter != null) Destroy(Spriter.material);
+    }
 }

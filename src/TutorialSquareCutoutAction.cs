@@ -48,9 +48,10 @@ public class TutorialSquareCutoutAction : TutorialAction {
     public override void LoadTutorialActionData(TutorialActionData data) {
         base.LoadTutorialActionData(data);
         
-        // The material is taken from the Image as assigned, so the bounds and feather written
-        // below apply to whatever material that Image shares.
-        cutoutMaterial = image.material;
+        // The Image gets its own copy of its material, so the bounds and feather written below
+        // change no other graphic that shares it.
+        cutoutMaterial = new Material(image.material);
+        image.material = cutoutMaterial;
 
         // Re-parented under the tutorial canvas and put first among its siblings, so it renders
         // behind the canvas's other children.
@@ -185,6 +186,7 @@ public class TutorialSquareCutoutAction : TutorialAction {
     /// Exits the tutorial action.
     /// </summary>
     public override void ExitTutorialAction() {
+        Destroy(cutoutMaterial);
         Destroy(this.gameObject);
     }
 
