@@ -55,7 +55,7 @@ public class AudioRandomizer : MonoBehaviour
 				{
 					trialReports = trialInterval;
 
-					UpdateStandings (i);
+					UpdateStandings (i + 1);
 
 					yield return null;
 				}
@@ -72,7 +72,7 @@ public class AudioRandomizer : MonoBehaviour
 			{
 				repeatReports = repeatInterval;
 
-				UpdateRepeats (k);
+				UpdateRepeats (k + 1);
 
 				yield return null;
 			}
@@ -100,7 +100,7 @@ public class AudioRandomizer : MonoBehaviour
 		for (int i = 0; i < toRandomize.Length; i++)
 		{
 			float count = repeatCounts [i];
-			float ratio = count / (float)repeats;
+			float ratio = (count / ((float)repeats * trialCount)) * 100;
 
 			Debug.Log (toRandomize [i] + " : " + count + " = " + ratio + "%");
 		}

@@ -132,6 +132,7 @@ public class BlurShaderPanel : MonoBehaviour {
         }else{
             SetProgress(image.color, offColor, 1f);
             SetBlur(currentBlur, offBlur, 1f);
+            image.enabled = false;
         }
     }
 

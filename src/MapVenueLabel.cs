@@ -81,9 +81,9 @@ public class MapVenueLabel : MonoBehaviour {
 		while (currentTime < duration) {
 			currentTime += Time.deltaTime;
 
-			// currentTime can pass duration on the last frame, so this value can briefly exceed
-			// newProgress before the final set.
-			SetProgress (oldProgress + (newProgress - oldProgress) * (currentTime / duration));
+			// currentTime can pass duration on the last frame, so it is held at duration and the
+			// value never passes newProgress.
+			SetProgress (oldProgress + (newProgress - oldProgress) * (Mathf.Min (currentTime, duration) / duration));
 
 			yield return null;
 		}

@@ -54,7 +54,7 @@ public class RandomGuestTester : MonoBehaviour
 
 			if (count % 100 == 0)
 			{
-				Debug.Log ("PRINTING: " + (float)count / (float)total + "%");
+				Debug.Log ("PRINTING: " + (float)(total - count) / (float)total * 100 + "%");
 				yield return null;
 			}
 		}

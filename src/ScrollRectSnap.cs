@@ -81,9 +81,8 @@ public class ScrollRectSnap : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
                 _positions.Add(pos);
             }
         }
-        // With a single active page this divides zero by zero; with _startingScreen 1 the start is
-        // always the first page.
-        _scroll_rect.horizontalNormalizedPosition = (float) (_startingScreen - 1) / (float) (_screens - 1);
+        // A single active page starts at 0; with _startingScreen 1 the start is always the first page.
+        _scroll_rect.horizontalNormalizedPosition = _screens > 1 ? (float) (_startingScreen - 1) / (float) (_screens - 1) : 0f;
         _containerSize = (int) _screensContainer.gameObject.GetComponent<RectTransform>().offsetMax.x;
 
         ChangeBulletsInfo(CurrentScreen());

@@ -78,11 +78,11 @@ public class ShopMoneyBar : MonoBehaviour, ICurrencyCallback
         // 1. Example: maxDigits 4, 2500000 coins shows "2m", 15000 shows "15k".
         if (coins >= Mathf.Pow(10, maxDigits) - 1 && maxDigits > 0)
         {
-            if (coins > 1000000)
+            if (coins >= 1000000)
             {
                 return ((int)(coins / 1000000)) + "m";
             }
-            else if (coins > 1000)
+            else if (coins >= 1000)
             {
                 return (coins / 1000) + "k";
             }

@@ -263,11 +263,14 @@ public class ShopUpgradePanel : MonoBehaviour
     private void DidLoadThumbBundle(string bundlename)
     {
         --assetsToLoad;
-        // Thumbs are only reloaded in group mode; a single item that was still loading keeps an
-        // empty sprite.
+        // A group reloads its rows; a single item just takes its now loaded thumb.
         if (assetsToLoad == 0 && this.itemGroup != null)
         {
             ReloadThumbs(this.itemGroup);
+        }
+        else if (assetsToLoad == 0 && this.item != null)
+        {
+            ratings.SetSpriteForIndex(AssetLoader.Instance.ObjectForKey<Sprite>(this.item.thumb.assetName, typeof(Sprite)), 0);
         }
     }
 

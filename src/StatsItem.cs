@@ -20,7 +20,7 @@ public class StatsItem : EnhancedScrollerCellView
         // are shown as given.
         if (data.localize)
         {
-            string key = "Statistics." + data.score.ToUpper();
+            string key = "Statistics." + data.score.ToUpperInvariant();
             scoreText.text = LanguageManager.Instance.GetTextValue(key);
         }
         else

@@ -163,7 +163,7 @@ public class StatsTracker  {
 		// so this comparison must run before that save.
 		if(DateTime.Now.DayOfYear == SessionData.Instance.lastSession.DayOfYear + 1) {
 			PlayerData.Instance.IncrementStat("STATS_CONSECUTIVE_DAYS", 1);
-		} else if(DateTime.Now.Day == 1 && SessionData.Instance.lastSession.DayOfYear >= 365) {
+		} else if(DateTime.Now.DayOfYear == 1 && SessionData.Instance.lastSession.DayOfYear >= 365) {
 			// New year
 			PlayerData.Instance.IncrementStat("STATS_CONSECUTIVE_DAYS", 1);
 		} else if(DateTime.Now.DayOfYear == SessionData.Instance.lastSession.DayOfYear) {

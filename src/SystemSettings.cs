@@ -37,9 +37,10 @@ public class SystemSettings : MonoBehaviour
 
     private void CalculateAssetSize()
     {
-        if (overrideSuffix.Length > 0 || overrideSuffix.Trim() != string.Empty)
+        if (overrideSuffix.Length > 0 && overrideSuffix.Trim() != string.Empty)
         {
             assetSuffix = overrideSuffix;
+            AssetSizeSuffix = overrideSuffix == "@1x" ? AssetSize.X1 : (overrideSuffix == "@2x" ? AssetSize.X2 : AssetSize.X4);
         }
         else
         {
