@@ -117,9 +117,14 @@ public class PlayerManager : MonoBehaviour {
 	public bool LoadPlayerData(){
 		if(File.Exists(Application.persistentDataPath + "/playerInfo.dat")){
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
-			_playerData = (PlayerData)bf.Deserialize(file);
-			file.Close();
+			using(FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open)){
+				try{
+					_playerData = (PlayerData)bf.Deserialize(file);
+				}catch(System.Runtime.Serialization.SerializationException){
+					// A cut-short or unreadable file counts as no save, so a new one is made.
+					return false;
+				}
+			}
 			_playerData.SaveFileMigration();
 			
 			return true;
@@ -130,9 +135,13 @@ public class PlayerManager : MonoBehaviour {
 	public bool LoadPhoneSettings(){
 		if(File.Exists(Application.persistentDataPath + "/phoneSettings.dat")){
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + "/phoneSettings.dat", FileMode.Open);
-			_phoneSettings = (PhoneSettings)bf.Deserialize(file);
-			file.Close();
+			using(FileStream file = File.Open(Application.persistentDataPath + "/phoneSettings.dat", FileMode.Open)){
+				try{
+					_phoneSettings = (PhoneSettings)bf.Deserialize(file);
+				}catch(System.Runtime.Serialization.SerializationException){
+					return false;
+				}
+			}
 			
 			UpdatePhoneSettings();
 			return true;
@@ -143,9 +152,13 @@ public class PlayerManager : MonoBehaviour {
 	public bool LoadShopData(){
 		if(File.Exists(Application.persistentDataPath + "/shopDisplayData.dat")){
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + "/shopDisplayData.dat", FileMode.Open);
-            _shopDisplayData = (ShopDisplayData)bf.Deserialize(file);
-			file.Close();
+			using(FileStream file = File.Open(Application.persistentDataPath + "/shopDisplayData.dat", FileMode.Open)){
+				try{
+					_shopDisplayData = (ShopDisplayData)bf.Deserialize(file);
+				}catch(System.Runtime.Serialization.SerializationException){
+					return false;
+				}
+			}
 			return true;
 		}
 		return false;
@@ -154,9 +167,13 @@ public class PlayerManager : MonoBehaviour {
 	public bool LoadSessionData(){
 		if(File.Exists(Application.persistentDataPath + "/sessionData.dat")){
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Open(Application.persistentDataPath + "/sessionData.dat", FileMode.Open);
-            _sessionData = (SessionData)bf.Deserialize(file);
-			file.Close();
+			using(FileStream file = File.Open(Application.persistentDataPath + "/sessionData.dat", FileMode.Open)){
+				try{
+					_sessionData = (SessionData)bf.Deserialize(file);
+				}catch(System.Runtime.Serialization.SerializationException){
+					return false;
+				}
+			}
 			return true;
 		}
 		return false;
@@ -165,21 +182,22 @@ public class PlayerManager : MonoBehaviour {
 	public void ClearSaveData(){
 		if(File.Exists(Application.persistentDataPath + "/playerInfo.dat")){
 			File.Delete(Application.persistentDataPath + "/playerInfo.dat");
-			_playerData = new PlayerData();
 		}
+		// The data in memory is reset too, whether or not it was ever written.
+		_playerData = new PlayerData();
 		if(File.Exists(Application.persistentDataPath + "/shopDisplayData.dat")){
 			File.Delete(Application.persistentDataPath + "/shopDisplayData.dat");
-			_shopDisplayData = new ShopDisplayData();
 		}
+		_shopDisplayData = new ShopDisplayData();
 		if(File.Exists(Application.persistentDataPath + "/sessionData.dat")){
 			File.Delete(Application.persistentDataPath + "/sessionData.dat");
-			_sessionData = new SessionData();
 		}
+		_sessionData = new SessionData();
 		if(File.Exists(Application.persistentDataPath + "/phoneSettings.dat")){
 			File.Delete(Application.persistentDataPath + "/phoneSettings.dat");
-			_phoneSettings = new PhoneSettings();
-            UpdatePhoneSettings();
 		}
+		_phoneSettings = new PhoneSettings();
+        UpdatePhoneSettings();
 		Singleton<LocalizationManager>.Instance.RefreshLanguage();
 	}
     

@@ -35,6 +35,18 @@ public class BootTests
         string screen = new Play(first.SaveFolder).Run("wait 5", "look");
         Assert.Contains("textUI: Finished Days: 2", screen);
     }
+
+    [Fact]
+    public void ASaveCutShortByACrashStartsAFreshGame()
+    {
+        Play first = new Play();
+        first.Run("wait 5", "press MainMenuFrame.DidPressDayPlus", "press MainMenuFrame.Save", "quit");
+        string file = Path.Combine(first.SaveFolder, "playerInfo.dat");
+        byte[] data = File.ReadAllBytes(file);
+        File.WriteAllBytes(file, data[..(data.Length / 2)]);
+
+        Assert.Contains("textUI: Finished Days: 0", new Play(first.SaveFolder).Run("wait 5", "look"));
+    }
 }
 
 public class ScriptTests
