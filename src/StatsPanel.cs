@@ -81,8 +81,14 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate
 		}
 		dropdown.options = optionDataList;
 
-		// Setting the value can fire VenueSelectionChanged, which rebuilds the graph and list.
-		dropdown.value = currentVenueSelection + 1;
+		// Setting the value fires VenueSelectionChanged, which rebuilds the graph and list, only when
+		// it changes; the same value rebuilds them here.
+		if (dropdown.value == currentVenueSelection + 1){
+			VenueSelectionChanged(dropdown.value);
+		}
+		else{
+			dropdown.value = currentVenueSelection + 1;
+		}
 	}
 
 	#endregion Lifecycle
@@ -208,8 +214,9 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate
 				result = (PlayerData.Instance.GetStatInt(venueKeySuffix + stat.key)).ToString();
 			}
 
-			// Empty and zero stats are left out of the list. A float such as "0.5" is still shown.
-			if (result != string.Empty && result != "0")
+			// Empty and zero stats (a zero time too) are left out of the list. A float such as "0.5"
+			// is still shown.
+			if (result != string.Empty && result != "0" && result != "00:00")
 			{
                 statsDataList.Add(new StatsData(stat.label, result, isString));
 			}

@@ -50,6 +50,16 @@ public class AchievementsTests
     }
 
     [Fact]
+    public void TheStatsFrameOpenedOnAllVenuesShowsTheirTotalsAtOnce()
+    {
+        Play play = new Play();
+        play.Run(DayThenMap);
+        string all = play.Run("press PPFrameManager.ShowVenue 0", "wait 2", "press VenueFrame.DidPressStats -1", "wait 2", "look");
+        Assert.Contains("StatName: Days Completed", all);
+        Assert.Contains("BarDay: Day 3", all);
+    }
+
+    [Fact]
     public void ADaysEndReportsAchievementsTheVenuesScoreAndEventsToThePlatform()
     {
         Social.ReportedProgress.Clear();
