@@ -13,8 +13,11 @@ public class GameFrameLoader : FrameLoader {
         List<string> extraBundles = Bribedex.Singleton<GameManager>.Instance.AssetsToLoad();
         List<string> upgradeBundles = UpgradeManager.Instance.AssetsToLoad();
         // Counts all three lists before the first request, so completion fires only after the last
-        // bundle from any list. If all three lists are empty, didLoad is never called.
+        // bundle from any list. If all three lists are empty, didLoad is called at once.
         count = upgradeBundles.Count + extraBundles.Count + assetsToLoad.Count;
+        if (count == 0) {
+            loader(this);
+        }
         foreach (string bundleName in assetsToLoad) {
             AssetLoader.Instance.LoadAssetBundle(bundleName, DidLoadBundle);
         }
