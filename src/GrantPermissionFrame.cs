@@ -43,8 +43,8 @@ public class GrantPermissionFrame : ScalingFrame
 
 		okayButtonText.text = LanguageManager.Instance.GetTextValue("PermissionRequest.Okay");
 
-		// When Android will not show the rationale, the deny button is shown at once, the same as
-		// after a refused prompt.
+		// When Android will not show the rationale, the deny button is shown at once. Android gives
+		// no rationale before the first prompt either, so this alone doesn't count as a refusal.
 		if (!NoodlePermissionGranter.CanShowRationale (writeStoragePermission)) {
 			//Show deny button layout
 			ShowDenyButton();
@@ -68,7 +68,8 @@ public class GrantPermissionFrame : ScalingFrame
 			Bribedex.Singleton<EventManager>.Instance.TriggerEvent(new PermissionGrantedEvent());
 		}
 		else {
-			if (NoodlePermissionGranter.CanShowRationale (writeStoragePermission)) 
+			// Until the prompt has been refused here, okay asks for the permission.
+			if (!nativeDenyIsPressed || NoodlePermissionGranter.CanShowRationale (writeStoragePermission)) 
 			{
 				NoodlePermissionGranter.GrantPermission (writeStoragePermission);
 			} 
@@ -125,6 +126,7 @@ public class GrantPermissionFrame : ScalingFrame
 		else 
 		{
 			// On refusal the frame switches to the second message and the two-button layout.
+			nativeDenyIsPressed = true;
 			firstMessage.gameObject.SetActive (false);
 			secondMessage.gameObject.SetActive (true);
 			ShowDenyButton ();
@@ -133,9 +135,6 @@ public class GrantPermissionFrame : ScalingFrame
 
 	public void ShowDenyButton()
 	{
-		// This flag is set whenever the deny layout is shown, which makes a later back press count
-		// as a permanent deny.
-		nativeDenyIsPressed = true;
 		denyButton.SetActive (true);
 		// Two buttons need tighter spacing and no side padding; Start uses 80 for the
 		// single-button layout.

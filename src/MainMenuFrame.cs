@@ -133,7 +133,8 @@ public class MainMenuFrame : ScalingFrame
     {
         if (Application.platform == RuntimePlatform.Android
             && !NoodlePermissionGranter.CheckPermission(NoodlePermissionGranter.NoodleAndroidPermission.WRITE_EXTERNAL_STORAGE)
-            && !PhoneSettings.Instance.permissionPermanentlyDenied)
+            && !PhoneSettings.Instance.permissionPermanentlyDenied
+            && !skipPermissionForNow)
         {
             permissionRedirect = "facebook";
             PPFrameManager.Instance.ShowGrantPermissions();

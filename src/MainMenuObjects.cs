@@ -37,6 +37,8 @@ public class MainMenuObjects : MonoBehaviour, IFrameLoad {
         string cname = LanguageManager.Instance.GetTextValue("MainMenu.GameTitle");
         // The banner is shown only when the localized title differs from this exact string.
         bool gameLive = (cname != "Potion Punch");
+        // Kept for ShowLogo, which shows the banner again after HideLogo.
+        showBanner = gameLive;
 
         bannerText.text = cname;
         bannerAnimator.SetBool("Show", gameLive);
@@ -46,6 +48,7 @@ public class MainMenuObjects : MonoBehaviour, IFrameLoad {
     {
         string cname = languageManager.GetTextValue("MainMenu.GameTitle");
         bool gameLive = (cname != "Potion Punch");
+        showBanner = gameLive;
 
         // Language changes update the banner only while the logo is on screen. Otherwise ShowLogo
         // decides when to show it.
