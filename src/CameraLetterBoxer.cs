@@ -36,8 +36,9 @@ public class CameraLetterBoxer : MonoBehaviour {
 			scaledScreenSize = new Vector2 (adjustedScreenSize.y*scaleRange.y, adjustedScreenSize.y);
 			// Make sure camera is centered into available space
 			float leftOffset = (1f - scaleWidth) * 0.5f;
-            // Viewport rect limiting the camera to the supported area.
-            Rect tempRect = new Rect (leftOffset, 0, scaleWidth, 1);
+            // Viewport rect limiting the camera to the supported area, along the longer side
+            // (the height in portrait).
+            Rect tempRect = Screen.width > Screen.height ? new Rect (leftOffset, 0, scaleWidth, 1) : new Rect (0, leftOffset, 1, scaleWidth);
 			// Adjust viewport
 			SetCameraViewPortRect (tempRect);
 		}

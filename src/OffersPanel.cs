@@ -49,9 +49,8 @@ public class OffersPanel : MonoBehaviour, IModal
 	public void SetType(InAppType type){
 		this.type = type;
 		Vector2 size = layoutGroup.cellSize;
-		// Sizes cells so three columns fit the grid width, less half the horizontal spacing per
-		// cell.
-		size.x = ((RectTransform)this.layoutGroup.transform).rect.width/3f - layoutGroup.spacing.x/2f;
+		// Sizes cells so three columns and the two gaps between them fit the grid width.
+		size.x = ((RectTransform)this.layoutGroup.transform).rect.width/3f - layoutGroup.spacing.x*2f/3f;
 		layoutGroup.cellSize = size;
 		LoadItems ();
 	}

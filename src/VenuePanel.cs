@@ -181,6 +181,7 @@ public class VenuePanel : MonoBehaviour
 			//Set venue highscore
 			highScoreText.text = Constants.FormattedCoins(PlayerData.Instance.GetStatInt("VENUE" + venueData.index + "_STATS_HIGHEST_EARNINGS"));
 
+			upgradeButton.interactable = true;
 			SetButtonsInteractable(true);
 		}
         else
