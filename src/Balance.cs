@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -141,7 +142,7 @@ public class Balance
         foreach (DictionaryEntry entry in table)
         {
             if (entry.Value.GetType() == typeof(float))
-                conversion += entry.Key + "=" + entry.Value + "f" + "|";
+                conversion += entry.Key + "=" + ((float)entry.Value).ToString(CultureInfo.InvariantCulture) + "f" + "|";
             else
                 conversion += entry.Key + "=" + entry.Value + "|";
         }
@@ -168,7 +169,7 @@ public class Balance
                 if (numeric)
                 {
                     if (subTokens[1].EndsWith("f"))
-                        conversion.Add(subTokens[0], float.Parse(subTokens[1].Remove(subTokens[1].Length - 1)));
+                        conversion.Add(subTokens[0], float.Parse(subTokens[1].Remove(subTokens[1].Length - 1), CultureInfo.InvariantCulture));
                     else
                         conversion.Add(subTokens[0], int.Parse(subTokens[1]));
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -189,8 +190,8 @@ public class PlayfabManager : Singleton<PlayfabManager>
         // without it.
         if(result.Data.ContainsKey("CurrentCoins")){
             PlayfabSaveData saveData = new PlayfabSaveData();
-            saveData.currentCoins = float.Parse(result.Data["CurrentCoins"].Value);
-            saveData.timestamp = DateTime.Parse(result.Data["Timestamp"].Value);
+            saveData.currentCoins = float.Parse(result.Data["CurrentCoins"].Value, CultureInfo.InvariantCulture);
+            saveData.timestamp = DateTime.Parse(result.Data["Timestamp"].Value, CultureInfo.InvariantCulture);
             saveData.values = Balance.ConvertStringToHashtable(result.Data["Values"].Value, true);
             saveData.stringValues = Balance.ConvertStringToHashtable(result.Data["StringValues"].Value, false);
             saveData.shopValues = Balance.ConvertStringToHashtable(result.Data["ShopValues"].Value, true);
@@ -273,8 +274,8 @@ public class PlayfabManager : Singleton<PlayfabManager>
 
         if(result.Data.ContainsKey("CurrentCoins")){
             PlayfabSaveData saveData = new PlayfabSaveData();
-            saveData.currentCoins = float.Parse(result.Data["CurrentCoins"].Value);
-            saveData.timestamp = DateTime.Parse(result.Data["Timestamp"].Value);
+            saveData.currentCoins = float.Parse(result.Data["CurrentCoins"].Value, CultureInfo.InvariantCulture);
+            saveData.timestamp = DateTime.Parse(result.Data["Timestamp"].Value, CultureInfo.InvariantCulture);
             saveData.values = Balance.ConvertStringToHashtable(result.Data["Values"].Value, true);
             saveData.stringValues = Balance.ConvertStringToHashtable(result.Data["StringValues"].Value, false);
             saveData.shopValues = Balance.ConvertStringToHashtable(result.Data["ShopValues"].Value, true);
@@ -313,10 +314,10 @@ public class PlayfabManager : Singleton<PlayfabManager>
     {
         if(playfabId != string.Empty && PlayerData.Instance.GetStringValueForKey("FACEBOOK_ID") != string.Empty){
             Dictionary<string, string> data = new Dictionary<string, string>();
-            data.Add("CurrentCoins", PlayerData.Instance.CurrentCoins.ToString());
-            // The timestamp is written with the default DateTime format and read back with
-            // DateTime.Parse, so both ends must use the same culture.
-            data.Add("Timestamp", PlayerData.Instance.GetTimestamp().ToString());
+            // Numbers and the timestamp are written and read in the invariant culture, so devices
+            // with different date or decimal formats read each other's saves.
+            data.Add("CurrentCoins", PlayerData.Instance.CurrentCoins.ToString(CultureInfo.InvariantCulture));
+            data.Add("Timestamp", PlayerData.Instance.GetTimestamp().ToString(CultureInfo.InvariantCulture));
             data.Add("Values", Balance.ConvertHashtableToString(PlayerData.Instance.GetValues()));
             data.Add("StringValues", Balance.ConvertHashtableToString(PlayerData.Instance.GetStringValues()));
             data.Add("ShopValues", Balance.ConvertHashtableToString(ShopDisplayData.Instance.shownItems));

@@ -118,6 +118,28 @@ public class FacebookTests
     }
 
     [Fact]
+    public void ASaveUploadedOnADeviceWithAnotherDateFormatIsTaken()
+    {
+        WithSharedServer(() => {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try {
+                Play first = new Play();
+                first.Run("wait 5");
+                Connect(first);
+                first.Run("press GetSaveFrame.ButtonConfirm", "press MainMenuFrame.DidPressDayPlus", "press MainMenuFrame.Save", "quit");
+            } finally {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+
+            Play second = new Play();
+            second.Run("wait 5");
+            Assert.Contains("Message: Your café is up to date.", Connect(second));
+            Assert.Contains("textUI: Finished Days: 1", second.Run("press GetSaveFrame.ButtonConfirm", "wait 1", "look"));
+        });
+    }
+
+    [Fact]
     public void TheCloudSaveIsTakenAfterTheShopWasOpened()
     {
         WithSharedServer(() => {
