@@ -232,15 +232,10 @@ public class DailyRewardCompleteFrame : ScalingFrame
     }
 
     /// <summary>
-    /// Only a watched ad (success) grants the prize a second time.
+    /// The success flag is not checked; any callback grants the prize a second time.
     /// </summary>
     public void WatchAdSuccess(bool success)
     {
-        if (!success)
-        {
-            return;
-        }
-
         watchVideoButton.SetActive(false);
         getRewardsButton.SetActive(true);
 
