@@ -80,10 +80,10 @@ public class GoogleQuestRewardFrame : ScalingFrame
         PPFrameManager.Instance.HideCurrent();
         // The frame one below the top is shown again after this one hides.
         PPFrameManager.Instance.FrameFromTop(1).Show();
-        GameObject bluePanel = GameObject.FindGameObjectWithTag("BlurBackground");
-        if (bluePanel != null && bluePanel.GetComponent<BlurShaderPanel>() != null)
+        GameObject blurPanel = GameObject.FindGameObjectWithTag("BlurBackground");
+        if (blurPanel != null && blurPanel.GetComponent<BlurShaderPanel>() != null)
         {
-            bluePanel.GetComponent<BlurShaderPanel>().HideBlur();
+            blurPanel.GetComponent<BlurShaderPanel>().HideBlur();
         }
     }
 }
