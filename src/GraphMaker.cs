@@ -110,7 +110,7 @@ public class GraphMaker : MonoBehaviour
       }
 
       barTransform.sizeDelta = new Vector2(barTransform.rect.width, bar.height);
-      bar.amount.text = FormatLargeValue((int)(bar.value));
+      bar.amount.text = FormatLargeValue(bar.value);
    }
 
    public string FormatLargeValue(int value)
