@@ -185,42 +185,42 @@ public class Dispenser : DraggableContainer, IGenericButtonDelegate, IRefillable
     void LoadTapAsset(string bundlename)
     {
         TapAssetPair tapPair = detail.tapAssets.pairs[posIndex];
-        tapUp = AssetLoader.Instance.ObjectForKey<Sprite>(tapPair.upSprite, typeof(Sprite)) as Sprite;
-        tapDown = AssetLoader.Instance.ObjectForKey<Sprite>(tapPair.downSprite, typeof(Sprite)) as Sprite;
+        tapUp = AssetLoader.Instance.ObjectForKey<Sprite>(tapPair.upSprite, typeof(Sprite));
+        tapDown = AssetLoader.Instance.ObjectForKey<Sprite>(tapPair.downSprite, typeof(Sprite));
         tapSprite.sprite = tapUp;
     }
 
     void LoadDispenserAssets(string bundlename)
     {
         if (detail.dispenserAssets.frontSprite != null) {
-            frontSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.frontSprite, typeof(Sprite)) as Sprite;
+            frontSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.frontSprite, typeof(Sprite));
         }
 
-        backSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.backSprite, typeof(Sprite)) as Sprite;
+        backSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.backSprite, typeof(Sprite));
 
         // Hashtable.Add throws on a duplicate key, so these tables must be new. SetDispenserDetail
         // recreates them before it loads.
         spriteTable.Add(FillLevel.Full,
-                        AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.fullSprite, typeof(Sprite)) as Sprite);
+                        AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.fullSprite, typeof(Sprite)));
 
         spriteTable.Add(FillLevel.Half,
-                        AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.halfSprite, typeof(Sprite)) as Sprite);
+                        AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.halfSprite, typeof(Sprite)));
 
         spriteTable.Add(FillLevel.NearEmpty,
-                        AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.nearEmptySprite, typeof(Sprite)) as Sprite);
+                        AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.nearEmptySprite, typeof(Sprite)));
 
         // The full top sprite is optional. With no Full entry, UpdateFillGraphic reuses the body
         // sprite for the top.
         if (detail.dispenserAssets.fullSpriteTop != null) {
             spriteTopTable.Add(FillLevel.Full,
-            AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.fullSpriteTop, typeof(Sprite)) as Sprite);
+            AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.fullSpriteTop, typeof(Sprite)));
         }
 
         spriteTopTable.Add(FillLevel.Half,
-            AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.halfSpriteTop, typeof(Sprite)) as Sprite);
+            AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.halfSpriteTop, typeof(Sprite)));
 
         spriteTopTable.Add(FillLevel.NearEmpty,
-            AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.nearEmptySpriteTop, typeof(Sprite)) as Sprite);
+            AssetLoader.Instance.ObjectForKey<Sprite>(detail.dispenserAssets.nearEmptySpriteTop, typeof(Sprite)));
 
         ParticleAssetPlacer placer = GetComponent<ParticleAssetPlacer>();
         if (placer) {

@@ -82,27 +82,27 @@ public class DisplayCup : MonoBehaviour
         cupScale = thumbnailData.assetScale;
         int thumbIndex = 4;
 
-        Sprite backSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.backSprite, typeof(Sprite)) as Sprite;
+        Sprite backSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.backSprite, typeof(Sprite));
         AddSprite(thumbIndex++, backSprite, "back");
 
         for (int i = 0; i < thumbnailData.FillCount; i++) {
-            Sprite fillSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.FillForIndex(i), typeof(Sprite)) as Sprite;
+            Sprite fillSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.FillForIndex(i), typeof(Sprite));
             fills.Add(AddSprite(thumbIndex++, fillSprite, "fill" + (i + 1)));
             // Hidden until Fill shows it, so slots the order does not use stay empty.
             fills[fills.Count - 1].gameObject.SetActive(false);
         }
 
-        Sprite fillTopSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.FillTopForIndex(0), typeof(Sprite)) as Sprite;
+        Sprite fillTopSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.FillTopForIndex(0), typeof(Sprite));
         // The fill top shares the level of the next divider, because thumbIndex is not incremented
         // here.
         fillTop = AddSprite(thumbIndex, fillTopSprite, "fillTops");
 
         for (int i = 1; i < thumbnailData.FillCount; i++) {
-            Sprite dividerSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.DividerForIndex(i - 1), typeof(Sprite)) as Sprite;
+            Sprite dividerSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.DividerForIndex(i - 1), typeof(Sprite));
             dividers.Add(AddSprite(thumbIndex++, dividerSprite, "divider" + (i + 1)));
         }
 
-        Sprite frontSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.frontSprite, typeof(Sprite)) as Sprite;
+        Sprite frontSprite = AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailData.frontSprite, typeof(Sprite));
         AddSprite(20, frontSprite, "front");
 
         layoutElement.preferredHeight = (thumbnailData.cupThumbHeight);
@@ -191,7 +191,7 @@ public class DisplayCup : MonoBehaviour
     void AddOn(AddOnData data)
     {
         string key = thumbnailData.AddOnKeyForIndex(data.index);
-        Sprite thumbnail = AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite)) as Sprite;
+        Sprite thumbnail = AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite));
 
         int orderValue = 21;
 
@@ -206,7 +206,7 @@ public class DisplayCup : MonoBehaviour
     void Rune(RuneData data)
     {
         string key = thumbnailData.RuneKeyForIndex(data.Index);
-        Sprite thumbnail = AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite)) as Sprite;
+        Sprite thumbnail = AssetLoader.Instance.ObjectForKey<Sprite>(key, typeof(Sprite));
 
         int orderValue = 2;
 
