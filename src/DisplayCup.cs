@@ -69,8 +69,8 @@ public class DisplayCup : MonoBehaviour
         foreach (AddOnData addOnData in data.addOns) {
             AddOn(addOnData);
         }
-        foreach (RuneData data1 in data.runes) {
-            Rune(data1);
+        foreach (RuneData runeData in data.runes) {
+            Rune(runeData);
         }
 
         Debug.Log("--------");
