@@ -198,7 +198,7 @@ public class DisplayCup : MonoBehaviour
         // reorder based on shader sorting
         orderValue += GameManager.Instance.GetAddOnZOrder(data.key);
 
-        Image image = AddSprite(orderValue, thumbnail, "addon" + data.key);
+        AddSprite(orderValue, thumbnail, "addon" + data.key);
 
     }
 
@@ -210,7 +210,7 @@ public class DisplayCup : MonoBehaviour
 
         int orderValue = 2;
 
-        Image image = AddSprite(orderValue, thumbnail, "rune" + data.Key);
+        AddSprite(orderValue, thumbnail, "rune" + data.Key);
     }
 
 }
