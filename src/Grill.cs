@@ -36,9 +36,9 @@ public class Grill : MonoBehaviour, IFrameLoad{
 			sr.sortingOrder = 62;
 		}
 		
-		foreach(ParticleSystem sr in particles){
-			ParticleSystemRenderer ps = sr.GetComponent<ParticleSystemRenderer>();
-			ps.sortingOrder = 64;
+		foreach(ParticleSystem particle in particles){
+			ParticleSystemRenderer particleRenderer = particle.GetComponent<ParticleSystemRenderer>();
+			particleRenderer.sortingOrder = 64;
 		}
 	}
 	
@@ -55,9 +55,9 @@ public class Grill : MonoBehaviour, IFrameLoad{
 	}
 	
 	private void LoadCoalAsset(string str){
-		int assets = Mathf.Min(coalSprites.Length, burningSprites.Length);
+		int coalCount = Mathf.Min(coalSprites.Length, burningSprites.Length);
 			
-		for(int i=0; i<assets; i++){
+		for(int i=0; i<coalCount; i++){
 			coalSprites[i].sprite = AssetLoader.Instance.ObjectForKey<Sprite>(grillAsset.GetCoalAsset().normalCoalAssetName[2 - (i/2)], typeof(Sprite));
 			burningSprites[i].sprite = AssetLoader.Instance.ObjectForKey<Sprite>(grillAsset.GetCoalAsset().burningCoalAssetName[2 - (i/2)], typeof(Sprite));
 		}
