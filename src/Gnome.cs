@@ -186,11 +186,11 @@ public class Gnome : MonoBehaviour
     /// Utility function to set the alpha of a spriterenderer.
     /// </summary>
     /// <param name="spriter">Spriterenderer to change color of.</param>
-    /// <param name="newColor">Float value between 0 and 1 to use as alpha.</param>
-    private void SetColorAlpha(SpriteRenderer spriter, float newColor)
+    /// <param name="alpha">Float value between 0 and 1 to use as alpha.</param>
+    private void SetColorAlpha(SpriteRenderer spriter, float alpha)
     {
         Color temp = spriter.color;
-        temp.a = newColor;
+        temp.a = alpha;
         spriter.color = temp;
     }
     // Use this for initialization
