@@ -1333,9 +1333,9 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 		}
 		else if(tutorialEvent.eventKey == "ActivateTouchAction")
 		{
-			string isPaused = tutorialEvent.table.GetValueForKey("IsActive");
+			string isActive = tutorialEvent.table.GetValueForKey("IsActive");
 			bool shouldActivate = false;
-			bool.TryParse(isPaused,out shouldActivate);
+			bool.TryParse(isActive,out shouldActivate);
 
 			TouchManager.SetTouchEnabled(shouldActivate);
 
