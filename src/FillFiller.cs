@@ -37,7 +37,6 @@ public class FillFiller : MonoBehaviour
 
     void OnValidate()
     {
-        float percent = this.percent;
         for (int i = 0; i < fillers.Length; i++)
         {
             fillers[i].DrawPercent(percent);
