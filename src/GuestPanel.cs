@@ -265,17 +265,17 @@ public class GuestPanel : BuyingPanel, IEnhancedScrollerDelegate
 	}
 		
 
-	public void SelectGuestItem(GuestItem selectedItem) {
-		int level = GetLevel (selectedItem.shopData.key);
+	public void SelectGuestItem(GuestItem item) {
+		int level = GetLevel (item.shopData.key);
 
 		// A guest that can't be bought is still shown once the player owns it at level 1 or above;
 		// otherwise it shows as unknown and locked behind the gacha.
-		if (selectedItem.shopData.canBeBought || (!selectedItem.shopData.canBeBought && level > 0)) {
-			bannerText.text = selectedItem.shopData.nameKey;
+		if (item.shopData.canBeBought || (!item.shopData.canBeBought && level > 0)) {
+			bannerText.text = item.shopData.nameKey;
 			gachaLockedObject.SetActive (false);
 			currency.gameObject.SetActive (true);
 			// Level 100 is treated as the cap: no price is shown and the button is disabled.
-			if (selectedItem.guestLevel >= 100) {
+			if (item.guestLevel >= 100) {
 				if (!permaLockButton) {
 					currency.button.interactable = false;
 				}
@@ -286,7 +286,7 @@ public class GuestPanel : BuyingPanel, IEnhancedScrollerDelegate
 					currency.button.interactable = true;
 				}
 				// Price depends on the current level, so it is the cost of the next level.
-				CurrencyCost cost = selectedItem.shopData.guestPriceTier.CostForLevel (level);
+				CurrencyCost cost = item.shopData.guestPriceTier.CostForLevel (level);
 				currency.SetPrice (cost);
 			}
 		} else {
