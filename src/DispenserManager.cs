@@ -139,7 +139,7 @@ public class DispenserManager : MonoBehaviour, IFrameLoad
 
     void AddDispenser(string dispenserKey, int posIndex)
     {
-        GameObject newObject = Instantiate(dispenserPrefab) as GameObject;
+        GameObject newObject = Instantiate(dispenserPrefab);
         Dispenser dispenser = newObject.GetComponent<Dispenser>();
 
         dispenser.posIndex = posIndex;

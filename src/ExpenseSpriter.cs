@@ -42,7 +42,7 @@ public class ExpenseSpriter : MonoBehaviour {
                 Debug.Log("EXPENSE: " + text);
                 return;
             }
-            expense = Instantiate(expensePrefab) as GameObject;
+            expense = Instantiate(expensePrefab);
             expense.transform.SetParent(container != null ? container : transform);
         }
 
