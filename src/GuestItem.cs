@@ -55,7 +55,7 @@ public class GuestItem : EnhancedScrollerCellView, IScrollItem
 			portrait.SetAssetColor(Color.white);
 
 			portrait.EnablePanelLabel(true);
-			if (level >= 100)
+			if (level >= Balance.guestMaxLevel)
 			{
 				string maxLevelString = LanguageManager.Instance.GetTextValue("GuestUI.Max_Level");
 				portrait.SetLabelText(maxLevelString);

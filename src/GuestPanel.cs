@@ -275,7 +275,7 @@ public class GuestPanel : BuyingPanel, IEnhancedScrollerDelegate
 			gachaLockedObject.SetActive (false);
 			currency.gameObject.SetActive (true);
 			// Level 100 is treated as the cap: no price is shown and the button is disabled.
-			if (item.guestLevel >= 100) {
+			if (item.guestLevel >= Balance.guestMaxLevel) {
 				if (!permaLockButton) {
 					currency.button.interactable = false;
 				}
