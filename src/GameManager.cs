@@ -391,7 +391,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 
 		for(int i = 0; i < orderCount; i++)
 		{
-			if(snackList.AreSnacksLocked() || UnityEngine.Random.Range(0f,1f) < 0.8f) //Snacks are mandatory until they are unlocked
+			if(snackList.AreSnacksLocked() || UnityEngine.Random.Range(0f,1f) < Balance.drinkOrderChance) //Snacks are mandatory until they are unlocked
 			{
 				// At most two drink orders are made per customer. Further slots that pick a drink
 				// become snacks, or are dropped while snacks are locked.
@@ -413,7 +413,7 @@ public class GameManager : Singleton<GameManager>, IFrameLoad, IFrameDelegate
 
 		// The booster is added on top of the orderCount orders, with a 30% chance when boosters
 		// are available.
-		if(boosterList.AreBoostersAvailable() && UnityEngine.Random.Range(0f,1f) < 0.3f)
+		if(boosterList.AreBoostersAvailable() && UnityEngine.Random.Range(0f,1f) < Balance.boosterOrderChance)
 		{
 			newOrderList.Add(GenerateBoosterOrder());
 		}
