@@ -44,7 +44,7 @@ public class Grill : MonoBehaviour, IFrameLoad{
 	
 	private Coroutine emberRoutine;
 	
-	private void LoadGrillAsset(string str){
+	private void LoadGrillAsset(string bundlename){
 		grillSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(currentAsset.grillAssetName, typeof(Sprite));
 		grateSprite.sprite = AssetLoader.Instance.ObjectForKey<Sprite>(currentAsset.grateAssetName, typeof(Sprite));
 		
@@ -54,7 +54,7 @@ public class Grill : MonoBehaviour, IFrameLoad{
 		}
 	}
 	
-	private void LoadCoalAsset(string str){
+	private void LoadCoalAsset(string bundlename){
 		int coalCount = Mathf.Min(coalSprites.Length, burningSprites.Length);
 			
 		for(int i=0; i<coalCount; i++){
