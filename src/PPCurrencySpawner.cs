@@ -96,7 +96,7 @@ public class PPCurrencySpawner : CurrencySpawner
 
   public virtual void SpawnItem(Vector3 position, float startAmount, CurrencyValueCount cvc, CurrencyType type, float spawnScale=1f)
   {
-    string itemItem = string.Empty;
+    string itemName = string.Empty;
     Vector3 targetPosition;
     ICurrencyCallback callback;
 
@@ -104,7 +104,7 @@ public class PPCurrencySpawner : CurrencySpawner
     // exist.
     if(type == CurrencyType.Ruby)
     {
-      itemItem = "ruby";
+      itemName = "ruby";
       GameObject target = GameObject.FindWithTag("RubyTarget");
       targetPosition = target.transform.position;
 
@@ -112,7 +112,7 @@ public class PPCurrencySpawner : CurrencySpawner
     }
     else if(type == CurrencyType.Sapphire)
     {
-      itemItem = "sapphire";
+      itemName = "sapphire";
       GameObject target = GameObject.FindWithTag("SapphireTarget");
       targetPosition = target.transform.position;
 
@@ -120,14 +120,14 @@ public class PPCurrencySpawner : CurrencySpawner
     }
     else
     {
-      itemItem = "coin";
+      itemName = "coin";
       GameObject target = GameObject.FindWithTag("CoinTarget");
       targetPosition = target.transform.position;
 
       callback = CoinFrame.GetComponent<CoinFrame>().coinsBar;
     }
 
-    CurrencyBurstData data = new CurrencyBurstData(itemItem, cvc);
+    CurrencyBurstData data = new CurrencyBurstData(itemName, cvc);
     data.callback = callback;
     data.startAmount = startAmount;
     data.spawnScale = spawnScale;
@@ -150,7 +150,7 @@ public class PPCurrencySpawner : CurrencySpawner
     }
   }
 
-  void DidLoad(LoadingBeginStart end)
+  void DidLoad(LoadingBeginStart startEvent)
   {
     // Bursts still in flight are destroyed when loading begins so none outlive the scene.
     foreach(CurrencyBurst b in roots)
