@@ -69,8 +69,8 @@ public class PotionMasterList : ScriptableObject {
         if(!availFillsCopy.Contains(16)) { //check if five is missing
             prefFilterArray[4] = 0;
         }
-        short[] fillsInterArray = { 1, 2, 4, 8, 16 };
-        short totalCount = 0;
+        short[] baseFills = { 1, 2, 4, 8, 16 };
+        short combinedFill = 0;
         for(int i = 0; i < complexity; i++) { //add our ingredients one at a time
             // Add-ons only become pickable from the second pick on, each with weight 20 unless
             // already taken, so the first pick is always a base fill.
@@ -83,7 +83,7 @@ public class PotionMasterList : ScriptableObject {
             }
             int currentFill = Balance.WeightedRandomizer(prefFilterArray);
             if(currentFill < 5) { //select the base fills
-                short pick = fillsInterArray[currentFill];
+                short pick = baseFills[currentFill];
                 // Keeps only recipes whose bits contain the pick, e.g. picking 2 from {1, 3, 6}
                 // leaves {3, 6}.
                 availFillsCopy = RemoveIncompatibleFills(availFillsCopy, pick); //filter our available fills
@@ -91,7 +91,7 @@ public class PotionMasterList : ScriptableObject {
                 prefFilterArray[currentFill] = 0; //take the taken fills
                 // Picked bits are ORed together, e.g. 1 then 4 gives 5, which must exist as a
                 // recipe in availableFillTable.
-                totalCount = (short)(totalCount | pick);
+                combinedFill = (short)(combinedFill | pick);
                 // Stops early when one recipe remains or no weight is left, so fewer than
                 // complexity picks can happen.
                 if(availFillsCopy.Count == 1) { //check if we can't add more layers
@@ -112,7 +112,7 @@ public class PotionMasterList : ScriptableObject {
             }
         } 
         // Returns a null fill if the combined bits match no unlocked recipe.
-        fillExtended.fill = (Fill)availableFillTable[totalCount];
+        fillExtended.fill = (Fill)availableFillTable[combinedFill];
         return fillExtended;
     }
 
@@ -121,9 +121,9 @@ public class PotionMasterList : ScriptableObject {
     /// </summary>
     public List<short> RemoveIncompatibleFills(List<short> availableList, short preferred) {
         List<short> nextList = new List<short>();
-        foreach(short handle in availableList) {
-            if((handle & preferred) == preferred) {
-                nextList.Add(handle);
+        foreach(short fillValue in availableList) {
+            if((fillValue & preferred) == preferred) {
+                nextList.Add(fillValue);
             }
         }
         return nextList;
@@ -134,11 +134,11 @@ public class PotionMasterList : ScriptableObject {
     /// place and also returned.
     /// </summary>
     public int[] AdjustPreferenceList(int[] preferenceList, List<short> availableList) {
-        short[] intervalArray = {1, 2, 4, 8, 16};
-        for(int i = 0; i < intervalArray.Length; i++) {
+        short[] baseFills = {1, 2, 4, 8, 16};
+        for(int i = 0; i < baseFills.Length; i++) {
             bool shouldZero = true;
             for(int j = 0; j < availableList.Count; j++) {
-                if((intervalArray[i] & availableList[j]) == intervalArray[i]) {
+                if((baseFills[i] & availableList[j]) == baseFills[i]) {
                     shouldZero = false;
                     break;
                 }
