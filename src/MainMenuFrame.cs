@@ -85,8 +85,8 @@ public class MainMenuFrame : ScalingFrame
             GameObject go = GameObject.FindWithTag("MainMenuObjects");
             if(go != null)
             {
-                MainMenuObjects miface = go.GetComponent<MainMenuObjects>();
-                miface.HideLogo();
+                MainMenuObjects mainMenuObjects = go.GetComponent<MainMenuObjects>();
+                mainMenuObjects.HideLogo();
             }
         }
     }
@@ -116,8 +116,8 @@ public class MainMenuFrame : ScalingFrame
     public void DidPressAbout()
     {
         GameObject go = GameObject.Instantiate(aboutFrame);
-        Frame cframe = go.GetComponent<Frame>();
-        PPFrameManager.Instance.Show(cframe, true);
+        Frame frame = go.GetComponent<Frame>();
+        PPFrameManager.Instance.Show(frame, true);
     }
 
     public void DidPressMoreGames()
@@ -206,9 +206,9 @@ public class MainMenuFrame : ScalingFrame
     /// </summary>
     private void UseMax(string key, int current)
     {
-        int others = PlayerData.Instance.LevelForKey(key);
-        others = Mathf.Max(current, others);
-        PlayerData.Instance.SetKeyValue(key, others);
+        int stored = PlayerData.Instance.LevelForKey(key);
+        stored = Mathf.Max(current, stored);
+        PlayerData.Instance.SetKeyValue(key, stored);
     }
 
     public void DidPressVenuePlus()
@@ -234,10 +234,10 @@ public class MainMenuFrame : ScalingFrame
             PlayerData.Instance.SetKeyValue(key, days);
         }
 
-        int vunlocked = PlayerData.Instance.LevelForKey("VENUES_UNLOCKED");
+        int venuesUnlocked = PlayerData.Instance.LevelForKey("VENUES_UNLOCKED");
         // Keeps VENUES_UNLOCKED at least one more than the active venue index, for example venue 2
         // needs 3 unlocked.
-        if (vunlocked < venueType + 1)
+        if (venuesUnlocked < venueType + 1)
         {
             PlayerData.Instance.SetKeyValue("VENUES_UNLOCKED", venueType + 1);
         }
@@ -251,27 +251,27 @@ public class MainMenuFrame : ScalingFrame
     private void UpdateVenueString()
     {
         int venueType = PlayerData.Instance.GetCurrentVenue();
-        string prefix = "";
+        string venueName = "";
 
         if (venueType == 0)
         {
-            prefix = "Starluck";
+            venueName = "Starluck";
         }
         else if (venueType == 1)
         {
-            prefix = "Ironboar";
+            venueName = "Ironboar";
         }
         else if (venueType == 2)
         {
-            prefix = "Wildwood";
+            venueName = "Wildwood";
         }
         else
         {
             // Any index other than 0, 1 or 2 falls through to the last venue name.
-            prefix = "Cloverleaf";
+            venueName = "Cloverleaf";
         }
 
-        textUI2.text = "Current Venue: " + prefix;
+        textUI2.text = "Current Venue: " + venueName;
     }
 
     public void DidPressVenueMinus()
