@@ -34,7 +34,7 @@ public class MainMenuFrame : ScalingFrame
         
         if (Facebook.Unity.FB.IsLoggedIn)
         {
-            fbConnectButton.SetActive(false); ;
+            fbConnectButton.SetActive(false);
         }
         else
         {

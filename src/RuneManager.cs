@@ -82,7 +82,7 @@ public class RuneManager : MonoBehaviour, IFrameLoad {
 		RuneDetail detail = runeAssets.RuneDetailForKey(runeKey);
 		
 		//Get Levels
-		int pLevel = PlayerData.Instance.LevelForKey(detail.keys.qualityLevelKey);;
+		int pLevel = PlayerData.Instance.LevelForKey(detail.keys.qualityLevelKey);
 		int cLevel = PlayerData.Instance.LevelForKey(detail.keys.cooldownLevelKey);
 		
 		//Update Cooldown
