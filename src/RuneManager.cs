@@ -35,12 +35,12 @@ public class RuneManager : MonoBehaviour, IFrameLoad {
 				bool.TryParse(p.value, out value);
 				
 				if(p.key == "ALL"){
-					foreach(RuneSpawner sm in runes.Values){
-						sm.canMake = value;
+					foreach(RuneSpawner spawner in runes.Values){
+						spawner.canMake = value;
 					}
 				}else{
-					RuneSpawner maker = (RuneSpawner)runes[p.key];
-					maker.canMake = value;
+					RuneSpawner spawner = (RuneSpawner)runes[p.key];
+					spawner.canMake = value;
 				}
 				
 			}
