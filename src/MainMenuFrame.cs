@@ -223,7 +223,7 @@ public class MainMenuFrame : ScalingFrame
             string key = "VENUE" + (venueType - 1) + "_DAYS";
             int days = PlayerData.Instance.LevelForKey(key);
             // Marks the previous venue as having at least 30 finished days when moving past it.
-            days = Mathf.Max(days, 30);
+            days = Mathf.Max(days, Balance.daysToUnlockNextVenue);
 
             // if we switch to a new venue - start this done and update next one to max
             UseMax("DURATION_VENUE" + venueType, 1);
@@ -307,7 +307,7 @@ public class MainMenuFrame : ScalingFrame
             int val = PlayerData.Instance.GetGuestLevel(data.key);
             // Raises each guest by one level per press, capped at 100. The log shows the level
             // from before the increase.
-            PlayerData.Instance.SetGuestLevel(data.key, Mathf.Min(val + 1, 100));
+            PlayerData.Instance.SetGuestLevel(data.key, Mathf.Min(val + 1, Balance.guestMaxLevel));
 
             Debug.Log("data.key: " + data.key + " LVL: " + val);
         }

@@ -249,7 +249,7 @@ public class MapVenue : MonoBehaviour {
             venueSprite.color = lockedColor;
         }
         if (label != null) {
-            bool canBuy = PlayerData.Instance.LevelForKey("VENUE" + (venueIndex - 1) + "_DAYS") >= 30;
+            bool canBuy = PlayerData.Instance.LevelForKey("VENUE" + (venueIndex - 1) + "_DAYS") >= Balance.daysToUnlockNextVenue;
             label.SetLockImage(canBuy);
         }
     }

@@ -243,7 +243,7 @@ public class OffersPanel : MonoBehaviour, IModal
 		if (SocialManager.CheckIfFollowed ()) {
 			PlayerData.Instance.SetKeyValue ("TW_FOLLOW_WAIT", 0);
 			PlayerData.Instance.SetKeyValue ("TW_FOLLOW", 1);
-			ShowModal (false, "OffersFrame.Congratulations!", "OffersFrame.TwitterFollowed", "Button.OK!", 500, 0, 0);	
+			ShowModal (false, "OffersFrame.Congratulations!", "OffersFrame.TwitterFollowed", "Button.OK!", SocialManager.TW_FOLLOW_REWARD, 0, 0);	
 		}
 	}
 
@@ -251,7 +251,7 @@ public class OffersPanel : MonoBehaviour, IModal
 		if (SocialManager.CheckIfLiked ()) {
 			PlayerData.Instance.SetKeyValue ("FB_LIKED_WAIT", 0);
 			PlayerData.Instance.SetKeyValue ("FB_LIKED", 1);
-			ShowModal (false, "OffersFrame.Congratulations!", "OffersFrame.FacebookLiked", "Button.OK!", 500, 0, 0);	
+			ShowModal (false, "OffersFrame.Congratulations!", "OffersFrame.FacebookLiked", "Button.OK!", SocialManager.FB_LIKED_REWARD, 0, 0);	
 		}
 	}
 

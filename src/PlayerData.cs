@@ -170,7 +170,7 @@ public class PlayerData {
         ChangeLevel("CLEANING_LEVEL", 1);
 
         ChangeLevel("SHOW_LEVEL_AD", 2);
-        ChangeLevel("INCENTIVE_REMAINING", 1000);
+        ChangeLevel("INCENTIVE_REMAINING", AdManager.INCENTIVE_ADS_PER_DAY);
     }
 
     public static PlayerData Instance { get { return PlayerManager.Instance.PlayerData; } }

@@ -235,7 +235,7 @@ public class PlayfabManager : Singleton<PlayfabManager>
                 PlayerData.Instance.SetStringValueForKey("FACEBOOK_ID", AccessToken.CurrentAccessToken.UserId);
                 // Linking sets FACEBOOK_ID, which UpdateSaveFile needs before it uploads anything.
                 PlayerManager.Instance.Save();
-                EventManager.Instance.TriggerEvent(new SavefileLoadedEvent(LoadSaveAction.LinkFacebook, "GetSaveFrame.LinkFacebook", string.Empty, 1000));
+                EventManager.Instance.TriggerEvent(new SavefileLoadedEvent(LoadSaveAction.LinkFacebook, "GetSaveFrame.LinkFacebook", string.Empty, SocialManager.FB_CONNECT_REWARD));
             }else{
                 //User has no server savefile, device is already linked to a facebook account
                 EventManager.Instance.TriggerEvent(new SavefileLoadedEvent(LoadSaveAction.ResetSave, "GetSaveFrame.ResetSave", "MainMenu", true, AccessToken.CurrentAccessToken.UserId));
