@@ -34,27 +34,27 @@ public class MainMenuObjects : MonoBehaviour, IFrameLoad {
 
     private void Start()
     {
-        string cname = LanguageManager.Instance.GetTextValue("MainMenu.GameTitle");
+        string title = LanguageManager.Instance.GetTextValue("MainMenu.GameTitle");
         // The banner is shown only when the localized title differs from this exact string.
-        bool gameLive = (cname != "Potion Punch");
+        bool gameLive = (title != "Potion Punch");
         // Kept for ShowLogo, which shows the banner again after HideLogo.
         showBanner = gameLive;
 
-        bannerText.text = cname;
+        bannerText.text = title;
         bannerAnimator.SetBool("Show", gameLive);
     }
 
     private void OnChangeLanguage(LanguageManager languageManager)
     {
-        string cname = languageManager.GetTextValue("MainMenu.GameTitle");
-        bool gameLive = (cname != "Potion Punch");
+        string title = languageManager.GetTextValue("MainMenu.GameTitle");
+        bool gameLive = (title != "Potion Punch");
         showBanner = gameLive;
 
         // Language changes update the banner only while the logo is on screen. Otherwise ShowLogo
         // decides when to show it.
         if (isVisible)
         {
-            bannerText.text = cname;
+            bannerText.text = title;
             bannerAnimator.SetBool("Show", gameLive);
         }
     }
