@@ -11,19 +11,19 @@ public class PushFrame : MonoBehaviour {
 	[SerializeField]
 	private GameObject venuePrefab;
 
-	private bool OnEnableSet = false;
+	private bool isSubscribed = false;
 
 	void OnEnable() {
 		if (PPFrameManager.Instance != null && PPFrameManager.Instance.IsLoading) {
 			// During a load the push waits for LoadingFinishEnd, so frames do not appear under the
 			// loading screen.
 			EventManager.Instance.AddListenerOnce<LoadingFinishEnd>(PushFramePrefab);
-			this.OnEnableSet = true;
+			this.isSubscribed = true;
 		}
 	}
 
 	void OnDisable() {
-		if (this.OnEnableSet && PPFrameManager.Instance != null && EventManager.Instance != null) {
+		if (this.isSubscribed && PPFrameManager.Instance != null && EventManager.Instance != null) {
 			EventManager.Instance.RemoveListener<LoadingFinishEnd>(PushFramePrefab);
 		}
 	}
@@ -31,7 +31,7 @@ public class PushFrame : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Without a pending load the frame is pushed at once.
-		if (!this.OnEnableSet) {
+		if (!this.isSubscribed) {
 			PushFramePrefab(null);
 		}
 	}

@@ -8,17 +8,17 @@ public class PushVenueFrame : MonoBehaviour {
 	[SerializeField]
 	private GameObject venueFramePrefab;
 
-	private bool OnEnableSet = false;
+	private bool isSubscribed = false;
 	
 	void OnEnable() {
 		if (PPFrameManager.Instance != null) {
 			PPFrameManager.Instance.OnShowVenue += PushVenueFramePrefab;
-			this.OnEnableSet = true;
+			this.isSubscribed = true;
 		}
 	}
 	
 	void OnDisable() {
-		if (this.OnEnableSet && PPFrameManager.Instance != null) {
+		if (this.isSubscribed && PPFrameManager.Instance != null) {
 			PPFrameManager.Instance.OnShowVenue -= PushVenueFramePrefab;
 		}
 	}
@@ -26,7 +26,7 @@ public class PushVenueFrame : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Start only pushes when OnEnable found no manager to subscribe to.
-		if (!this.OnEnableSet) {
+		if (!this.isSubscribed) {
 			PushVenueFramePrefab();
 		}
 	}
