@@ -71,10 +71,10 @@ public class OldCupArea : MonoBehaviour, IDraggableDelegate, IFrameLoad
   {
     if(tutorialEvent.eventKey == "ActivateCupArea")
     {
-      string isActive = tutorialEvent.table.GetValueForKey("IsActive");
+      string isActiveValue = tutorialEvent.table.GetValueForKey("IsActive");
       bool active;
       // An unparsable value reads as false, which locks the area.
-      bool.TryParse(isActive, out active);
+      bool.TryParse(isActiveValue, out active);
 
       SetTutorialLock(!active);
     }
