@@ -27,7 +27,6 @@ public class LineFillRenderer : MonoBehaviour
 		// nodeCount must be at least 2, or the strip has no edges.
 		centers = new Vector3[nodeCount];
 		wave = new float[nodeCount];
-		var sum = 0f;
 
 		for (var i = 0; i < nodeCount; i++)
 		{
