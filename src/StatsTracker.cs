@@ -390,7 +390,7 @@ public class StatsTracker  {
 			// Decompress runs each pair in reverse, short to long, so "CtS" inside "NLCtS" would
 			// also expand to the customers-served key. This step first turns "NLCtS=" into
 			// "NLCtSk=" and "NLCtSM=" into "NLCtSkM=", so that both streak keys expand to their
-			// long forms later, as lines 421 and 422 do.
+			// long forms later, as the two streak pairs below do.
 			statValues = statValues.Replace("NLCtS=", "NLCtSk=");
 			statValues = statValues.Replace("NLCtSM=", "NLCtSkM=");
 		}
