@@ -173,11 +173,11 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate
 	{
         StatsCategory[] stats = statsList.GetCategoryList();
 
-		string venueKeySuffix = string.Empty;
+		string venueKeyPrefix = string.Empty;
 		if (currentVenueSelection > -1){
 			// Per-venue stats share the global key names with a "VENUE<n>_" prefix. For venue 2
 			// the key becomes "VENUE2_" + key.
-			venueKeySuffix = "VENUE" + currentVenueSelection + "_";
+			venueKeyPrefix = "VENUE" + currentVenueSelection + "_";
 		}
 
         // A new list is built each time so rows from the previous selection don't carry over.
@@ -190,16 +190,16 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate
             bool isString = false;
 
 			if (stat.valueType == "string"){
-				result = PlayerData.Instance.GetStringValueForKey(venueKeySuffix + stat.key);
+				result = PlayerData.Instance.GetStringValueForKey(venueKeyPrefix + stat.key);
                 isString = true;
 			}
 			else if (stat.valueType == "float"){
-				result = (PlayerData.Instance.GetStatFloat(venueKeySuffix + stat.key)).ToString();
+				result = (PlayerData.Instance.GetStatFloat(venueKeyPrefix + stat.key)).ToString();
 			}
 			else if (stat.valueType == "time"){
 				// The seconds value is shown with only as many fields as needed. 90061 s gives
 				// "01:01:01:01", 3725 s gives "01:02:05", and 65 s gives "01:05".
-				System.TimeSpan time = System.TimeSpan.FromSeconds(PlayerData.Instance.GetStatFloat(venueKeySuffix + stat.key));
+				System.TimeSpan time = System.TimeSpan.FromSeconds(PlayerData.Instance.GetStatFloat(venueKeyPrefix + stat.key));
 				if (time.Days > 0){
 					result = string.Format("{0:D2}:{1:D2}:{2:D2}:{3:D2}", time.Days, time.Hours, time.Minutes, time.Seconds);
 				}
@@ -211,7 +211,7 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate
 				}
 			}
 			else{
-				result = (PlayerData.Instance.GetStatInt(venueKeySuffix + stat.key)).ToString();
+				result = (PlayerData.Instance.GetStatInt(venueKeyPrefix + stat.key)).ToString();
 			}
 
 			// Empty and zero stats (a zero time too) are left out of the list. A float such as "0.5"
@@ -252,12 +252,12 @@ public class StatsPanel : IndicatorLoad, IEnhancedScrollerDelegate
 
 		int daysCompleted;
 		if (currentVenueSelection > -1){
-			string venueKeySuffix = "VENUE" + currentVenueSelection + "_";
-			categoryKey = venueKeySuffix + categoryKey;
+			string venueKeyPrefix = "VENUE" + currentVenueSelection + "_";
+			categoryKey = venueKeyPrefix + categoryKey;
 
 			// For a single venue the day axis uses that venue's day count. For all venues it uses
 			// the overall count.
-			daysCompleted = PlayerData.Instance.LevelForKey(venueKeySuffix + "DAYS");
+			daysCompleted = PlayerData.Instance.LevelForKey(venueKeyPrefix + "DAYS");
 		}
 		else{
 			daysCompleted = Balance.CountDaysCompleted();
