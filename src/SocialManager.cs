@@ -27,7 +27,7 @@ public class SocialManager : Bribedex.Singleton<SocialManager> {
 	public const int FB_LIKED_REWARD = 500;
 	public const int TW_FOLLOW_REWARD = 500;
 	
-	private System.Action privateAction;
+	private System.Action loginCallback;
 	
 	private bool leftApp = false;
 	
@@ -65,7 +65,7 @@ public class SocialManager : Bribedex.Singleton<SocialManager> {
 	public void TryFBLogin(System.Action result){
 		if(FB.IsInitialized){
 			if(!FB.IsLoggedIn){
-				privateAction = result;
+				loginCallback = result;
 				List<string> permissions = new List<string>();
 				permissions.Add("public_profile");
 				permissions.Add("user_friends");
@@ -85,9 +85,9 @@ public class SocialManager : Bribedex.Singleton<SocialManager> {
 			
 			FB.API("me?fields=gender,birthday",HttpMethod.GET, UserDataCallback);
 			
-			BitStrap.Callback.Trigger(privateAction);
+			BitStrap.Callback.Trigger(loginCallback);
 			
-			privateAction = null;
+			loginCallback = null;
 			
 		}else{
 			Debug.Log("User cancelled login");
