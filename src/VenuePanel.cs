@@ -91,7 +91,7 @@ public class VenuePanel : MonoBehaviour
 	[SerializeField]
 	private GameObject purchaseModalPrefab;
 
-    AssetLocation locationName;
+    AssetLocation thumbnailLocation;
 
 	[SerializeField]
 	private Text highScoreText;
@@ -116,7 +116,7 @@ public class VenuePanel : MonoBehaviour
     #region Asset Callback
     private void DidLoadBundle(string bundlename)
     {
-        venueImage.sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(locationName.assetName, typeof(Sprite));
+        venueImage.sprite = Lanretor.AssetLoader.AssetLoader.Instance.ObjectForKey<Sprite>(thumbnailLocation.assetName, typeof(Sprite));
     }
     #endregion Asset Callback
 
@@ -126,8 +126,8 @@ public class VenuePanel : MonoBehaviour
 	{
         // venueIndex indexes the template list directly. An index outside the list throws.
         venueData = venueTemplates.GetVenueList()[venueIndex];
-        locationName = venueData.thumbnail;
-        // The thumbnail bundle loads asynchronously. DidLoadBundle reads locationName, so it must
+        thumbnailLocation = venueData.thumbnail;
+        // The thumbnail bundle loads asynchronously. DidLoadBundle reads thumbnailLocation, so it must
         // be set before this call.
         Lanretor.AssetLoader.AssetLoader.Instance.LoadAssetBundle(venueData.thumbnail.assetBundleName, DidLoadBundle);
 
