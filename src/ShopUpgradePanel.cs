@@ -136,11 +136,11 @@ public class ShopUpgradePanel : MonoBehaviour
         // progress setup
         for (int i = 0; i < itemGroup.children.Count; ++i)
         {
-            ShopUpgradeItem testItem = itemGroup.children[i];
-            int lvl = PlayerData.Instance.LevelForKey(testItem.key);
+            ShopUpgradeItem childItem = itemGroup.children[i];
+            int lvl = PlayerData.Instance.LevelForKey(childItem.key);
             // Each child uses its own saved level; for example, children at levels 2 and 5 show
             // and price level 3 and level 6.
-            UpdateRatingRow(testItem, lvl, i);
+            UpdateRatingRow(childItem, lvl, i);
         }
 
         // An empty or missing preview key unloads the old image instead of leaving a stale one.
@@ -287,9 +287,9 @@ public class ShopUpgradePanel : MonoBehaviour
         // progress setup
         for (int i = 0; i < itemGroup.children.Count; ++i)
         {
-            ShopUpgradeItem testItem = itemGroup.children[i];
-            int lvl = PlayerData.Instance.LevelForKey(testItem.key);
-            UpdateRatingRow(testItem, lvl, i);
+            ShopUpgradeItem childItem = itemGroup.children[i];
+            int lvl = PlayerData.Instance.LevelForKey(childItem.key);
+            UpdateRatingRow(childItem, lvl, i);
         }
     }
 
@@ -340,9 +340,9 @@ public class ShopUpgradePanel : MonoBehaviour
         // operation.
         purchaseSource.StartTransaction();
 
-        foreach (ShopUpgradeItem testItem in items)
+        foreach (ShopUpgradeItem childItem in items)
         {
-            BuyItem(testItem);
+            BuyItem(childItem);
         }
 
         purchaseSource.EndTransaction();
