@@ -55,12 +55,12 @@ public class SpecialCustomer : Customer {
                 DrinkOrderData drinkData = (DrinkOrderData)order;
                 GenerateServingCup(cupIndex++, drinkData.CupDetail);
 
-                OrderIndexItem moi = new OrderIndexItem();
+                OrderIndexItem orderIndexItem = new OrderIndexItem();
 
                 GameObject thumbnailObject = Instantiate(cupThumbPrefab);
                 DisplayCup thumbnail = thumbnailObject.GetComponent<DisplayCup>();
                 thumbnail.SetCupOrderData(drinkData);
-                moi.thumbnailObject = thumbnailObject;
+                orderIndexItem.thumbnailObject = thumbnailObject;
 
                 // Adding to current bubble
                 if(i < 3) {
@@ -75,15 +75,15 @@ public class SpecialCustomer : Customer {
                 orderList.Add(order);
                 // Adding the same order object twice would throw, since each order is a dictionary
                 // key.
-                orderIndices.Add(order, moi);
+                orderIndices.Add(order, orderIndexItem);
 
             } else if(order.Type == OrderType.Snack) {
                 SnackOrderData data = (SnackOrderData)order;
-                OrderIndexItem moi = new OrderIndexItem();
+                OrderIndexItem orderIndexItem = new OrderIndexItem();
                 GameObject thumbnailObject = Instantiate(snackThumbPrefab);
                 SnackDisplay thumbnail = thumbnailObject.GetComponent<SnackDisplay>();
                 thumbnail.SetSnackOrderData(data);
-                moi.thumbnailObject = thumbnailObject;
+                orderIndexItem.thumbnailObject = thumbnailObject;
                 // Adding to current bubble
                 if(i < 3) {
                     ordersInMainBubble++;
@@ -95,7 +95,7 @@ public class SpecialCustomer : Customer {
                 }
                 thumbList.Add(thumbnailObject);
                 orderList.Add(order);
-                orderIndices.Add(order, moi);
+                orderIndices.Add(order, orderIndexItem);
             }
 
         }
@@ -115,15 +115,15 @@ public class SpecialCustomer : Customer {
     /// so CheckOrderBubbleContents does not count them.
     /// </summary>
     private void OrderNewSnack(SnackOrderData orderData) {
-        OrderIndexItem moi = new OrderIndexItem();
+        OrderIndexItem orderIndexItem = new OrderIndexItem();
         GameObject thumbnailObject = Instantiate(snackThumbPrefab);
         SnackDisplay thumbnail = thumbnailObject.GetComponent<SnackDisplay>();
         thumbnail.SetSnackOrderData(orderData);
-        moi.thumbnailObject = thumbnailObject;
+        orderIndexItem.thumbnailObject = thumbnailObject;
 
         currentBubbleExtra.AddObjectForKey(thumbnailObject, orderData);
 
-        orderIndices.Add(orderData, moi);
+        orderIndices.Add(orderData, orderIndexItem);
 
     }
 
