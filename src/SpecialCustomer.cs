@@ -166,7 +166,7 @@ public class SpecialCustomer : Customer {
         currentBubble.Show();
         currentBubbleExtra.Show();
         RectTransform rect = (RectTransform)currentBubble.transform;
-        RectTransform rect2 = (RectTransform)currentBubbleExtra.transform;
+        RectTransform rectExtra = (RectTransform)currentBubbleExtra.transform;
 
         Canvas canvas = GameManager.Instance.WorldCanvas;
         RectTransform refSize = (RectTransform)canvas.transform;
@@ -176,10 +176,10 @@ public class SpecialCustomer : Customer {
         Vector2 newLoc = new Vector2(vpPos.x * refSize.sizeDelta.x - refSize.sizeDelta.x*0.5f,
                                      vpPos.y * refSize.sizeDelta.y - refSize.sizeDelta.y*0.5f);
         rect.anchoredPosition = newLoc;
-        Vector2 vpPos2 = Camera.main.WorldToViewportPoint(orderBubbleRightPosition.transform.position);
-        Vector2 newLoc2 = new Vector2(vpPos2.x * refSize.sizeDelta.x - refSize.sizeDelta.x*0.5f,
-                                     vpPos2.y * refSize.sizeDelta.y - refSize.sizeDelta.y*0.5f);
-        rect2.anchoredPosition = newLoc2;
+        Vector2 vpPosExtra = Camera.main.WorldToViewportPoint(orderBubbleRightPosition.transform.position);
+        Vector2 newLocExtra = new Vector2(vpPosExtra.x * refSize.sizeDelta.x - refSize.sizeDelta.x*0.5f,
+                                          vpPosExtra.y * refSize.sizeDelta.y - refSize.sizeDelta.y*0.5f);
+        rectExtra.anchoredPosition = newLocExtra;
 
         cupPositions[0].parent.gameObject.SetActive(true);
         int indexCount = 0;
