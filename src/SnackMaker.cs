@@ -78,7 +78,7 @@ public class SnackMaker : MonoBehaviour, IDropDelegate, IGenericButtonDelegate
 	/// </summary>
 	private void GenerateSnacks() {
 		// The grill bonus shortens the cook time; for example, 5 minus 1.5 gives 3.5 seconds.
-		float speed = cookDuration - grillBonusSpeed;
+		float cookTime = cookDuration - grillBonusSpeed;
 		for (int i = 0; i < cookCount; i++) {
 			if (occupied[i] == false) {
 				GameManager.Instance.Spend(restockCost);
@@ -100,10 +100,10 @@ public class SnackMaker : MonoBehaviour, IDropDelegate, IGenericButtonDelegate
 				Sprite cooked = AssetLoader.Instance.ObjectForKey<Sprite>(detail.bundle.cookedSprite, typeof(Sprite));
 				snack.SetSprites(uncooked, cooked);
 
-				snack.Cook(speed);
+				snack.Cook(cookTime);
 				snack.SetZOrder(65);
 
-				coals[i].StartCooking(speed);
+				coals[i].StartCooking(cookTime);
 				return;
 			}
 		}
