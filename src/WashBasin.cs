@@ -103,10 +103,10 @@ public class WashBasin : MonoBehaviour, IDropDelegate {
     {
         if(tutorialEvent.eventKey == "ActivateWashBasin")
         {
-            string IsActive = tutorialEvent.table.GetValueForKey("IsActive");
+            string isActiveString = tutorialEvent.table.GetValueForKey("IsActive");
             bool isActive;
             // An unparsable value leaves isActive false, so the basin is deactivated.
-            bool.TryParse(IsActive, out isActive);
+            bool.TryParse(isActiveString, out isActive);
             SetIsActive(isActive);
         }
     }
