@@ -44,13 +44,13 @@ public class SystemSettings : MonoBehaviour
         }
         else
         {
-            HelperSize();
+            CalculateAssetSizeFromScreen();
         }
         Lanretor.AssetLoader.AssetLoader.Suffix = assetSuffix;
 
     }
 
-    private void HelperSize()
+    private void CalculateAssetSizeFromScreen()
     {
         float longestSide = Mathf.Max(Screen.width, Screen.height);
 
