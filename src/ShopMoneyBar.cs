@@ -80,7 +80,7 @@ public class ShopMoneyBar : MonoBehaviour, ICurrencyCallback
         {
             if (coins >= 1000000)
             {
-                return ((int)(coins / 1000000)) + "m";
+                return (coins / 1000000) + "m";
             }
             else if (coins >= 1000)
             {
