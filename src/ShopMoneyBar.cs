@@ -52,8 +52,6 @@ public class ShopMoneyBar : MonoBehaviour, ICurrencyCallback
                 priceRoutine = StartCoroutine(PriceRoutineAnimation(0.5f));
                 if (targetValue > lerpedValue)
                 {
-                    float diff = targetValue - lerpedValue;
-
                     // Throttles the gain sound to at most once per 0.1 seconds during rapid
                     // updates.
                     if (Time.time > lastPlayed + playInterval)
