@@ -118,7 +118,6 @@ public class TutorialManager : Singleton<TutorialManager> {
     /// </summary>
     /// <returns><c>true</c> if this instance has current day; otherwise, <c>false</c>.</returns>
     public bool HasCurrentDay() {
-        bool didLoad = false;
         // Keys are built as "VENUE{venue}_DAY{days}_START"; venue 2 on day 3 gives
         // "VENUE2_DAY3_START".
         string eventKey = "VENUE" + PlayerData.Instance.GetCurrentVenue() + "_DAY" + PlayerData.Instance.GetDaysForCurrentVenue() + "_START";
