@@ -214,10 +214,10 @@ public class StatsTracker  {
 	}
 
 	public static void CheckMinutesPlayed() {
-		float newTime = PlayerData.Instance.GetStatFloat("STATS_LONGEST_TIME");
+		float longestTime = PlayerData.Instance.GetStatFloat("STATS_LONGEST_TIME");
 		// The float is cast to int before dividing, so 179.5 seconds gives 179 / 60, which is 2
 		// minutes.
-		int minutes = (int)newTime / 60;
+		int minutes = (int)longestTime / 60;
 		PlayerData.Instance.SetStatValue("STATS_LONGEST_MINUTES", minutes);
 	}
 
