@@ -259,23 +259,23 @@ public class SpecialCustomer : Customer {
     /// bubble once it has none left. Inactive thumbnails count as served.
     /// </summary>
     public void CheckOrderBubbleContents() {
-        int activeCountA = 0;
-        int activeCountB = 0;
+        int activeInMainBubble = 0;
+        int activeInExtraBubble = 0;
         for(int i = 0; i < thumbList.Count; ++i) {
             if(thumbList[i].activeInHierarchy && !extraBubble[i]) {
-                activeCountA++;
+                activeInMainBubble++;
             }
         }
         // Moves only one order per call, so each served order pulls in at most one replacement.
-        if(activeCountA < 3) {
+        if(activeInMainBubble < 3) {
             MoveOrderToMainBubble();
         }
         for(int i = 0; i < thumbList.Count; ++i) {
             if(thumbList[i].activeInHierarchy && extraBubble[i]) {
-                activeCountB++;
+                activeInExtraBubble++;
             }
         }
-        if(activeCountB == 0) {
+        if(activeInExtraBubble == 0) {
             currentBubbleExtra.Hide();
         }
     }
