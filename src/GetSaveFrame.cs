@@ -41,9 +41,8 @@ public class GetSaveFrame : ScalingFrame
         LoadingIndicator loadingIndicator = GameObject.FindGameObjectWithTag("LoadingIndicator").GetComponent<LoadingIndicator>();
         loadingIndicator.HideLoading();
 
-        // The event field is spelled acion; the action is kept so ButtonConfirm and DidPressBack
-        // can branch on it.
-        action = loadEvent.acion;
+        // The action is kept so ButtonConfirm and DidPressBack can branch on it.
+        action = loadEvent.action;
 
         // Normal results carry a localization key, but an error carries raw text, so it bypasses
         // localization and is written straight to the Text.

@@ -6,10 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SavefileLoadedEvent : GameEvent
 {
-	/// <summary>
-	/// Field keeps the spelling acion; subscribers read it by that name.
-	/// </summary>
-	public LoadSaveAction acion;
+	public LoadSaveAction action;
 	public string message;
 	public string sceneRedirection;
 	public bool cancellable;
@@ -23,7 +20,7 @@ public class SavefileLoadedEvent : GameEvent
 	/// </summary>
 	public SavefileLoadedEvent(LoadSaveAction action, string message, string sceneRedirection)
 	{
-		this.acion = action;
+		this.action = action;
 		this.message = message;
 		this.sceneRedirection = sceneRedirection;
 		this.cancellable = false;
@@ -34,7 +31,7 @@ public class SavefileLoadedEvent : GameEvent
 
 	public SavefileLoadedEvent(LoadSaveAction action, string message, string sceneRedirection, int bonusCoins)
 	{
-		this.acion = action;
+		this.action = action;
 		this.message = message;
 		this.sceneRedirection = sceneRedirection;
 		this.cancellable = false;
@@ -45,7 +42,7 @@ public class SavefileLoadedEvent : GameEvent
 
 	public SavefileLoadedEvent(LoadSaveAction action, string message, string sceneRedirection, bool cancellable, PlayfabSaveData saveData)
 	{
-		this.acion = action;
+		this.action = action;
 		this.message = message;
 		this.sceneRedirection = sceneRedirection;
 		this.cancellable = cancellable;
@@ -59,7 +56,7 @@ public class SavefileLoadedEvent : GameEvent
 	/// </summary>
 	public SavefileLoadedEvent(LoadSaveAction action, string message, string sceneRedirection, bool cancellable, string facebookUserId)
 	{
-		this.acion = action;
+		this.action = action;
 		this.message = message;
 		this.sceneRedirection = sceneRedirection;
 		this.cancellable = cancellable;
