@@ -52,8 +52,6 @@ public class ShopMoneyBar : MonoBehaviour, ICurrencyCallback
                 priceRoutine = StartCoroutine(PriceRoutineAnimation(0.5f));
                 if (targetValue > lerpedValue)
                 {
-                    float diff = targetValue - lerpedValue;
-
                     // Throttles the gain sound to at most once per 0.1 seconds during rapid
                     // updates.
                     if (Time.time > lastPlayed + playInterval)
@@ -80,7 +78,7 @@ public class ShopMoneyBar : MonoBehaviour, ICurrencyCallback
         {
             if (coins >= 1000000)
             {
-                return ((int)(coins / 1000000)) + "m";
+                return (coins / 1000000) + "m";
             }
             else if (coins >= 1000)
             {

@@ -55,12 +55,12 @@ public class SpecialCustomer : Customer {
                 DrinkOrderData drinkData = (DrinkOrderData)order;
                 GenerateServingCup(cupIndex++, drinkData.CupDetail);
 
-                OrderIndexItem moi = new OrderIndexItem();
+                OrderIndexItem orderIndexItem = new OrderIndexItem();
 
                 GameObject thumbnailObject = Instantiate(cupThumbPrefab);
                 DisplayCup thumbnail = thumbnailObject.GetComponent<DisplayCup>();
                 thumbnail.SetCupOrderData(drinkData);
-                moi.thumbnailObject = thumbnailObject;
+                orderIndexItem.thumbnailObject = thumbnailObject;
 
                 // Adding to current bubble
                 if(i < 3) {
@@ -75,15 +75,15 @@ public class SpecialCustomer : Customer {
                 orderList.Add(order);
                 // Adding the same order object twice would throw, since each order is a dictionary
                 // key.
-                orderIndices.Add(order, moi);
+                orderIndices.Add(order, orderIndexItem);
 
             } else if(order.Type == OrderType.Snack) {
                 SnackOrderData data = (SnackOrderData)order;
-                OrderIndexItem moi = new OrderIndexItem();
+                OrderIndexItem orderIndexItem = new OrderIndexItem();
                 GameObject thumbnailObject = Instantiate(snackThumbPrefab);
                 SnackDisplay thumbnail = thumbnailObject.GetComponent<SnackDisplay>();
                 thumbnail.SetSnackOrderData(data);
-                moi.thumbnailObject = thumbnailObject;
+                orderIndexItem.thumbnailObject = thumbnailObject;
                 // Adding to current bubble
                 if(i < 3) {
                     ordersInMainBubble++;
@@ -95,7 +95,7 @@ public class SpecialCustomer : Customer {
                 }
                 thumbList.Add(thumbnailObject);
                 orderList.Add(order);
-                orderIndices.Add(order, moi);
+                orderIndices.Add(order, orderIndexItem);
             }
 
         }
@@ -115,15 +115,15 @@ public class SpecialCustomer : Customer {
     /// so CheckOrderBubbleContents does not count them.
     /// </summary>
     private void OrderNewSnack(SnackOrderData orderData) {
-        OrderIndexItem moi = new OrderIndexItem();
+        OrderIndexItem orderIndexItem = new OrderIndexItem();
         GameObject thumbnailObject = Instantiate(snackThumbPrefab);
         SnackDisplay thumbnail = thumbnailObject.GetComponent<SnackDisplay>();
         thumbnail.SetSnackOrderData(orderData);
-        moi.thumbnailObject = thumbnailObject;
+        orderIndexItem.thumbnailObject = thumbnailObject;
 
         currentBubbleExtra.AddObjectForKey(thumbnailObject, orderData);
 
-        orderIndices.Add(orderData, moi);
+        orderIndices.Add(orderData, orderIndexItem);
 
     }
 
@@ -166,7 +166,7 @@ public class SpecialCustomer : Customer {
         currentBubble.Show();
         currentBubbleExtra.Show();
         RectTransform rect = (RectTransform)currentBubble.transform;
-        RectTransform rect2 = (RectTransform)currentBubbleExtra.transform;
+        RectTransform rectExtra = (RectTransform)currentBubbleExtra.transform;
 
         Canvas canvas = GameManager.Instance.WorldCanvas;
         RectTransform refSize = (RectTransform)canvas.transform;
@@ -176,10 +176,10 @@ public class SpecialCustomer : Customer {
         Vector2 newLoc = new Vector2(vpPos.x * refSize.sizeDelta.x - refSize.sizeDelta.x*0.5f,
                                      vpPos.y * refSize.sizeDelta.y - refSize.sizeDelta.y*0.5f);
         rect.anchoredPosition = newLoc;
-        Vector2 vpPos2 = Camera.main.WorldToViewportPoint(orderBubbleRightPosition.transform.position);
-        Vector2 newLoc2 = new Vector2(vpPos2.x * refSize.sizeDelta.x - refSize.sizeDelta.x*0.5f,
-                                     vpPos2.y * refSize.sizeDelta.y - refSize.sizeDelta.y*0.5f);
-        rect2.anchoredPosition = newLoc2;
+        Vector2 vpPosExtra = Camera.main.WorldToViewportPoint(orderBubbleRightPosition.transform.position);
+        Vector2 newLocExtra = new Vector2(vpPosExtra.x * refSize.sizeDelta.x - refSize.sizeDelta.x*0.5f,
+                                          vpPosExtra.y * refSize.sizeDelta.y - refSize.sizeDelta.y*0.5f);
+        rectExtra.anchoredPosition = newLocExtra;
 
         cupPositions[0].parent.gameObject.SetActive(true);
         int indexCount = 0;
@@ -259,23 +259,23 @@ public class SpecialCustomer : Customer {
     /// bubble once it has none left. Inactive thumbnails count as served.
     /// </summary>
     public void CheckOrderBubbleContents() {
-        int activeCountA = 0;
-        int activeCountB = 0;
+        int activeInMainBubble = 0;
+        int activeInExtraBubble = 0;
         for(int i = 0; i < thumbList.Count; ++i) {
             if(thumbList[i].activeInHierarchy && !extraBubble[i]) {
-                activeCountA++;
+                activeInMainBubble++;
             }
         }
         // Moves only one order per call, so each served order pulls in at most one replacement.
-        if(activeCountA < 3) {
+        if(activeInMainBubble < 3) {
             MoveOrderToMainBubble();
         }
         for(int i = 0; i < thumbList.Count; ++i) {
             if(thumbList[i].activeInHierarchy && extraBubble[i]) {
-                activeCountB++;
+                activeInExtraBubble++;
             }
         }
-        if(activeCountB == 0) {
+        if(activeInExtraBubble == 0) {
             currentBubbleExtra.Hide();
         }
     }

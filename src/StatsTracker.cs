@@ -214,10 +214,10 @@ public class StatsTracker  {
 	}
 
 	public static void CheckMinutesPlayed() {
-		float newTime = PlayerData.Instance.GetStatFloat("STATS_LONGEST_TIME");
+		float longestTime = PlayerData.Instance.GetStatFloat("STATS_LONGEST_TIME");
 		// The float is cast to int before dividing, so 179.5 seconds gives 179 / 60, which is 2
 		// minutes.
-		int minutes = (int)newTime / 60;
+		int minutes = (int)longestTime / 60;
 		PlayerData.Instance.SetStatValue("STATS_LONGEST_MINUTES", minutes);
 	}
 
@@ -390,7 +390,7 @@ public class StatsTracker  {
 			// Decompress runs each pair in reverse, short to long, so "CtS" inside "NLCtS" would
 			// also expand to the customers-served key. This step first turns "NLCtS=" into
 			// "NLCtSk=" and "NLCtSM=" into "NLCtSkM=", so that both streak keys expand to their
-			// long forms later, as lines 421 and 422 do.
+			// long forms later, as the two streak pairs below do.
 			statValues = statValues.Replace("NLCtS=", "NLCtSk=");
 			statValues = statValues.Replace("NLCtSM=", "NLCtSkM=");
 		}
