@@ -17,14 +17,14 @@ namespace Bribedex
 		/// </summary>
 		public GameObject CreateChildIfNotExists(string name)
 		{
-			Transform transform = this.transform.Find(name);
-			if (transform == null)
+			Transform child = this.transform.Find(name);
+			if (child == null)
 			{
 				return new GameObject(name) { transform = { parent = this.transform } };
 			}
 			else
 			{
-				return transform.gameObject;
+				return child.gameObject;
 			}
 		}
 
