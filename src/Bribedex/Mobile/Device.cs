@@ -43,10 +43,10 @@ namespace Bribedex.Mobile
         /// </summary>
         public static AspectRatio RatioForSize(float width, float height)
         {
-            float tmpWidth = Mathf.Max(Screen.width, Screen.height);
-            float tmpheight = Mathf.Min(Screen.width, Screen.height);
+            float longSide = Mathf.Max(Screen.width, Screen.height);
+            float shortSide = Mathf.Min(Screen.width, Screen.height);
 
-            float aspect = tmpWidth / tmpheight;
+            float aspect = longSide / shortSide;
             
             return Device.AspectRatioForRatio(aspect);
         }
