@@ -44,20 +44,20 @@ namespace Bribedex
             //check to see whether we want to return elements closer to the start if it goes over the number
             //order is 0 1 2 3 0 1 2 3
 
-            int ver;
+            int listIndex;
             // With limit 0 the list grows to index + 1. With a limit it wraps: limit 4 maps
             // indexes 0 to 7 onto 0 1 2 3 0 1 2 3, so the list stays at 4 entries.
             if (reuseLimit == 0) //don't recycle elements
             {
-                ver = index;
+                listIndex = index;
             }
             else //elements are recycled
             {
-                ver = index % reuseLimit;
+                listIndex = index % reuseLimit;
             }
             
             //add elements until we reach the desired index
-            while(ver + 1 > collection.Count)
+            while(listIndex + 1 > collection.Count)
             {
                 // For value types default(T) is not null and is added as is; for reference types
                 // it is null, so a new T() is built.
@@ -65,7 +65,7 @@ namespace Bribedex
             	collection.Add(element != null ? element : new T());
             }
 
-            return collection[ver];
+            return collection[listIndex];
         }
     }
 	    /// <summary>
