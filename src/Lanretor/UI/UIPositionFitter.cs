@@ -62,21 +62,21 @@ namespace Lanretor.UI
                 return;
             }
 
-            float max = 0;
+            float total = 0;
             // Sizes are summed, not maxed, so the measurables count as laid end to end: widths 40
             // and 60 with padding 10 give 110. Each entry needs an ILayoutElement on itself or a
             // child.
             foreach (GameObject go in measurables)
             {
-                ILayoutElement ile = go.GetComponentInChildren<ILayoutElement>();
+                ILayoutElement layoutElement = go.GetComponentInChildren<ILayoutElement>();
                 
-                max += axis == 0 ? ile.preferredWidth : ile.preferredHeight;
+                total += axis == 0 ? layoutElement.preferredWidth : layoutElement.preferredHeight;
             }
             
             float padding = axis == 0 ? horizontalPadding : verticalPadding;
 
             Vector2 sizeDelta = myRectTransform.sizeDelta;
-            sizeDelta[axis] = padding + max;
+            sizeDelta[axis] = padding + total;
             myRectTransform.sizeDelta = sizeDelta;
         }
 
