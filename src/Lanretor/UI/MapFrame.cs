@@ -373,11 +373,11 @@ namespace Lanretor.UI
 
 				// The stored string is written by DateTime.Now.ToString(), so parsing relies on
 				// the same culture being in use when it is read back.
-				DateTime lastCheckCanParse = DateTime.Parse(PlayerData.Instance.GetStringValueForKey("DAILY_GOAL_START"));
-				if ((DateTime.Now - lastCheckCanParse).TotalHours > 48) {
+				DateTime goalDate = DateTime.Parse(PlayerData.Instance.GetStringValueForKey("DAILY_GOAL_START"));
+				if ((DateTime.Now - goalDate).TotalHours > 48) {
 					ResetGoalStreak();
 				}
-				else if ((DateTime.Now - lastCheckCanParse).TotalHours > 24) {
+				else if ((DateTime.Now - goalDate).TotalHours > 24) {
 					if (PlayerData.Instance.LevelForKey("DAILY_GOAL_DONE") == 0) {
 						ResetGoalStreak();
 					}
@@ -476,12 +476,12 @@ namespace Lanretor.UI
 			                                                 {
 				if (status == QuestClaimMilestoneStatus.Success)
 				{
-					byte[] myByteArray = milestone.CompletionRewardData;
+					byte[] rewardData = milestone.CompletionRewardData;
 					// Milestone reward bytes are treated as UTF-8 text and passed on as-is.
-					string resString = System.Text.Encoding.UTF8.GetString(myByteArray);
+					string rewardText = System.Text.Encoding.UTF8.GetString(rewardData);
 					
 					
-					PPFrameManager.Instance.ShowGoogleQuestReward(resString);
+					PPFrameManager.Instance.ShowGoogleQuestReward(rewardText);
 					
 					
 				}
