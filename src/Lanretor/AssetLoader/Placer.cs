@@ -21,14 +21,14 @@ namespace Lanretor.AssetLoader
 		public bool replaceOnStart;
 		public List<T> targets;
 
-		Hashtable assetTable;
+		Hashtable itemsByBundle;
 		int count;
 
 		Action endEvent;
 
 		void Awake()
 		{
-			assetTable = new Hashtable();
+			itemsByBundle = new Hashtable();
 			if (replaceOnAwake)
 			{
 				ReplaceAssets();
@@ -63,24 +63,24 @@ namespace Lanretor.AssetLoader
 		{
 			count = 0;
 			// Resetting the table and count lets a new call restart placement from scratch.
-			assetTable.Clear();
+			itemsByBundle.Clear();
 			this.endEvent = endEvent;
 
 			foreach (T placerItem in targets)
 			{
-				List<T> placers;
+				List<T> bundleItems;
 				string bundleName = placerItem.assetBundleName;
 
-				if (assetTable.ContainsKey(bundleName))
+				if (itemsByBundle.ContainsKey(bundleName))
 				{
-					placers = (List<T>)assetTable[bundleName];
+					bundleItems = (List<T>)itemsByBundle[bundleName];
 				}
 				else
 				{
-					placers = new List<T>();
-					assetTable.Add(bundleName, placers);
+					bundleItems = new List<T>();
+					itemsByBundle.Add(bundleName, bundleItems);
 				}
-				placers.Add(placerItem);
+				bundleItems.Add(placerItem);
 
 				count++;
 				// LoadAssetBundle is requested once per item, even when several items share a
@@ -99,19 +99,19 @@ namespace Lanretor.AssetLoader
 		{
 			// A bundle already handled, or not in this table, is ignored, so repeat callbacks for
 			// it are no-ops.
-			if (assetTable.Contains(bundlename))
+			if (itemsByBundle.Contains(bundlename))
 			{
-				List<T> placers = (List<T>)assetTable[bundlename];
+				List<T> bundleItems = (List<T>)itemsByBundle[bundlename];
 
-				foreach (T placerItem in placers)
+				foreach (T placerItem in bundleItems)
 				{
 					OnAssetPlacerPlace(placerItem);
 					// The count is lowered per placed item, not per bundle, matching the per-item
 					// increment.
 					count--;
 				}
-				placers.Clear();
-				assetTable.Remove(bundlename);
+				bundleItems.Clear();
+				itemsByBundle.Remove(bundlename);
 
 				// The end callback fires only when every item has been placed.
 				if (count == 0 && endEvent != null)
