@@ -12,7 +12,7 @@ namespace TalnoRa.Comics
 
         public ComicPanel currentPanel;
 
-        private int loaded;
+        private int panelsToLoad;
 
         private System.Action OnPageLoad;
 
@@ -41,7 +41,7 @@ namespace TalnoRa.Comics
 
             // Counts down in DidLoadPanel. OnPageLoad fires once at zero and is then cleared. With
             // no panels, no panel reports, so it never fires.
-            loaded = pageData.panels.Count;
+            panelsToLoad = pageData.panels.Count;
             foreach (ComicPanelData panelData in pageData.panels){
                 GameObject panelObject = Instantiate(panelPrefab);
                 panelObject.transform.SetParent(this.transform);
@@ -59,8 +59,8 @@ namespace TalnoRa.Comics
 
         public void DidLoadPanel()
         {
-            loaded--;
-            if (loaded == 0 && OnPageLoad != null) {
+            panelsToLoad--;
+            if (panelsToLoad == 0 && OnPageLoad != null) {
                 OnPageLoad();
                 OnPageLoad = null;
             }
