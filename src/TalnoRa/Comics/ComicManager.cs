@@ -21,7 +21,7 @@ namespace TalnoRa.Comics
         [SerializeField]
         private Text text;
 
-        private Coroutine showText;
+        private Coroutine textRoutine;
 
         private Color onColor = Color.white;
         private Color offColor = new Color(1,1,1,0);
@@ -105,20 +105,20 @@ namespace TalnoRa.Comics
 
         public void ShowText()
         {
-            if (showText != null)
-                StopCoroutine(showText);
+            if (textRoutine != null)
+                StopCoroutine(textRoutine);
 
             // The fade starts from the current text colour, so interrupting a fade mid-way
             // continues it without a jump.
-            showText = StartCoroutine(TextColorRoutine(text, text.color, onColor));
+            textRoutine = StartCoroutine(TextColorRoutine(text, text.color, onColor));
 
         }
         public void HideText()
         {
-            if (showText != null)
-                StopCoroutine(showText);
+            if (textRoutine != null)
+                StopCoroutine(textRoutine);
 
-            showText = StartCoroutine(TextColorRoutine(text, text.color, offColor));
+            textRoutine = StartCoroutine(TextColorRoutine(text, text.color, offColor));
         }
 
 
@@ -129,7 +129,6 @@ namespace TalnoRa.Comics
         private IEnumerator TextColorRoutine(Text text, Color startColor, Color endColor, float speed = 2)
         {
             float progress = 0;
-            Color color = startColor;
             text.color = startColor;
 
             while (progress < 1)
