@@ -53,7 +53,7 @@ namespace TalnoRa.Comics
 
         }
 
-        private void DidFinishLoading(string str)
+        private void DidFinishLoading(string bundleName)
         {
             // Invoked at most once. It runs before the sprite and transform are applied, so the
             // page's load callback fires before the last panel is set up.
@@ -84,7 +84,7 @@ namespace TalnoRa.Comics
             cameraMoveSequence.Add(Camera.main.transform.position);
             cameraMoveSequence.Add(data.defaultPosition);
             cameraMoveSequence.AddRange(data.animation);
-            cameraAnimator = StartCoroutine(Animator(cameraMoveSequence, finishEvent));
+            cameraAnimator = StartCoroutine(AnimateCamera(cameraMoveSequence, finishEvent));
 
             //Animate the shading for the panel to erase the shade
             showRoutine = StartCoroutine(AnimateFadeIn(offColor, onColor));
@@ -102,14 +102,14 @@ namespace TalnoRa.Comics
         /// legs run at 0.5, about 2 s each, without bounce. Each leg is followed by a 0.1 s pause.
         /// finishEvent runs only if the routine isn't stopped.
         /// </summary>
-        private IEnumerator Animator(List<Vector3> lists, System.Action finishEvent)
+        private IEnumerator AnimateCamera(List<Vector3> positions, System.Action finishEvent)
         {
             isAnimating = true;
-            Vector3 prevPosition = lists[0];
+            Vector3 prevPosition = positions[0];
 
-            for (int i = 1; i < lists.Count; i++)
+            for (int i = 1; i < positions.Count; i++)
             {
-                Vector3 nextPosition = lists[i];
+                Vector3 nextPosition = positions[i];
                 float speed = 0.8f;
                 float delay = 0.0f;
                 if (i > 1)
@@ -117,7 +117,7 @@ namespace TalnoRa.Comics
                     speed = 0.5f;
                 }
 
-                cameraMoveRoutine = StartCoroutine(AnimateMovement(prevPosition, nextPosition, delay, speed: speed, bounce: (i == 1) ? true : false));
+                cameraMoveRoutine = StartCoroutine(AnimateMovement(prevPosition, nextPosition, delay, speed: speed, bounce: i == 1));
                 prevPosition = nextPosition;
 
                 // Waits for the nested movement coroutine to complete.
@@ -164,7 +164,6 @@ namespace TalnoRa.Comics
             yield return new WaitForSeconds(delay);
 
             float progress = 0;
-            Color color = startColor;
 
             while (progress < 1)
             {
