@@ -75,7 +75,7 @@ public class Session
             .FirstOrDefault(mi => mi.Name == method && mi.GetParameters().Length == args.Length);
         if (m == null) { output.WriteLine("? no method " + target); return; }
         ParameterInfo[] parameters = m.GetParameters();
-        object[] values = args.Select((a, i) => Convert(a, parameters[i].ParameterType)).ToArray();
+        object[] values = args.Select((a, i) => ArgumentValue(a, parameters[i].ParameterType)).ToArray();
         try {
             m.Invoke(component, values);
         } catch (TargetInvocationException e) {
@@ -84,11 +84,11 @@ public class Session
         EngineHost.Step();
     }
 
-    static object Convert(string arg, Type type)
+    static object ArgumentValue(string arg, Type type)
     {
         if (type.IsEnum) return Enum.Parse(type, arg);
         if (type == typeof(string)) return arg;
-        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+        return Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
     /// <summary>The last active object of that name; NAME#N the Nth (from 1), in the order that look lists them.</summary>
