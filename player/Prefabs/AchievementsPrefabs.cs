@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SmartLocalization.Editor;
 using Lanretor.AssetLocation;
 using static Build;
 
@@ -15,16 +14,16 @@ public static partial class Prefabs
         RectTransform area = (RectTransform)Obj("GraphArea", graph.transform).transform;
         area.sizeDelta = new Vector2(520, 300);
         GameObject bar = Prefab("StatsBar");
-        Add<StatsBar>(bar, ("amount", StatText(bar.transform, "BarAmount")), ("label", StatText(bar.transform, "BarDay")));
+        Add<StatsBar>(bar, ("amount", Plain(bar.transform, "BarAmount")), ("label", Plain(bar.transform, "BarDay")));
         GameObject row = Prefab("StatsItem");
         ((RectTransform)row.transform).sizeDelta = new Vector2(600, 60);
-        Add<StatsItem>(row, ("categoryText", StatKeyed(row.transform, "StatName")), ("scoreText", StatText(row.transform, "StatValue")));
+        Add<StatsItem>(row, ("categoryText", Localized(row.transform, "StatName")), ("scoreText", Plain(row.transform, "StatValue")));
         Dropdown dropdown = Obj("VenueDropdown", t).AddComponent<Dropdown>();
-        dropdown.captionText = StatText(dropdown.transform, "VenueShown");
+        dropdown.captionText = Plain(dropdown.transform, "VenueShown");
         StatsPanel panel = Add<StatsPanel>(Obj("StatsPanel", t),
             ("dropdown", dropdown), ("maxDaysOnGraph", 7), ("statsItemPrefab", row),
             ("graphMaker", Add<GraphMaker>(graph, ("graphPosition", area), ("barPrefab", bar))),
-            ("dailyStatTitle", StatKeyed(t, "GraphTitle")),
+            ("dailyStatTitle", Localized(t, "GraphTitle")),
             ("graphButtonActive", new AssetLocation("ui/statsui", "stats_graph_button_on")),
             ("graphButtonInactive", new AssetLocation("ui/statsui", "stats_graph_button_off")),
             ("coinsButton", GraphToggle(t, "CoinsGraphButton")), ("goodsButton", GraphToggle(t, "GoodsGraphButton")),
@@ -35,17 +34,6 @@ public static partial class Prefabs
         panel.customersButton.GetComponent<Toggle>().onValueChanged.AddListener(panel.ShowGraphCustomers);
         FrameOn<StatsFrame>(prefab, "STATSFRAME", ("statsPanel", panel));
         return prefab;
-    }
-
-    static Text StatText(Transform parent, string name)
-    {
-        return Obj(name, parent).AddComponent<Text>();
-    }
-
-    /// <summary>A Text whose key the code sets.</summary>
-    static LocalizedText StatKeyed(Transform parent, string name)
-    {
-        return Scenes.Label(parent, name, "").GetComponent<LocalizedText>();
     }
 
     static Image GraphToggle(Transform parent, string name)
@@ -65,18 +53,16 @@ public static partial class Prefabs
         row.AddComponent<AudioSource>();
         GameObject progress = Obj("Progress", r);
         AchievementsItem item = Add<AchievementsItem>(row,
-            ("name", StatKeyed(r, "AchievementName")),
-            ("description", StatKeyed(r, "AchievementDescription")),
-            ("rewardText", StatText(r, "Reward")),
+            ("name", Localized(r, "AchievementName")),
+            ("description", Localized(r, "AchievementDescription")),
+            ("rewardText", Plain(r, "Reward")),
             ("progressBarContainer", progress.AddComponent<Image>()),
             ("progressBar", Obj("ProgressFill", progress.transform).AddComponent<Image>()),
             ("claimButton", Scenes.Label(r, "ClaimButton", "Achievements.Claim").gameObject.AddComponent<Button>()),
             ("checkIcon", Scenes.Label(r, "Claimed", "Achievements.Claimed").gameObject.AddComponent<Image>()),
             ("claimCurve", new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 1))));
         foreach (string part in new[] { "bronzeBurst", "bronzeGlow", "silverBurst", "silverGlow", "goldBurst", "goldGlow", "crystalBurst", "crystalGlow" }) {
-            GameObject particles = Prefab(part);
-            particles.AddComponent<ParticleSystem>();
-            Set(item, part, particles);
+            Set(item, part, ParticlePrefab(part));
         }
         ((Button)Get(item, "claimButton")).onClick.AddListener(item.DidPressClaim);
         AchievementsPanel panel = Add<AchievementsPanel>(Obj("AchievementsPanel", prefab.transform), ("achievementsItemPrefab", row));

@@ -1,5 +1,5 @@
+using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using Lanretor.Touch;
 using Spine.Unity;
 using static Build;
@@ -89,7 +89,7 @@ public static partial class Prefabs
         prefab.AddComponent<BoxCollider2D>();
         Add<Draggable>(prefab, ("category", "servingcup"));
         Add<ServingCup>(prefab, ("dropArea", DropArea(prefab, "mixingcups", "AddOn", "Rune")), ("spriteFillPrefab", SpritePrefab("SpriteFill")),
-            ("selectAudio", new System.Collections.Generic.List<AudioClip> { new AudioClip() }));
+            ("selectAudio", new List<AudioClip> { new AudioClip() }));
         return prefab;
     }
 
@@ -111,11 +111,11 @@ public static partial class Prefabs
         sprite.customer = customer;
         foreach (var (field, value) in new (string, object)[] { ("walker", walker), ("dropArea", area), ("customerSprite", sprite),
                 ("cupPositions", cupPositions), ("orderPositions", new Transform[0]), ("tipPrefab", Tip()),
-                ("cupThumbPrefab", Thumb<DisplayCup>("CupThumb")), ("snackThumbPrefab", Thumb<SnackDisplay>("SnackThumb")),
-                ("orderBubblePrefab", Bubble<OrderBubble>("OrderBubble")), ("boosterBubblePrefab", Bubble<BoosterBubble>("BoosterBubble")) }) {
+                ("cupThumbPrefab", PrefabWith<DisplayCup>("CupThumb")), ("snackThumbPrefab", PrefabWith<SnackDisplay>("SnackThumb")),
+                ("orderBubblePrefab", PrefabWith<OrderBubble>("OrderBubble")), ("boosterBubblePrefab", PrefabWith<BoosterBubble>("BoosterBubble")) }) {
             Set(customer, field, value);
         }
-        if (special) Set(customer, "orderBubbleExtraPrefab", Bubble<OrderBubble>("OrderBubbleExtra"));
+        if (special) Set(customer, "orderBubbleExtraPrefab", PrefabWith<OrderBubble>("OrderBubbleExtra"));
         Wire(customer, 2);
         Unwire(customer, "customerSpineRecycler");
         return prefab;
@@ -126,20 +126,12 @@ public static partial class Prefabs
     {
         GameObject prefab = Prefab("Tip");
         prefab.AddComponent<BoxCollider2D>();
-        GameObject coin = Prefab("CoinParticle");
-        Add<CoinParticle>(coin);
-        Add<Tip>(prefab, ("coinParticlePrefab", coin.GetComponent<CoinParticle>()));
+        Add<Tip>(prefab, ("coinParticlePrefab", Add<CoinParticle>(Prefab("CoinParticle"))));
         return prefab;
     }
 
-    static GameObject Thumb<T>(string name) where T : Component
-    {
-        GameObject prefab = Prefab(name);
-        Add<T>(prefab);
-        return prefab;
-    }
-
-    static GameObject Bubble<T>(string name) where T : Component
+    /// <summary>A prefab with one component (a thumbnail, a bubble).</summary>
+    static GameObject PrefabWith<T>(string name) where T : Component
     {
         GameObject prefab = Prefab(name);
         Add<T>(prefab);
@@ -217,7 +209,7 @@ public static partial class Prefabs
     {
         GameObject prefab = Prefab(name);
         prefab.AddComponent<ParticleSystemRenderer>();
-        prefab.AddComponent<RuneEffect>().particleSystems = new System.Collections.Generic.List<ParticleSystem> { prefab.AddComponent<ParticleSystem>() };
+        prefab.AddComponent<RuneEffect>().particleSystems = new List<ParticleSystem> { prefab.AddComponent<ParticleSystem>() };
         return prefab;
     }
 
@@ -225,7 +217,7 @@ public static partial class Prefabs
     {
         if (go.GetComponent<BoxCollider2D>() == null) go.AddComponent<BoxCollider2D>();
         DropArea area = go.AddComponent<DropArea>();
-        area.categories = new System.Collections.Generic.List<string>(categories);
+        area.categories = new List<string>(categories);
         return area;
     }
 
