@@ -64,5 +64,4 @@ public static partial class Prefabs
     {
         return Frame<GrantPermissionFrame>("GrantPermissionsFrame", null).gameObject;
     }
-
 }

@@ -85,5 +85,4 @@ public static partial class Prefabs
     {
         return Scenes.Label(parent, name, "").GetComponent<LocalizedText>();
     }
-
 }

@@ -38,8 +38,7 @@ public static partial class Scenes
             ("cupPositions", Row(cups.transform, "MixingCup", 4, -2.1f, -2.5f, 0.7f)), ("symbolSprites", Sprites(cups.transform, "Symbol", 4)));
 
         GameObject customers = Obj("CustomerArea");
-        GameObject generator = Obj("CustomerGenerator");
-        CustomerGenerator customerGenerator = Add<CustomerGenerator>(generator);
+        CustomerGenerator customerGenerator = Add<CustomerGenerator>(Obj("CustomerGenerator"));
         CustomerSpineRecycler recycler = Add<CustomerSpineRecycler>(Obj("CustomerSpineRecycler"), ("generator", customerGenerator));
         foreach (CustomerPreset preset in Resources.Load<CustomerPresetList>("CustomerPresetList").customerPresetList) {
             Prefabs.CustomerSkeleton(preset.prefab.assetName);

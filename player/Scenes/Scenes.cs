@@ -36,12 +36,12 @@ public static partial class Scenes
     static void Splash()
     {
         Add<SystemSettings>(Obj("SystemSettings"));
-        GameObject managers = Obj("PPFrameManager");
-        managers.AddComponent<DontDestroyOnLoad>();
-        GameObject loading = Obj("LoadingScreen", managers.transform);
+        GameObject frameManager = Obj("PPFrameManager");
+        frameManager.AddComponent<DontDestroyOnLoad>();
+        GameObject loading = Obj("LoadingScreen", frameManager.transform);
         loading.SetActive(false);
         LoadingScreen loader = Add<LoadingScreen>(loading, ("spriteLocation", "LoadingScreen/LoadingSprite"), ("spineLocation", "LoadingScreen/LoadingSpine"));
-        Prefabs.WireFrameManager(Add<PPFrameManager>(managers, ("loader", loader)));
+        Prefabs.WireFrameManager(Add<PPFrameManager>(frameManager, ("loader", loader)));
 
         foreach (Type global in new[] { typeof(EventManager), typeof(Lanretor.AssetLoader.AssetLoader), typeof(PlayerManager),
                 typeof(AudioManager), typeof(BGMPlayer), typeof(LocalizationManager), typeof(TutorialManager), typeof(PlayfabManager),
@@ -59,7 +59,7 @@ public static partial class Scenes
         }
         GameObject camera = Obj("Main Camera", null, "MainCamera");
         camera.AddComponent<DontDestroyOnLoad>();
-        UnityEngine.Camera cam = camera.AddComponent<UnityEngine.Camera>();
+        Camera cam = camera.AddComponent<Camera>();
         cam.orthographicSize = 5;
         camera.transform.position = new Vector3(0, 0, -10);
         Add<SplashScreen>(Obj("SplashScreen"));
