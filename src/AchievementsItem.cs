@@ -281,14 +281,14 @@ public class AchievementsItem : EnhancedScrollerCellView
 
 		// Particles start only after the scale animation ends and are parented to the icon so they
 		// follow it.
-		GameObject burst = GameObject.Instantiate(burstPrefab, parent.position, Quaternion.identity) as GameObject;
+		GameObject burst = GameObject.Instantiate(burstPrefab, parent.position, Quaternion.identity);
 		burst.transform.SetParent(parent);
 		burst.transform.localScale = new Vector3(burstScale, burstScale, burstScale);
 
 		ParticleSystem burstParticle = burst.GetComponent<ParticleSystem>();
 		burstParticle.Play();
 
-		GameObject glow = GameObject.Instantiate(glowPrefab, parent.position, Quaternion.identity) as GameObject;
+		GameObject glow = GameObject.Instantiate(glowPrefab, parent.position, Quaternion.identity);
 		glow.transform.SetParent(parent);
 		glow.transform.localScale = new Vector3(glowScale, glowScale, glowScale);
 

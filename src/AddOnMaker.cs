@@ -149,7 +149,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
             // plane as the container.
             screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
             Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
-            addOn = Instantiate(addOnPrefab, pos, Quaternion.identity) as GameObject;
+            addOn = Instantiate(addOnPrefab, pos, Quaternion.identity);
             AddOn script = addOn.GetComponent<AddOn>();
             script.SetAddOnData(detail.Data());
             script.SetRect(detail.rectOffset, detail.rectSize);
@@ -262,7 +262,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
     {
         // The fill ratio picks the sprite. With maxFill 8, 6 or more is Full, 4 or 5 Half, 1 to 3
         // NearEmpty, and 0 Empty.
-        float quotient = (float)(currentAmount / (float)maxFill);
+        float quotient = currentAmount / (float)maxFill;
         FillLevel level;
         if (quotient >= 0.75f)
             level = FillLevel.Full;

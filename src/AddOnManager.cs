@@ -144,7 +144,7 @@ public class AddOnManager : MonoBehaviour, IFrameLoad
 
     void CreateAddOn(string addOnKey, int position)
     {
-        GameObject newObject = Instantiate(addOnPrefab) as GameObject;
+        GameObject newObject = Instantiate(addOnPrefab);
         AddOnMaker addOn = newObject.GetComponent<AddOnMaker>();
         AddOnDetail detail = Singleton<GameManager>.Instance.AddOnDetailForKey(addOnKey);
 

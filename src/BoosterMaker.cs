@@ -65,7 +65,7 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
             // plane.
             screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
             Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
-            booster = Instantiate(boosterPrefab, pos, Quaternion.identity) as GameObject;
+            booster = Instantiate(boosterPrefab, pos, Quaternion.identity);
             Booster script = booster.GetComponent<Booster>();
             script.SetBoosterData(detail.BoosterData());
             script.SetSprite(AssetLoader.Instance.ObjectForKey<Sprite>(detail.thumbnail.assetName, typeof(Sprite)));

@@ -138,7 +138,7 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
 
     void CreateBooster(string boosterKey, int position)
     {
-        GameObject newObject = Instantiate(boosterMakerPrefab) as GameObject;
+        GameObject newObject = Instantiate(boosterMakerPrefab);
         BoosterMaker booster = newObject.GetComponent<BoosterMaker>();
         Transform position1 = positions[position];
 

@@ -20,7 +20,7 @@ public class CameraLetterBoxer : MonoBehaviour {
         Vector2 adjustedScreenSize = SortedScreenSize();
 		// Example: 2400x1080 gives about 2.22; with an upper limit of 2.0 the viewport width
 		// becomes 1080*2/2400 = 0.9.
-		float currentValue = (float)adjustedScreenSize.x / (float)adjustedScreenSize.y;
+		float currentValue = adjustedScreenSize.x / adjustedScreenSize.y;
 
 		// Default to the unscaled size
 		Vector2 scaledScreenSize = adjustedScreenSize;

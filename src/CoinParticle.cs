@@ -70,7 +70,7 @@ public class CoinParticle : MonoBehaviour {
         var normal = new Vector3(-direction.y, direction.x);
 
         // Picks 0 or 1 at random, so the curve bows left or right with equal chance.
-        float randomSign = (int)Random.Range(0, 2) == 0 ? -1 : 1;
+        float randomSign = Random.Range(0, 2) == 0 ? -1 : 1;
 
         float distance = Vector3.Distance(startPosition, endPosition);
         // The control points sit at one third and two thirds of the path, on opposite sides,

@@ -103,7 +103,7 @@ public class CupArea : MonoBehaviour, IDropDelegate, IFrameLoad
 	/// </summary>
 	void MakeNewCup(int index)
 	{
-		GameObject cupObject = Instantiate(cupPrefab) as GameObject;
+		GameObject cupObject = Instantiate(cupPrefab);
 
 		Cup cup = cupObject.GetComponent<Cup>();
 		cup.cupIndex = index;

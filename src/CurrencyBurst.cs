@@ -66,7 +66,7 @@ public class CurrencyBurst : MonoBehaviour
 	
 	protected virtual CurrencyItem NewParticle(Sprite sprite, Vector3 targetPosition)
 	{
-		var particle = Instantiate(particlePrefab) as GameObject;
+		var particle = Instantiate(particlePrefab);
 		particle.transform.SetParent(transform);
 		particle.transform.localPosition = Vector3.zero;
 		particle.transform.localScale = Vector3.one;

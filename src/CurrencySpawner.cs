@@ -112,7 +112,7 @@ public class CurrencySpawner : MonoBehaviour
 	
 	CurrencyBurst CreateBurst(CurrencyBurstData data)
 	{
-		var burst = (Instantiate(burstPrefab) as GameObject).GetComponent<CurrencyBurst>();
+		var burst = Instantiate(burstPrefab).GetComponent<CurrencyBurst>();
 		burst.transform.SetParent(transform);
 		burst.transform.localScale = Vector3.one;
 		burst.transform.localRotation = Quaternion.identity;

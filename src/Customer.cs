@@ -239,7 +239,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 GenerateServingCup(remainingCups++, drinkOrderData.CupDetail);
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab);
 
                 DisplayCup displayCup = thumbnailObject.GetComponent<DisplayCup>();
                 displayCup.SetCupOrderData(drinkOrderData);
@@ -255,7 +255,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 SnackOrderData snackOrderData = (SnackOrderData)orderData;
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab);
 
                 SnackDisplay snackDisplay = thumbnailObject.GetComponent<SnackDisplay>();
                 snackDisplay.SetSnackOrderData(snackOrderData);
@@ -308,7 +308,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 GenerateServingCup(remainingCups++, drinkOrderData.CupDetail);
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab);
 
                 DisplayCup displayCup = thumbnailObject.GetComponent<DisplayCup>();
                 displayCup.SetCupOrderData(drinkOrderData);
@@ -322,7 +322,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 SnackOrderData snackOrderData = (SnackOrderData)orderData;
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab);
 
                 SnackDisplay snackDisplay = thumbnailObject.GetComponent<SnackDisplay>();
                 snackDisplay.SetSnackOrderData(snackOrderData);
@@ -531,7 +531,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
     /// total.
     /// </summary>
     public virtual void LeavePay() {
-        GameObject tipObject = GameObject.Instantiate(tipPrefab, cupPositions[0].position, Quaternion.identity) as GameObject;
+        GameObject tipObject = GameObject.Instantiate(tipPrefab, cupPositions[0].position, Quaternion.identity);
 
         int satisfaction = customerData.SatisfactionRatingForPatience(Patience);
 

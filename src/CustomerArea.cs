@@ -303,9 +303,9 @@ public class CustomerArea : MonoBehaviour, ICustomerDelegate {
         // generate customer, at the very enterPoint
         GameObject customerObject;
         if (!special) {
-            customerObject = Instantiate(customerPrefab, enterPoint.position, Quaternion.identity) as GameObject;
+            customerObject = Instantiate(customerPrefab, enterPoint.position, Quaternion.identity);
         } else {
-            customerObject = Instantiate(specialCustomerPrefab, enterPoint.position, Quaternion.identity) as GameObject;
+            customerObject = Instantiate(specialCustomerPrefab, enterPoint.position, Quaternion.identity);
         }
         // put normie under the Walkers object
         customerObject.transform.SetParent(walkers);
@@ -357,7 +357,7 @@ public class CustomerArea : MonoBehaviour, ICustomerDelegate {
         // generate customer, at the very enterPoint
         GameObject customerObject;
 
-        customerObject = Instantiate(customerPrefab, enterPoint.position, Quaternion.identity) as GameObject;
+        customerObject = Instantiate(customerPrefab, enterPoint.position, Quaternion.identity);
 
         // put normie under the Walkers object
         customerObject.transform.SetParent(walkers);
