@@ -833,14 +833,14 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
         // Counts every pair of serving and order add-ons with equal keys, so duplicate keys on
         // either side can push the count up to or past serving.addOns.Count.
-        int flag = 0;
+        int matchingAddOns = 0;
         foreach (AddOnData addOn in serving.addOns) {
             foreach (AddOnData orderAddOn in order.addOns) {
                 if (orderAddOn.key == addOn.key)
-                    ++flag;
+                    ++matchingAddOns;
             }
         }
-        if (flag < serving.addOns.Count)
+        if (matchingAddOns < serving.addOns.Count)
             return 100;
 
         score += order.addOns.Count - serving.addOns.Count;

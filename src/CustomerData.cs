@@ -28,15 +28,15 @@ public class CustomerData {
     public int SatisfactionRatingForPatience(float patience) {
         float pcntLeft = patience / maxPatience;
 
-        int count = satisfactionRating.Count - 1;
-        while (count > 0) {
-            if (pcntLeft <= satisfactionRating.GetFloatForLevel(count)) {
-                count--;
+        int rating = satisfactionRating.Count - 1;
+        while (rating > 0) {
+            if (pcntLeft <= satisfactionRating.GetFloatForLevel(rating)) {
+                rating--;
             } else {
                 break;
             }
         }
-        return count;
+        return rating;
     }
 }
 
