@@ -140,11 +140,11 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
     {
         GameObject newObject = Instantiate(boosterMakerPrefab);
         BoosterMaker booster = newObject.GetComponent<BoosterMaker>();
-        Transform position1 = positions[position];
+        Transform parent = positions[position];
 
         booster.posIndex = position;
 
-        newObject.transform.parent = position1;
+        newObject.transform.parent = parent;
         newObject.transform.localPosition = Vector3.zero;
 
         booster.posIndex = position;

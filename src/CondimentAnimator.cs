@@ -106,10 +106,10 @@ public class CondimentAnimator : MonoBehaviour {
     }
 
     SpriteRenderer AddSprite(int sortOrder, Sprite sprite, string spriteName) {
-        GameObject sprudler = new GameObject(spriteName, typeof(SpriteRenderer));
-        sprudler.transform.SetParent(transform);
-        sprudler.transform.localPosition = new Vector3(0, 0, 0);
-        SpriteRenderer spriteRenderer = sprudler.GetComponent<SpriteRenderer>();
+        GameObject spriteObject = new GameObject(spriteName, typeof(SpriteRenderer));
+        spriteObject.transform.SetParent(transform);
+        spriteObject.transform.localPosition = new Vector3(0, 0, 0);
+        SpriteRenderer spriteRenderer = spriteObject.GetComponent<SpriteRenderer>();
         spriteRenderer.sprite = sprite;
         spriteRenderer.sortingOrder = sortOrder;
         return spriteRenderer;
@@ -127,8 +127,8 @@ public class CondimentAnimator : MonoBehaviour {
 
             // Moves up and down by 0.01 units; time runs three times as fast, so one cycle takes
             // about 2.1 seconds.
-            var upset = Mathf.Cos(currentTime) * bobAmount;
-            objTransform.localPosition = new Vector3(currentPosition.x, currentPosition.y + upset, currentPosition.z);
+            var bobOffset = Mathf.Cos(currentTime) * bobAmount;
+            objTransform.localPosition = new Vector3(currentPosition.x, currentPosition.y + bobOffset, currentPosition.z);
 
             currentTime += Time.deltaTime * 3;
 

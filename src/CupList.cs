@@ -29,8 +29,8 @@ public class CupList : JSONScriptableObject, IFrameLoad
 
 	public ServingCup RandomCup(CupSize size){
 		// Each call creates a new scene object from the template; the caller owns it.
-		GameObject cupsed = Instantiate (cupTemplate.gameObject);
-		ServingCup cup = cupsed.GetComponent<ServingCup> ();
+		GameObject cupObject = Instantiate (cupTemplate.gameObject);
+		ServingCup cup = cupObject.GetComponent<ServingCup> ();
 
 		List<CupDetail> details = cupsDetailsTable [size] as List<CupDetail>;
 		var currDetail =  details [Random.Range (0, details.Count)];
