@@ -67,23 +67,23 @@ public class AdManager : Bribedex.Singleton<AdManager>
 
   void OnEnable()
   {
-    CharboostOnEnable();
+    ChartboostOnEnable();
 
   }
 
   void OnDisable()
   {
-    CharboostOnDisable();
+    ChartboostOnDisable();
   }
 
-  void CharboostOnEnable()
+  void ChartboostOnEnable()
   {
     Chartboost.didFailToLoadInterstitial += didFailToLoadInterstitial;
     Chartboost.didDismissInterstitial += didDismissInterstitial;
     Chartboost.didCloseInterstitial += didCloseInterstitial;
   }
 
-  void CharboostOnDisable()
+  void ChartboostOnDisable()
   {
     Chartboost.didFailToLoadInterstitial -= didFailToLoadInterstitial;
     Chartboost.didDismissInterstitial -= didDismissInterstitial;
@@ -267,8 +267,8 @@ public class AdManager : Bribedex.Singleton<AdManager>
   /// </summary>
   void RewardIncentivized()
   {
-    int adsToday = PlayerData.Instance.LevelForKey(INCENTIVE_REMAINING_STRING);
-    PlayerData.Instance.SetKeyValue(INCENTIVE_REMAINING_STRING, adsToday-1);
+    int remainingAds = PlayerData.Instance.LevelForKey(INCENTIVE_REMAINING_STRING);
+    PlayerData.Instance.SetKeyValue(INCENTIVE_REMAINING_STRING, remainingAds-1);
 
     if(incentiveCallback != null)
     {
