@@ -230,15 +230,15 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
         Bribedex.Singleton<GameManager>.Instance.Spend(restockCost);
         audioSource.clip = restockStartAudio;
         AudioManager.PlaySFX(audioSource);
-        float maxAmount = 4;
-        float waitTime = restockDuration / maxAmount;
+        float refillSteps = 4;
+        float waitTime = restockDuration / refillSteps;
 
-        for (int i = 0; i < maxAmount; i++)
+        for (int i = 0; i < refillSteps; i++)
         {
             yield return new WaitForSeconds(waitTime);
             // i runs 0 to 3, so the last in-loop step is three quarters of capacity; full is set
             // after the loop.
-            currentAmount = (int)(maxFill / maxAmount * i);
+            currentAmount = (int)(maxFill / refillSteps * i);
             UpdateFillGraphic();
             audioSource.clip = restockDuringAudio;
             AudioManager.PlaySFX(audioSource);

@@ -93,9 +93,9 @@ public class AnalyticsManager : Bribedex.Singleton<AnalyticsManager>
     int totalDays = 0;
     for(int i=0; i<venueLevel; i++)
     {
-      int caravanLevel = PlayerData.Instance.LevelForKey("VENUE"+i+"_DAYS");
-      totalDays += caravanLevel;
-      analyticsDict.Add("VENUE"+i+"_DAYS",caravanLevel);
+      int venueDays = PlayerData.Instance.LevelForKey("VENUE"+i+"_DAYS");
+      totalDays += venueDays;
+      analyticsDict.Add("VENUE"+i+"_DAYS",venueDays);
     }
     analyticsDict.Add("TOTAL_DAYS", totalDays);
 

@@ -46,11 +46,11 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
         this.detail = detail;
         boosterKey = detail.key;
 
-        Sprite jarsprite = AssetLoader.Instance.ObjectForKey<Sprite>(bag.bagSprite, typeof(Sprite));
+        Sprite bagSprite = AssetLoader.Instance.ObjectForKey<Sprite>(bag.bagSprite, typeof(Sprite));
         // Each bag gets a band of 20 sorting orders, with the gem at +1 and the sparkle at +2.
         // Slot 1 uses 200 to 202.
         containerImage.sortingOrder = 180 + 20 * posIndex;
-        containerImage.sprite = jarsprite;
+        containerImage.sprite = bagSprite;
         gemRenderer.sortingOrder = 180 + 20 * posIndex + 1;
 
         ParticleSystemRenderer sparkleRenderer = sparkleParticle.GetComponent<ParticleSystemRenderer>();

@@ -156,8 +156,8 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
         boosters.Add(boosterKey, booster);
 
         // Quantity is kept per booster, not per venue as add-on usage is.
-        int used = PlayerData.Instance.LevelForKey(boosterKey + "_QUANTITY");
-        booster.SetQuantity(used);
+        int quantity = PlayerData.Instance.LevelForKey(boosterKey + "_QUANTITY");
+        booster.SetQuantity(quantity);
         unlockedBoosters.Add(boosterKey);
     }
 
@@ -170,9 +170,9 @@ public class BoosterManager : MonoBehaviour, IFrameLoad
             if (boosters.ContainsKey(boosterKey))
             {
                 BoosterMaker booster = (BoosterMaker)boosters[boosterKey];
-                int used = booster.GetQuantity();
-                string venueBoosterKey = boosterKey + "_QUANTITY";
-                PlayerData.Instance.SetKeyValue(venueBoosterKey, used);
+                int quantity = booster.GetQuantity();
+                string quantityKey = boosterKey + "_QUANTITY";
+                PlayerData.Instance.SetKeyValue(quantityKey, quantity);
             }
         }
     }

@@ -24,13 +24,13 @@ public class ColorLerp : MonoBehaviour
     /// </summary>
     IEnumerator LerpRoutine(Color startColor, Color endColor, float duration)
     {
-        // startTime counts elapsed time. The final SetColor guarantees the exact target after the
+        // elapsedTime counts up from 0. The final SetColor guarantees the exact target after the
         // loop overshoots.
-        float startTime = 0;
+        float elapsedTime = 0;
         particle.SetColor(startColor);
-        while (startTime < duration) {
-            startTime += Time.deltaTime;
-            particle.SetColor(Color.Lerp(startColor, endColor, startTime / duration));
+        while (elapsedTime < duration) {
+            elapsedTime += Time.deltaTime;
+            particle.SetColor(Color.Lerp(startColor, endColor, elapsedTime / duration));
             yield return null;
         }
         particle.SetColor(endColor);
