@@ -128,9 +128,9 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
         FillLevel level;
         // Thresholds are absolute counts: 101 or more is Full, 11 to 100 Half, 1 to 10 NearEmpty,
         // and 0 Empty.
-        if (currentQuantity > 100)
+        if (currentQuantity > Balance.boosterAmountHalf)
             level = FillLevel.Full;
-        else if (currentQuantity > 10)
+        else if (currentQuantity > Balance.boosterAmountNearEmpty)
             level = FillLevel.Half;
         else if (currentQuantity > 0)
             level = FillLevel.NearEmpty;

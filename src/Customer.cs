@@ -386,7 +386,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
         Patience = customerData.maxPatience;
         // The booster bar always starts at 5 seconds, which matches the divisor in
         // UpdateBoosterPatienceBar.
-        BoosterPatience = 5;
+        BoosterPatience = Balance.maxBoosterPatience;
     }
 
 
@@ -412,7 +412,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
     public virtual void UpdateBoosterPatienceBar(float currentBoosterPatience) {
         if (boosterBubble != null) {
-            boosterBubble.SetPatience(currentBoosterPatience / 5.0f);
+            boosterBubble.SetPatience(currentBoosterPatience / Balance.maxBoosterPatience);
         }
     }
 
