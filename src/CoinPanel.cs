@@ -55,8 +55,7 @@ public class CoinPanel : MonoBehaviour {
     /// </summary>
     /// <param name="coinEvent">Coin event.</param>
     private void DidEarnCoins(CoinChangeEvent coinEvent) {
-        float coins = coinEvent.coins;
-        this.targetCoins = coins;
+        this.targetCoins = coinEvent.coins;
 
         // Spending updates the text at once with no animation; earning counts up.
         if(targetCoins < lerpedCoins) {

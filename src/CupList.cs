@@ -23,8 +23,7 @@ public class CupList : JSONScriptableObject, IFrameLoad
 	public CupDetail RandomCupDetail(CupSize size){
 		// Throws if no cup of this size was loaded, since the lookup yields null.
 		List<CupDetail> details = cupsDetailsTable [size] as List<CupDetail>;
-		var currDetail =  details [Random.Range (0, details.Count)];
-		return currDetail;
+		return details [Random.Range (0, details.Count)];
 	}
 
 	public ServingCup RandomCup(CupSize size){

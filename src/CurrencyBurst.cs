@@ -75,9 +75,7 @@ public class CurrencyBurst : MonoBehaviour
 		image.sprite = sprite;
 		image.SetNativeSize();
 		
-		var item = particle.GetComponent<CurrencyItem>();
-		
-		return item;
+		return particle.GetComponent<CurrencyItem>();
 	}
 	
 	protected virtual void Update()

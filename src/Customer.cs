@@ -539,8 +539,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
         if (customerData.levelKey != null && customerData.levelKey.Length > 0) {
             int currentLevel = PlayerData.Instance.GetGuestLevel(customerData.levelKey);
-            float customerLevelBonus = customerData.paymentBonus.GetBonusForLevel(currentLevel);
-            guestLevelBonus = customerLevelBonus;
+            guestLevelBonus = customerData.paymentBonus.GetBonusForLevel(currentLevel);
         }
 
         float customerTip = customerData.tipValues.GetFloatForLevel(satisfaction);
@@ -624,9 +623,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
     }
 
     public float ComputeSatisfaction() {
-        int satisfaction = customerData.SatisfactionRatingForPatience(Patience);
-
-        return satisfaction;
+        return customerData.SatisfactionRatingForPatience(Patience);
     }
 
     public virtual List<string> GetAllowedSnacks() {
