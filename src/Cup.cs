@@ -271,10 +271,10 @@ public class Cup : MonoBehaviour, IDraggable {
     /// </summary>
     IEnumerator ProgressAnimation(string name, float startProgress, float endProgress, float duration) {
         lineRenderer.material.SetFloat(name, startProgress);
-        float val = 0;
-        while (val < duration) {
-           lineRenderer.material.SetFloat(name, Mathf.Lerp(startProgress, endProgress, val/duration));
-            val += Time.deltaTime;
+        float elapsedTime = 0;
+        while (elapsedTime < duration) {
+           lineRenderer.material.SetFloat(name, Mathf.Lerp(startProgress, endProgress, elapsedTime/duration));
+            elapsedTime += Time.deltaTime;
             yield return null;
         }
         lineRenderer.material.SetFloat(name, endProgress);
@@ -283,10 +283,10 @@ public class Cup : MonoBehaviour, IDraggable {
 
     IEnumerator RotateTo(Vector3 startRotation, Vector3 endRotation, float duration) {
         transform.rotation = Quaternion.Euler(startRotation);
-        float currentRotation = 0;
-        while (currentRotation < duration) {
-            currentRotation += Time.deltaTime;
-            var progress = currentRotation / duration;
+        float elapsedTime = 0;
+        while (elapsedTime < duration) {
+            elapsedTime += Time.deltaTime;
+            var progress = elapsedTime / duration;
 
             transform.rotation = Quaternion.Euler(Vector3.Lerp(startRotation, endRotation, progress));
 
