@@ -149,7 +149,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
             // plane as the container.
             screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
             Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
-            addOn = Instantiate(addOnPrefab, pos, Quaternion.identity) as GameObject;
+            addOn = Instantiate(addOnPrefab, pos, Quaternion.identity);
             AddOn script = addOn.GetComponent<AddOn>();
             script.SetAddOnData(detail.Data());
             script.SetRect(detail.rectOffset, detail.rectSize);
@@ -230,15 +230,15 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
         Bribedex.Singleton<GameManager>.Instance.Spend(restockCost);
         audioSource.clip = restockStartAudio;
         AudioManager.PlaySFX(audioSource);
-        float maxAmount = 4;
-        float waitTime = restockDuration / maxAmount;
+        float refillSteps = 4;
+        float waitTime = restockDuration / refillSteps;
 
-        for (int i = 0; i < maxAmount; i++)
+        for (int i = 0; i < refillSteps; i++)
         {
             yield return new WaitForSeconds(waitTime);
             // i runs 0 to 3, so the last in-loop step is three quarters of capacity; full is set
             // after the loop.
-            currentAmount = (int)(maxFill / maxAmount * i);
+            currentAmount = (int)(maxFill / refillSteps * i);
             UpdateFillGraphic();
             audioSource.clip = restockDuringAudio;
             AudioManager.PlaySFX(audioSource);
@@ -262,7 +262,7 @@ public class AddOnMaker : MonoBehaviour, IDraggableDelegate, IGenericButtonDeleg
     {
         // The fill ratio picks the sprite. With maxFill 8, 6 or more is Full, 4 or 5 Half, 1 to 3
         // NearEmpty, and 0 Empty.
-        float quotient = (float)(currentAmount / (float)maxFill);
+        float quotient = currentAmount / (float)maxFill;
         FillLevel level;
         if (quotient >= 0.75f)
             level = FillLevel.Full;

@@ -46,11 +46,11 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
         this.detail = detail;
         boosterKey = detail.key;
 
-        Sprite jarsprite = AssetLoader.Instance.ObjectForKey<Sprite>(bag.bagSprite, typeof(Sprite));
+        Sprite bagSprite = AssetLoader.Instance.ObjectForKey<Sprite>(bag.bagSprite, typeof(Sprite));
         // Each bag gets a band of 20 sorting orders, with the gem at +1 and the sparkle at +2.
         // Slot 1 uses 200 to 202.
         containerImage.sortingOrder = 180 + 20 * posIndex;
-        containerImage.sprite = jarsprite;
+        containerImage.sprite = bagSprite;
         gemRenderer.sortingOrder = 180 + 20 * posIndex + 1;
 
         ParticleSystemRenderer sparkleRenderer = sparkleParticle.GetComponent<ParticleSystemRenderer>();
@@ -65,7 +65,7 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
             // plane.
             screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
             Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
-            booster = Instantiate(boosterPrefab, pos, Quaternion.identity) as GameObject;
+            booster = Instantiate(boosterPrefab, pos, Quaternion.identity);
             Booster script = booster.GetComponent<Booster>();
             script.SetBoosterData(detail.BoosterData());
             script.SetSprite(AssetLoader.Instance.ObjectForKey<Sprite>(detail.thumbnail.assetName, typeof(Sprite)));
@@ -128,9 +128,9 @@ public class BoosterMaker : MonoBehaviour, IDraggableDelegate
         FillLevel level;
         // Thresholds are absolute counts: 101 or more is Full, 11 to 100 Half, 1 to 10 NearEmpty,
         // and 0 Empty.
-        if (currentQuantity > 100)
+        if (currentQuantity > Balance.boosterAmountHalf)
             level = FillLevel.Full;
-        else if (currentQuantity > 10)
+        else if (currentQuantity > Balance.boosterAmountNearEmpty)
             level = FillLevel.Half;
         else if (currentQuantity > 0)
             level = FillLevel.NearEmpty;

@@ -23,14 +23,13 @@ public class CupList : JSONScriptableObject, IFrameLoad
 	public CupDetail RandomCupDetail(CupSize size){
 		// Throws if no cup of this size was loaded, since the lookup yields null.
 		List<CupDetail> details = cupsDetailsTable [size] as List<CupDetail>;
-		var currDetail =  details [Random.Range (0, details.Count)];
-		return currDetail;
+		return details [Random.Range (0, details.Count)];
 	}
 
 	public ServingCup RandomCup(CupSize size){
 		// Each call creates a new scene object from the template; the caller owns it.
-		GameObject cupsed = Instantiate (cupTemplate.gameObject);
-		ServingCup cup = cupsed.GetComponent<ServingCup> ();
+		GameObject cupObject = Instantiate (cupTemplate.gameObject);
+		ServingCup cup = cupObject.GetComponent<ServingCup> ();
 
 		List<CupDetail> details = cupsDetailsTable [size] as List<CupDetail>;
 		var currDetail =  details [Random.Range (0, details.Count)];

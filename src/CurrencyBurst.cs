@@ -66,7 +66,7 @@ public class CurrencyBurst : MonoBehaviour
 	
 	protected virtual CurrencyItem NewParticle(Sprite sprite, Vector3 targetPosition)
 	{
-		var particle = Instantiate(particlePrefab) as GameObject;
+		var particle = Instantiate(particlePrefab);
 		particle.transform.SetParent(transform);
 		particle.transform.localPosition = Vector3.zero;
 		particle.transform.localScale = Vector3.one;
@@ -75,9 +75,7 @@ public class CurrencyBurst : MonoBehaviour
 		image.sprite = sprite;
 		image.SetNativeSize();
 		
-		var item = particle.GetComponent<CurrencyItem>();
-		
-		return item;
+		return particle.GetComponent<CurrencyItem>();
 	}
 	
 	protected virtual void Update()

@@ -239,7 +239,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 GenerateServingCup(remainingCups++, drinkOrderData.CupDetail);
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab);
 
                 DisplayCup displayCup = thumbnailObject.GetComponent<DisplayCup>();
                 displayCup.SetCupOrderData(drinkOrderData);
@@ -255,7 +255,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 SnackOrderData snackOrderData = (SnackOrderData)orderData;
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab);
 
                 SnackDisplay snackDisplay = thumbnailObject.GetComponent<SnackDisplay>();
                 snackDisplay.SetSnackOrderData(snackOrderData);
@@ -308,7 +308,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 GenerateServingCup(remainingCups++, drinkOrderData.CupDetail);
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(cupThumbPrefab);
 
                 DisplayCup displayCup = thumbnailObject.GetComponent<DisplayCup>();
                 displayCup.SetCupOrderData(drinkOrderData);
@@ -322,7 +322,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
                 SnackOrderData snackOrderData = (SnackOrderData)orderData;
 
                 OrderIndexItem orderIndexItem = new OrderIndexItem();
-                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab) as GameObject;
+                GameObject thumbnailObject = GameObject.Instantiate(snackThumbPrefab);
 
                 SnackDisplay snackDisplay = thumbnailObject.GetComponent<SnackDisplay>();
                 snackDisplay.SetSnackOrderData(snackOrderData);
@@ -386,7 +386,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
         Patience = customerData.maxPatience;
         // The booster bar always starts at 5 seconds, which matches the divisor in
         // UpdateBoosterPatienceBar.
-        BoosterPatience = 5;
+        BoosterPatience = Balance.maxBoosterPatience;
     }
 
 
@@ -412,7 +412,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
     public virtual void UpdateBoosterPatienceBar(float currentBoosterPatience) {
         if (boosterBubble != null) {
-            boosterBubble.SetPatience(currentBoosterPatience / 5.0f);
+            boosterBubble.SetPatience(currentBoosterPatience / Balance.maxBoosterPatience);
         }
     }
 
@@ -531,7 +531,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
     /// total.
     /// </summary>
     public virtual void LeavePay() {
-        GameObject tipObject = GameObject.Instantiate(tipPrefab, cupPositions[0].position, Quaternion.identity) as GameObject;
+        GameObject tipObject = GameObject.Instantiate(tipPrefab, cupPositions[0].position, Quaternion.identity);
 
         int satisfaction = customerData.SatisfactionRatingForPatience(Patience);
 
@@ -539,8 +539,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
         if (customerData.levelKey != null && customerData.levelKey.Length > 0) {
             int currentLevel = PlayerData.Instance.GetGuestLevel(customerData.levelKey);
-            float customerLevelBonus = customerData.paymentBonus.GetBonusForLevel(currentLevel);
-            guestLevelBonus = customerLevelBonus;
+            guestLevelBonus = customerData.paymentBonus.GetBonusForLevel(currentLevel);
         }
 
         float customerTip = customerData.tipValues.GetFloatForLevel(satisfaction);
@@ -624,9 +623,7 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
     }
 
     public float ComputeSatisfaction() {
-        int satisfaction = customerData.SatisfactionRatingForPatience(Patience);
-
-        return satisfaction;
+        return customerData.SatisfactionRatingForPatience(Patience);
     }
 
     public virtual List<string> GetAllowedSnacks() {
@@ -833,14 +830,14 @@ public class Customer : MonoBehaviour, IDropDelegate, ICustomerSpriteLoad, ICust
 
         // Counts every pair of serving and order add-ons with equal keys, so duplicate keys on
         // either side can push the count up to or past serving.addOns.Count.
-        int flag = 0;
+        int matchingAddOns = 0;
         foreach (AddOnData addOn in serving.addOns) {
             foreach (AddOnData orderAddOn in order.addOns) {
                 if (orderAddOn.key == addOn.key)
-                    ++flag;
+                    ++matchingAddOns;
             }
         }
-        if (flag < serving.addOns.Count)
+        if (matchingAddOns < serving.addOns.Count)
             return 100;
 
         score += order.addOns.Count - serving.addOns.Count;
