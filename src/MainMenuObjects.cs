@@ -73,7 +73,7 @@ public class MainMenuObjects : MonoBehaviour, IFrameLoad {
             go = AssetLoader.Instance.ObjectForKey<GameObject>(staticLocation.assetName, typeof(GameObject));
         }
 
-        GameObject bg = GameObject.Instantiate(go) as GameObject;
+        GameObject bg = GameObject.Instantiate(go);
         bg.transform.SetParent(rootTransform);
         bg.transform.localScale = Vector3.one;
         bg.transform.localPosition = Vector3.zero;

@@ -108,7 +108,7 @@ public class PPFrameManager : FrameManager {
     /// the venue index.
     /// </summary>
     public void ShowVenue(int index) {
-        GameObject framePrefab = GameObject.Instantiate(venueFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(venueFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
 
@@ -117,7 +117,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowShop(ShopItemCategory category, int index) {
-        GameObject framePrefab = GameObject.Instantiate(shopFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(shopFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
 
@@ -126,7 +126,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowInAppCoins() {
-        GameObject framePrefab = GameObject.Instantiate(inAppFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(inAppFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         // subId tells the coins and gems variants apart, since both are built from the same inApp
         // prefab.
@@ -138,7 +138,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowInAppGems() {
-        GameObject framePrefab = GameObject.Instantiate(inAppFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(inAppFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         frame.subId = "INAPPFRAMEGEMS";
         this.Show(frame, true);
@@ -148,7 +148,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowOffers(InAppType type) {
-        GameObject framePrefab = GameObject.Instantiate(offersFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(offersFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         frame.subId = "OFFERSFRAME";
         this.Show(frame, true);
@@ -162,7 +162,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowStats(int index) {
-        GameObject framePrefab = GameObject.Instantiate(statsFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(statsFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
 
@@ -171,7 +171,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowAchievements() {
-        GameObject framePrefab = GameObject.Instantiate(achievementsFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(achievementsFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
     }
@@ -181,7 +181,7 @@ public class PPFrameManager : FrameManager {
 	/// gives null here.
 	/// </summary>
 	public void ShowOptions(bool hideMainMenuButton = false) {
-		GameObject framePrefab = GameObject.Instantiate(optionsFramePrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(optionsFramePrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		if (hideMainMenuButton) {
 			OptionsFrame optionsFrame = frame as OptionsFrame;
@@ -191,25 +191,25 @@ public class PPFrameManager : FrameManager {
 	}
 	
 	public void ShowDailyReward() {
-		GameObject framePrefab = GameObject.Instantiate(dailyRewardFramePrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(dailyRewardFramePrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 
 	public void ShowDailyRewardComplete() {
-		GameObject framePrefab = GameObject.Instantiate(dailyRewardCompleteFramePrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(dailyRewardCompleteFramePrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowFacebook() {
-		GameObject framePrefab = GameObject.Instantiate(facebookFramePrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(facebookFramePrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowWatchAd(int index) {
-		GameObject framePrefab = GameObject.Instantiate(watchAdPrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(watchAdPrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.Show(frame, true);
 		WatchAdFrame watchAdFrame = framePrefab.GetComponent<WatchAdFrame>();
@@ -217,25 +217,25 @@ public class PPFrameManager : FrameManager {
     }
 		
 	public void ShowReview() {
-		GameObject framePrefab = GameObject.Instantiate(reviewPrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(reviewPrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowRemoveAds() {
-		GameObject framePrefab = GameObject.Instantiate(removeAdsPrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(removeAdsPrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowGrantPermissions() {
-		GameObject framePrefab = GameObject.Instantiate(grantPermissionsPrefab) as GameObject;
+		GameObject framePrefab = GameObject.Instantiate(grantPermissionsPrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 
     public void ShowGoogleQuestReward(string reward) {
-        GameObject framePrefab = Instantiate(questRewardFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(questRewardFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
 
@@ -254,25 +254,25 @@ public class PPFrameManager : FrameManager {
             return;
         }
 
-        GameObject framePrefab = Instantiate(pauseFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(pauseFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowMapCoins() {
-        GameObject framePrefab = Instantiate(mapCoinsFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(mapCoinsFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowMapUI() {
-        GameObject framePrefab = Instantiate(mapUIFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(mapUIFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowGuestUI() {
-        GameObject framePrefab = Instantiate(guestUIFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(guestUIFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
     }
@@ -282,7 +282,7 @@ public class PPFrameManager : FrameManager {
 	/// over the current one.
 	/// </summary>
 	public void ShowGachaUI() {
-		GameObject framePrefab = Instantiate(gachaFramePrefab) as GameObject;
+		GameObject framePrefab = Instantiate(gachaFramePrefab);
 		Frame frame = framePrefab.GetComponent<Frame>();
 		this.ShowOnTop(frame, true);
 	}
@@ -299,13 +299,13 @@ public class PPFrameManager : FrameManager {
 
         // The current frame stays visible behind the exit dialog.
         Instance.CurrentFrame.shouldHide = false;
-        GameObject framePrefab = Instantiate(exitFramePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(exitFramePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowPurchaseSuccess(string productId, InAppType type, int quantity) {
-        GameObject framePrefab = Instantiate(purchasePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(purchasePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.ShowOnTop(frame, true);
 
@@ -314,7 +314,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowPurchaseError(string failureReason) {
-        GameObject framePrefab = Instantiate(purchasePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(purchasePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.ShowOnTop(frame, true);
 
@@ -323,7 +323,7 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowGetSave() {
-        GameObject framePrefab = Instantiate(getSavePrefab) as GameObject;
+        GameObject framePrefab = Instantiate(getSavePrefab);
         Frame frame = framePrefab.GetComponent<Frame>();
         this.ShowOnTop(frame, true);
     }

@@ -32,7 +32,7 @@ public class PushVenueFrame : MonoBehaviour {
 	}
 
 	void PushVenueFramePrefab() {
-        GameObject framePrefab = GameObject.Instantiate(venueFramePrefab) as GameObject;
+        GameObject framePrefab = GameObject.Instantiate(venueFramePrefab);
         Lanretor.UI.Frame frame = framePrefab.GetComponent<Lanretor.UI.Frame>();
         PPFrameManager.Instance.Show(frame, true);
 	}

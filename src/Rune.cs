@@ -38,7 +38,7 @@ public class Rune : MonoBehaviour, IDraggable {
 
         // Each rune owns its effect instance as a child, so it moves and is destroyed with the
         // rune.
-        draggableEffect = Instantiate(data.spriteEffect) as GameObject;
+        draggableEffect = Instantiate(data.spriteEffect);
         draggableEffect.transform.SetParent(transform);
         draggableEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
         List<ParticleSystem> particleSystems = draggableEffect.GetComponent<RuneEffect>().particleSystems;

@@ -87,7 +87,7 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate {
         draggableSprite = AssetLoader.Instance.ObjectForKey<Sprite>(draggableSpriteString, typeof(Sprite));
 
         runeImage.sprite = runeActiveSprite;
-        GameObject spawnerEffect = Instantiate(runeDetail.spawnerEffect) as GameObject;
+        GameObject spawnerEffect = Instantiate(runeDetail.spawnerEffect);
         spawnerEffect.transform.SetParent(transform);
         spawnerEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
         spawnerParticleSystem = spawnerEffect.GetComponent<ParticleSystem>();
@@ -108,7 +108,7 @@ public class RuneSpawner : MonoBehaviour, IDraggableDelegate {
             screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
 
             Vector3 mousePosition = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z));
-            currentRune = Instantiate(runePrefab, mousePosition, Quaternion.identity) as GameObject;
+            currentRune = Instantiate(runePrefab, mousePosition, Quaternion.identity);
             Rune rune = currentRune.GetComponent<Rune>();
             rune.SetRuneData(runeData);
 

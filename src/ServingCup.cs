@@ -216,7 +216,7 @@ public class ServingCup : MonoBehaviour, IDraggable, IDropDelegate
 	}
 
 	private SpriteRenderer AddFillSprite(int level, Sprite sprite, string spriteName, Vector3 localPos) {
-		GameObject fill = Object.Instantiate(spriteFillPrefab) as GameObject;
+		GameObject fill = Object.Instantiate(spriteFillPrefab);
 		fill.name = spriteName;
 		fill.transform.SetParent(bouncer.transform);
 		fill.transform.localPosition = localPos;

@@ -317,7 +317,7 @@ public class ShopPanel : MonoBehaviour, IShopPurchase {
         if (listItemPrefab != null && listContainer != null) {
             for (int i = 0; i < entries.Count; i++) {
                 int index = i;
-                GameObject view = Instantiate(listItemPrefab) as GameObject;
+                GameObject view = Instantiate(listItemPrefab);
                 view.transform.SetParent(listContainer);
                 view.transform.localScale = Vector3.one;
                 view.name = "ShopEntry" + i;

@@ -312,7 +312,7 @@ public class ShopUpgradePanel : MonoBehaviour
         else
         {
             // not enough coin - trigger modal
-            GameObject go = GameObject.Instantiate(purchaseModalPrefab) as GameObject;
+            GameObject go = GameObject.Instantiate(purchaseModalPrefab);
             // Stretched to fill the shop panel by zeroing its offsets after parenting.
             go.transform.SetParent(shopPanel.gameObject.transform);
             go.transform.localScale = Vector3.one;

@@ -83,7 +83,7 @@ public class SnackMaker : MonoBehaviour, IDropDelegate, IGenericButtonDelegate
 			if (occupied[i] == false) {
 				GameManager.Instance.Spend(restockCost);
 				expenseSpriter.MakeExpense("-" + restockCost, button.transform.position + new Vector3(0.0f, -0.3f, 0.0f));
-				GameObject s = Object.Instantiate(snackPrefab, dropPoints[i].position, Quaternion.identity) as GameObject;
+				GameObject s = Object.Instantiate(snackPrefab, dropPoints[i].position, Quaternion.identity);
 				s.transform.SetParent(dropPoints[i]);
 				s.transform.localScale = Vector3.one;
 				occupied[i] = true;

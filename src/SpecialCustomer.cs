@@ -220,7 +220,7 @@ public class SpecialCustomer : Customer {
         Vector3 pos = new Vector3(cupPositions[0].position.x,
                                   cupPositions[0].position.y,
                                   cupPositions[0].position.z);
-        GameObject tipObject = Instantiate(tipPrefab, pos, Quaternion.identity) as GameObject;
+        GameObject tipObject = Instantiate(tipPrefab, pos, Quaternion.identity);
         // Calculate tip percentage
         int satisfaction = customerData.SatisfactionRatingForPatience(Patience);
 

@@ -78,7 +78,7 @@ public class Tip : MonoBehaviour, ICoinParticleDelegate {
             return;
         }
 
-        CoinParticle coin = Instantiate(coinParticlePrefab, transform.position, Quaternion.identity) as CoinParticle;
+        CoinParticle coin = Instantiate(coinParticlePrefab, transform.position, Quaternion.identity);
         coin.controller = this;
         coin.SetValues(bill, tip);
         coin.AnimateTo(transform.position, CoinTargetPosition(), flightTime);

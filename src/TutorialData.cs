@@ -193,7 +193,7 @@ public class TutorialData {
         GameObject prefab = action.Prefab();
 
         if (show && prefab != null) {
-            GameObject shown = GameObject.Instantiate(prefab) as GameObject;
+            GameObject shown = GameObject.Instantiate(prefab);
             if (TutorialManager.Instance != null) {
                 shown.transform.SetParent(TutorialManager.Instance.transform);
             }
