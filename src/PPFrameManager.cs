@@ -108,52 +108,52 @@ public class PPFrameManager : FrameManager {
     /// the venue index.
     /// </summary>
     public void ShowVenue(int index) {
-        GameObject framePrefab = GameObject.Instantiate(venueFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = GameObject.Instantiate(venueFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
 
-        VenueFrame venueFrame = framePrefab.GetComponent<VenueFrame>();
+        VenueFrame venueFrame = frameObject.GetComponent<VenueFrame>();
         venueFrame.SetVenue(index);
     }
 
     public void ShowShop(ShopItemCategory category, int index) {
-        GameObject framePrefab = GameObject.Instantiate(shopFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = GameObject.Instantiate(shopFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
 
-        ShopFrame shopFrame = framePrefab.GetComponent<ShopFrame>();
+        ShopFrame shopFrame = frameObject.GetComponent<ShopFrame>();
         shopFrame.SetCategory(category, index);
     }
 
     public void ShowInAppCoins() {
-        GameObject framePrefab = GameObject.Instantiate(inAppFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = GameObject.Instantiate(inAppFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         // subId tells the coins and gems variants apart, since both are built from the same inApp
         // prefab.
         frame.subId = "INAPPFRAMECOINS";
         this.Show(frame, true);
 
-        InAppFrame inAppFrame = framePrefab.GetComponent<InAppFrame>();
+        InAppFrame inAppFrame = frameObject.GetComponent<InAppFrame>();
         inAppFrame.SetInAppType("coins");
     }
 
     public void ShowInAppGems() {
-        GameObject framePrefab = GameObject.Instantiate(inAppFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = GameObject.Instantiate(inAppFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         frame.subId = "INAPPFRAMEGEMS";
         this.Show(frame, true);
 
-        InAppFrame inAppFrame = framePrefab.GetComponent<InAppFrame>();
+        InAppFrame inAppFrame = frameObject.GetComponent<InAppFrame>();
         inAppFrame.SetInAppType("gems");
     }
 
     public void ShowOffers(InAppType type) {
-        GameObject framePrefab = GameObject.Instantiate(offersFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = GameObject.Instantiate(offersFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         frame.subId = "OFFERSFRAME";
         this.Show(frame, true);
 
-        OffersFrame offersFrame = framePrefab.GetComponent<OffersFrame>();
+        OffersFrame offersFrame = frameObject.GetComponent<OffersFrame>();
         offersFrame.SetOffersType(type);
     }
 
@@ -162,17 +162,17 @@ public class PPFrameManager : FrameManager {
     }
 
     public void ShowStats(int index) {
-        GameObject framePrefab = GameObject.Instantiate(statsFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = GameObject.Instantiate(statsFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
 
-        StatsFrame statsFrame = framePrefab.GetComponent<StatsFrame>();
+        StatsFrame statsFrame = frameObject.GetComponent<StatsFrame>();
         statsFrame.SetVenueShown(index);
     }
 
     public void ShowAchievements() {
-        GameObject framePrefab = GameObject.Instantiate(achievementsFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = GameObject.Instantiate(achievementsFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
     }
 	
@@ -181,8 +181,8 @@ public class PPFrameManager : FrameManager {
 	/// gives null here.
 	/// </summary>
 	public void ShowOptions(bool hideMainMenuButton = false) {
-		GameObject framePrefab = GameObject.Instantiate(optionsFramePrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(optionsFramePrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		if (hideMainMenuButton) {
 			OptionsFrame optionsFrame = frame as OptionsFrame;
 			optionsFrame.HideMainMenu();
@@ -191,55 +191,55 @@ public class PPFrameManager : FrameManager {
 	}
 	
 	public void ShowDailyReward() {
-		GameObject framePrefab = GameObject.Instantiate(dailyRewardFramePrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(dailyRewardFramePrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 
 	public void ShowDailyRewardComplete() {
-		GameObject framePrefab = GameObject.Instantiate(dailyRewardCompleteFramePrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(dailyRewardCompleteFramePrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowFacebook() {
-		GameObject framePrefab = GameObject.Instantiate(facebookFramePrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(facebookFramePrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowWatchAd(int index) {
-		GameObject framePrefab = GameObject.Instantiate(watchAdPrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(watchAdPrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.Show(frame, true);
-		WatchAdFrame watchAdFrame = framePrefab.GetComponent<WatchAdFrame>();
+		WatchAdFrame watchAdFrame = frameObject.GetComponent<WatchAdFrame>();
         watchAdFrame.SetVenueToBoost(index);
     }
 		
 	public void ShowReview() {
-		GameObject framePrefab = GameObject.Instantiate(reviewPrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(reviewPrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowRemoveAds() {
-		GameObject framePrefab = GameObject.Instantiate(removeAdsPrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(removeAdsPrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 	
 	public void ShowGrantPermissions() {
-		GameObject framePrefab = GameObject.Instantiate(grantPermissionsPrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = GameObject.Instantiate(grantPermissionsPrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.Show(frame, true);
 	}
 
     public void ShowGoogleQuestReward(string reward) {
-        GameObject framePrefab = Instantiate(questRewardFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(questRewardFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
 
-        GoogleQuestRewardFrame rewardFrame = framePrefab.GetComponent<GoogleQuestRewardFrame>();
+        GoogleQuestRewardFrame rewardFrame = frameObject.GetComponent<GoogleQuestRewardFrame>();
         rewardFrame.SetRewardText(reward);
     }
 
@@ -254,26 +254,26 @@ public class PPFrameManager : FrameManager {
             return;
         }
 
-        GameObject framePrefab = Instantiate(pauseFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(pauseFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowMapCoins() {
-        GameObject framePrefab = Instantiate(mapCoinsFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(mapCoinsFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowMapUI() {
-        GameObject framePrefab = Instantiate(mapUIFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(mapUIFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowGuestUI() {
-        GameObject framePrefab = Instantiate(guestUIFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(guestUIFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
     }
 	
@@ -282,8 +282,8 @@ public class PPFrameManager : FrameManager {
 	/// over the current one.
 	/// </summary>
 	public void ShowGachaUI() {
-		GameObject framePrefab = Instantiate(gachaFramePrefab);
-		Frame frame = framePrefab.GetComponent<Frame>();
+		GameObject frameObject = Instantiate(gachaFramePrefab);
+		Frame frame = frameObject.GetComponent<Frame>();
 		this.ShowOnTop(frame, true);
 	}
 
@@ -299,32 +299,32 @@ public class PPFrameManager : FrameManager {
 
         // The current frame stays visible behind the exit dialog.
         Instance.CurrentFrame.shouldHide = false;
-        GameObject framePrefab = Instantiate(exitFramePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(exitFramePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.Show(frame, true);
     }
 
     public void ShowPurchaseSuccess(string productId, InAppType type, int quantity) {
-        GameObject framePrefab = Instantiate(purchasePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(purchasePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.ShowOnTop(frame, true);
 
-        PurchaseFrame purchaseFrame = framePrefab.GetComponent<PurchaseFrame>();
+        PurchaseFrame purchaseFrame = frameObject.GetComponent<PurchaseFrame>();
         purchaseFrame.PurchaseSuccess(productId, type, quantity);
     }
 
     public void ShowPurchaseError(string failureReason) {
-        GameObject framePrefab = Instantiate(purchasePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(purchasePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.ShowOnTop(frame, true);
 
-        PurchaseFrame purchaseFrame = framePrefab.GetComponent<PurchaseFrame>();
+        PurchaseFrame purchaseFrame = frameObject.GetComponent<PurchaseFrame>();
         purchaseFrame.PurchaseError(failureReason);
     }
 
     public void ShowGetSave() {
-        GameObject framePrefab = Instantiate(getSavePrefab);
-        Frame frame = framePrefab.GetComponent<Frame>();
+        GameObject frameObject = Instantiate(getSavePrefab);
+        Frame frame = frameObject.GetComponent<Frame>();
         this.ShowOnTop(frame, true);
     }
 

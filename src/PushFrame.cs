@@ -39,17 +39,17 @@ public class PushFrame : MonoBehaviour {
     void PushFramePrefab(LoadingFinishEnd finishEvent) {
         // For VENUE the base frame is pushed without animation and the venue frame opens over it.
         if (PPFrameManager.Instance.initialFrame == "VENUE") {
-            GameObject framePrefab = GameObject.Instantiate(prefab);
-            Lanretor.UI.Frame frame = framePrefab.GetComponent<Lanretor.UI.Frame>();
+            GameObject frameObject = GameObject.Instantiate(prefab);
+            Lanretor.UI.Frame frame = frameObject.GetComponent<Lanretor.UI.Frame>();
             PPFrameManager.Instance.Show(frame, false);
 
-            GameObject venueFramePrefab = GameObject.Instantiate(venuePrefab);
-            Lanretor.UI.Frame venueFrame = venueFramePrefab.GetComponent<Lanretor.UI.Frame>();
+            GameObject venueFrameObject = GameObject.Instantiate(venuePrefab);
+            Lanretor.UI.Frame venueFrame = venueFrameObject.GetComponent<Lanretor.UI.Frame>();
             PPFrameManager.Instance.Show(venueFrame, true);
         }
         else {
-            GameObject framePrefab = GameObject.Instantiate(prefab);
-            Lanretor.UI.Frame frame = framePrefab.GetComponent<Lanretor.UI.Frame>();
+            GameObject frameObject = GameObject.Instantiate(prefab);
+            Lanretor.UI.Frame frame = frameObject.GetComponent<Lanretor.UI.Frame>();
             PPFrameManager.Instance.Show(frame, true);
         }
 	}

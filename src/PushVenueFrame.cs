@@ -32,8 +32,8 @@ public class PushVenueFrame : MonoBehaviour {
 	}
 
 	void PushVenueFramePrefab() {
-        GameObject framePrefab = GameObject.Instantiate(venueFramePrefab);
-        Lanretor.UI.Frame frame = framePrefab.GetComponent<Lanretor.UI.Frame>();
+        GameObject frameObject = GameObject.Instantiate(venueFramePrefab);
+        Lanretor.UI.Frame frame = frameObject.GetComponent<Lanretor.UI.Frame>();
         PPFrameManager.Instance.Show(frame, true);
 	}
 }
