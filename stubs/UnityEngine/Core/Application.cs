@@ -36,8 +36,6 @@ namespace UnityEngine {
 		public static string version { get; set; } = "1.0";
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { EngineHost.ApplicationQuit(); EngineHost.QuitHandler?.Invoke(); }

@@ -36,9 +36,8 @@ namespace UnityEngine {
 	}
 
 	public class Collision2D {
-		internal Collider2D m_Collider, m_OtherCollider;
+		internal Collider2D m_Collider;
 		public Collider2D collider { get { return m_Collider; } }
-		public Collider2D otherCollider { get { return m_OtherCollider; } }
 		public GameObject gameObject { get { return m_Collider?.gameObject; } }
 		public Transform transform { get { return m_Collider?.transform; } }
 	}

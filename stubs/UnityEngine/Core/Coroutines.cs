@@ -42,18 +42,12 @@ namespace UnityEngine {
 		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
 		public override bool keepWaiting { get { return !m_Predicate(); } }
 	}
-	public sealed class WaitWhile : CustomYieldInstruction {
-		readonly Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
 
 	/// <summary>An operation finished by the engine in a later frame (scene loads).</summary>
 	public class AsyncOperation : YieldInstruction {
 		internal bool m_IsDone;
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_IsDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 		public event Action<AsyncOperation> completed;
 		internal void Complete() { m_IsDone = true; completed?.Invoke(this); }
 	}

@@ -379,8 +379,8 @@ namespace UnityEngine {
 			s_Touching = now;
 			foreach (var pair in now) {
 				if (pair.Item1.isTrigger || pair.Item2.isTrigger || !pair.Item1.IsLive || !pair.Item2.IsLive) continue;
-				SendToObject(pair.Item1.m_GameObject, "OnCollisionStay2D", false, new Collision2D { m_Collider = pair.Item2, m_OtherCollider = pair.Item1 });
-				SendToObject(pair.Item2.m_GameObject, "OnCollisionStay2D", false, new Collision2D { m_Collider = pair.Item1, m_OtherCollider = pair.Item2 });
+				SendToObject(pair.Item1.m_GameObject, "OnCollisionStay2D", false, new Collision2D { m_Collider = pair.Item2 });
+				SendToObject(pair.Item2.m_GameObject, "OnCollisionStay2D", false, new Collision2D { m_Collider = pair.Item1 });
 			}
 		}
 

@@ -66,7 +66,7 @@ namespace UnityEngine {
 		public static void AddAnimationEvent(Animator animator, float time, string function) { animator.AddEvent(time, function); }
 
 		public static void SetMousePosition(Vector3 screenPos) { Input.s_PendingMousePosition = screenPos; }
-		/// <summary>Button state from the next frame on (GetMouseButtonDown/Up are true in the frame it changes).</summary>
+		/// <summary>Button state from the next frame on (GetButtonDown/Up are true in the frame it changes).</summary>
 		public static void SetMouseButton(bool down) { Input.s_PendingMouse = down; }
 		/// <summary>GetKeyDown(key) is true in the next frame only.</summary>
 		public static void PressKey(KeyCode key) { Input.s_PendingKeys.Add(key); }

@@ -7,17 +7,12 @@ namespace UnityEngine {
 		internal static bool s_Mouse, s_PendingMouse, s_MouseDown, s_MouseUp;
 		internal static readonly HashSet<KeyCode> s_PendingKeys = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-		internal static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
 		internal static Touch[] s_Touches = new Touch[0];
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
-		public static bool GetMouseButton(int button) { return button == 0 && s_Mouse; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
 
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
 
 		/// <summary>"Mouse X"/"Mouse Y" give the mouse movement since the last frame; other axes are 0.</summary>
 		public static float GetAxisRaw(string axisName) {
@@ -25,17 +20,13 @@ namespace UnityEngine {
 			if (axisName == "Mouse Y") return s_MousePosition.y - s_PrevMousePosition.y;
 			return 0f;
 		}
-		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
 		// Every virtual button is the primary mouse button (as "Fire1" is).
 		public static bool GetButton(string buttonName) { return s_Mouse; }
 		public static bool GetButtonDown(string buttonName) { return s_MouseDown; }
 		public static bool GetButtonUp(string buttonName) { return s_MouseUp; }
 
-		public static bool GetKey(KeyCode key) { return s_KeysDown.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
-		public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || s_MouseDown; } }
 
 		// Start of a frame: the delivered state becomes this frame's state, with its edges.
 		internal static void BeginFrame() {
@@ -44,8 +35,6 @@ namespace UnityEngine {
 			s_MouseDown = s_PendingMouse && !s_Mouse;
 			s_MouseUp = !s_PendingMouse && s_Mouse;
 			s_Mouse = s_PendingMouse;
-			s_KeysUp.Clear();
-			foreach (KeyCode k in s_KeysDown) s_KeysUp.Add(k);
 			s_KeysDown.Clear();
 			foreach (KeyCode k in s_PendingKeys) s_KeysDown.Add(k);
 			s_PendingKeys.Clear();
@@ -53,7 +42,7 @@ namespace UnityEngine {
 		internal static void Reset() {
 			s_MousePosition = s_PendingMousePosition = s_PrevMousePosition = new Vector3(0f, 0f, 0f);
 			s_Mouse = s_PendingMouse = s_MouseDown = s_MouseUp = false;
-			s_PendingKeys.Clear(); s_KeysDown.Clear(); s_KeysUp.Clear();
+			s_PendingKeys.Clear(); s_KeysDown.Clear();
 			s_Touches = new Touch[0];
 		}
 	}
@@ -63,7 +52,6 @@ namespace UnityEngine {
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

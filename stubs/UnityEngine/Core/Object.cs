@@ -14,8 +14,6 @@ namespace UnityEngine {
 			set { m_Name = value ?? ""; }
 		}
 
-		public int GetInstanceID() { return m_InstanceId; }
-
 		internal static bool Alive(Object o) { return (object)o != null && !o.m_Destroyed; }
 
 		public static bool operator ==(Object x, Object y) {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Resources, TextAsset and AssetBundle (UnityEngine): data assets from JSON files,
+// Stand-in for the Unity engine's Resources and TextAsset (UnityEngine): data assets from JSON files,
 // prefabs from the player, blank placeholders for art.
 using System;
 using System.Collections.Generic;
@@ -47,7 +47,6 @@ namespace UnityEngine {
 			foreach (KeyValuePair<string, Object> kv in s_Cache) if ((object)kv.Value == assetToUnload) keys.Add(kv.Key);
 			foreach (string k in keys) s_Cache.Remove(k);
 		}
-		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
 	}
 
 	public class TextAsset : Object {
@@ -57,21 +56,5 @@ namespace UnityEngine {
 		public string text { get { return m_Text; } }
 		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
 		public override string ToString() { return m_Text; }
-	}
-
-	/// <summary>A bundle of art: every asset asked for is a blank placeholder named as asked; GameObjects come from
-	/// EngineHost.PrefabProvider("bundle:" + name) when it has one.</summary>
-	public class AssetBundle : Object {
-		public static AssetBundle LoadFromFile(string path) { return new AssetBundle { name = Path.GetFileName(path) }; }
-		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-		public Object LoadAsset(string name, Type type) {
-			if (type == typeof(GameObject)) {
-				Object prefab = EngineHost.PrefabProvider?.Invoke("bundle:" + name);
-				if (prefab != null) return prefab;
-			}
-			return AssetJson.Placeholder(type == typeof(Object) ? typeof(GameObject) : type, name);
-		}
-		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }

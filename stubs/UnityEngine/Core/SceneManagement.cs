@@ -5,13 +5,11 @@ namespace UnityEngine.SceneManagement {
 		internal Scene(string name) { m_Name = name; }
 		public string name { get { return m_Name ?? ""; } }
 		public bool isLoaded { get { return m_Name != null; } }
-		public bool IsValid() { return m_Name != null; }
 	}
 
 	public static class SceneManager {
 		public static Scene GetActiveScene() { return new Scene(Engine.s_ActiveScene); }
 		/// <summary>Loads at the end of the next frame: scene objects (but DontDestroyOnLoad ones) go, then the player builds it.</summary>
-		public static void LoadScene(string sceneName) { Engine.QueueSceneLoad(sceneName); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.QueueSceneLoad(sceneName); }
 	}
 }

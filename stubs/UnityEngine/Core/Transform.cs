@@ -16,7 +16,6 @@ namespace UnityEngine {
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Quaternion rotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 eulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 
 		public Vector3 position {
 			get {
@@ -42,7 +41,6 @@ namespace UnityEngine {
 		public Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 		public Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public void Translate(Vector3 translation) { position = position + translation; }
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
@@ -91,7 +89,6 @@ namespace UnityEngine {
 			else if (wasActive && !nowActive) Engine.Deactivate(go);
 		}
 
-		public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 		public void SetSiblingIndex(int index) {
 			if (m_Parent == null) return;
 			List<Transform> list = m_Parent.m_Children;

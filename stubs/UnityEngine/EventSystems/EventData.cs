@@ -12,10 +12,6 @@ namespace UnityEngine.EventSystems {
 
     // Filled by whoever sends the event (the player's input, or a test).
     public class PointerEventData : BaseEventData {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
-        public int pointerId { get; set; }
-        public InputButton button { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
@@ -24,6 +20,5 @@ namespace UnityEngine.EventSystems {
         // The object being dragged (the one that received OnBeginDrag).
         public GameObject pointerDrag { get; set; }
         public bool dragging { get; set; }
-        public int clickCount { get; set; }
     }
 }

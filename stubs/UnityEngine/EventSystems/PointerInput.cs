@@ -44,7 +44,7 @@ namespace UnityEngine.EventSystems {
             Vector3 mouse = Input.mousePosition;
             Vector2 position = new Vector2(mouse.x, mouse.y);
             if (Input.s_MouseDown && s_Target != null) {
-                s_Data = new PointerEventData { position = position, pressPosition = position, pointerEnter = s_Target, clickCount = 1 };
+                s_Data = new PointerEventData { position = position, pressPosition = position, pointerEnter = s_Target };
                 s_Data.pointerPress = HandlerObject<IPointerDownHandler>(s_Target) ?? HandlerObject<IPointerClickHandler>(s_Target);
                 s_Data.pointerDrag = HandlerObject<IDragHandler>(s_Target);
                 Send<IPointerDownHandler>(s_Data.pointerPress, h => h.OnPointerDown(s_Data));

@@ -17,14 +17,6 @@ namespace UnityEngine.Events {
             m_Calls.RemoveAll(c => c.Equals(call));
         }
 
-        public void RemoveAllListeners() {
-            m_Calls.Clear();
-        }
-
-        public int listenerCount {
-            get { return m_Calls.Count; }
-        }
-
         // A snapshot, so listeners added or removed while invoking take effect on the next Invoke.
         protected Delegate[] Snapshot() {
             return m_Calls.ToArray();
