@@ -40,18 +40,6 @@ namespace UnityEngine {
 
         public Keyframe this[int index] { get { return m_Keys[index]; } }
 
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        public int AddKey(Keyframe key) {
-            List<Keyframe> list = new List<Keyframe>(m_Keys ?? new Keyframe[0]);
-            if (list.Exists(k => k.time == key.time)) return -1;
-            int i = 0;
-            while (i < list.Count && list[i].time < key.time) i++;
-            list.Insert(i, key);
-            m_Keys = list.ToArray();
-            return i;
-        }
-
         public float Evaluate(float time) {
             if (m_Keys == null || m_Keys.Length == 0) return 0f;
             if (m_Keys.Length == 1 || time <= m_Keys[0].time) return m_Keys[0].value;
@@ -71,14 +59,6 @@ namespace UnityEngine {
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) {
             float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) {
-            return new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
         }
     }
 }

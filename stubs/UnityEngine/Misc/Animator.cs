@@ -8,7 +8,6 @@ namespace UnityEngine {
         // Each change replaces the table, so a copy made by Instantiate never shares changes with its original.
         Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        Dictionary<string, int> m_Ints = new Dictionary<string, int>();
         List<string> m_Triggers = new List<string>();
         // The events of the clip that plays when the Animator starts (the controller's default state), as the host gives
         // them (EngineHost.AddAnimationEvent): its time in seconds and the function it calls.
@@ -33,18 +32,10 @@ namespace UnityEngine {
 
         public void SetTrigger(string name) { m_Triggers = new List<string>(m_Triggers) { name }; }
 
-        public void ResetTrigger(string name) {
-            List<string> copy = new List<string>(m_Triggers);
-            copy.Remove(name);
-            m_Triggers = copy;
-        }
-
         public void SetBool(string name, bool value) { m_Bools = With(m_Bools, name, value); }
         public bool GetBool(string name) { bool b; return m_Bools.TryGetValue(name, out b) && b; }
         public void SetFloat(string name, float value) { m_Floats = With(m_Floats, name, value); }
         public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetInteger(string name, int value) { m_Ints = With(m_Ints, name, value); }
-        public int GetInteger(string name) { int i; return m_Ints.TryGetValue(name, out i) ? i : 0; }
 
         public void Play(string stateName) { currentState = stateName; }
         public void Play(string stateName, int layer) { currentState = stateName; }

@@ -63,7 +63,6 @@ namespace UnityEngine {
 
         public Texture2D texture { get; set; }
         public Rect rect { get; set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; set; }
         public float pixelsPerUnit { get; set; }
 
@@ -143,8 +142,6 @@ namespace UnityEngine {
 
         public void SetFloat(string name, float value) { m_Floats = With(m_Floats, name, value); }
         public float GetFloat(string name) { float f; return m_Floats.TryGetValue(name, out f) ? f : 0f; }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
-        public int GetInt(string name) { return (int)GetFloat(name); }
 
         public void SetColor(string name, Color value) { m_Colors = With(m_Colors, name, value); }
         public Color GetColor(string name) { Color c; return m_Colors.TryGetValue(name, out c) ? c : (name == "_Color" ? Color.white : Color.clear); }
@@ -180,7 +177,6 @@ namespace UnityEngine {
         public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
         public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); } }
-        public int vertexCount { get { return m_Vertices.Length; } }
 
         public void Clear() {
             m_Vertices = new Vector3[0];
@@ -191,7 +187,6 @@ namespace UnityEngine {
 
         // Bounds and normals are only used for drawing.
         public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
     }
 
     public class AudioClip : Object {

@@ -25,9 +25,6 @@ namespace UnityEngine {
     public sealed class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
     public sealed class CreateAssetMenuAttribute : Attribute {
         public string menuName { get; set; }
         public string fileName { get; set; }
@@ -55,18 +52,5 @@ namespace UnityEngine {
         public readonly float max;
 
         public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    public class HeaderAttribute : PropertyAttribute {
-        public readonly string header;
-
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    public sealed class MultilineAttribute : PropertyAttribute {
-        public readonly int lines;
-
-        public MultilineAttribute() { lines = 3; }
-        public MultilineAttribute(int lines) { this.lines = lines; }
     }
 }

@@ -11,10 +11,8 @@ namespace UnityEngine {
             }
         }
 
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
-        public Color backgroundColor { get; set; } = Color.black;
 
         // Viewport rectangle as fractions of the screen.
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -22,9 +20,6 @@ namespace UnityEngine {
         public Rect pixelRect {
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
         }
-
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
         // Width over height of the viewport unless set.
         public float aspect {
@@ -35,8 +30,6 @@ namespace UnityEngine {
             }
             set { m_Aspect = value; }
         }
-
-        public void ResetAspect() { m_Aspect = -1f; }
 
         // Viewport (0,0)-(1,1) spans the visible area around the camera's position; z is the distance in front.
         public Vector3 WorldToViewportPoint(Vector3 position) {

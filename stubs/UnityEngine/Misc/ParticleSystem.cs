@@ -5,17 +5,13 @@ namespace UnityEngine {
         bool m_Paused;
 
         public Color startColor { get; set; } = Color.white;
-        public float startSize { get; set; } = 1f;
-        public float startLifetime { get; set; } = 5f;
         public float duration { get; set; } = 5f;
         public bool loop { get; set; } = true;
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
-        public int particleCount { get; private set; }
 
         public bool isPlaying { get { return m_Playing && !m_Paused; } }
         public bool isPaused { get { return m_Paused; } }
-        public bool isStopped { get { return !m_Playing && !m_Paused; } }
 
         // As in the engine, these act on the systems of the child objects too unless told otherwise.
         public void Play() { Play(true); }
@@ -25,7 +21,7 @@ namespace UnityEngine {
         public void Pause() { Pause(true); }
         public void Pause(bool withChildren) { ForAll(withChildren, ps => { if (ps.m_Playing) ps.m_Paused = true; }); }
         public void Clear() { Clear(true); }
-        public void Clear(bool withChildren) { ForAll(withChildren, ps => { ps.particleCount = 0; ps.time = 0f; }); }
+        public void Clear(bool withChildren) { ForAll(withChildren, ps => { ps.time = 0f; }); }
 
         void ForAll(bool withChildren, System.Action<ParticleSystem> act) {
             if (!withChildren) {

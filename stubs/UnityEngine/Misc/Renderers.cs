@@ -5,7 +5,6 @@ namespace UnityEngine {
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
 
         public Material sharedMaterial {
             get { return m_Material; }
@@ -31,8 +30,6 @@ namespace UnityEngine {
     public class SpriteRenderer : Renderer {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class MeshRenderer : Renderer {
