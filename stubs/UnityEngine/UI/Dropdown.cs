@@ -61,21 +61,5 @@ namespace UnityEngine.UI {
                 m_CaptionImage.enabled = m_CaptionImage.sprite != null;
             }
         }
-
-        public void AddOptions(List<OptionData> options) {
-            m_Options.AddRange(options);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> options) {
-            foreach (string s in options) m_Options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions() {
-            m_Options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
-        }
     }
 }

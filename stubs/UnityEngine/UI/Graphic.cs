@@ -8,7 +8,6 @@ namespace UnityEngine.UI {
 
         protected Material m_Material;
         protected Color m_Color = Color.white;
-        protected bool m_RaycastTarget = true;
         // The colour a CrossFadeColor ends at (Unity tints the canvas renderer; Graphic.color is left alone).
         protected Color m_CrossFadeColor = Color.white;
 
@@ -34,11 +33,6 @@ namespace UnityEngine.UI {
             set { m_Material = value; }
         }
 
-        public bool raycastTarget {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
-        }
-
         public RectTransform rectTransform {
             get {
                 RectTransform rt = transform as RectTransform;
@@ -57,11 +51,5 @@ namespace UnityEngine.UI {
     }
 
     public abstract class MaskableGraphic : Graphic {
-        protected bool m_Maskable = true;
-
-        public bool maskable {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
     }
 }

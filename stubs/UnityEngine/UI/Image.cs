@@ -5,7 +5,6 @@ namespace UnityEngine.UI {
 
         protected Sprite m_Sprite;
         protected Type m_Type = Type.Simple;
-        protected bool m_PreserveAspect;
         protected float m_FillAmount = 1f;
 
         public Sprite sprite {
@@ -16,11 +15,6 @@ namespace UnityEngine.UI {
         public Type type {
             get { return m_Type; }
             set { m_Type = value; }
-        }
-
-        public bool preserveAspect {
-            get { return m_PreserveAspect; }
-            set { m_PreserveAspect = value; }
         }
 
         // Clamped to 0..1 like Unity's.

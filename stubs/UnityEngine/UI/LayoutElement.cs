@@ -3,7 +3,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
     public class LayoutElement : UIBehaviour, ILayoutElement {
-        protected bool m_IgnoreLayout;
         protected float m_MinWidth = -1f;
         protected float m_MinHeight = -1f;
         protected float m_PreferredWidth = -1f;
@@ -11,7 +10,6 @@ namespace UnityEngine.UI {
         protected float m_FlexibleWidth = -1f;
         protected float m_FlexibleHeight = -1f;
 
-        public virtual bool ignoreLayout { get { return m_IgnoreLayout; } set { m_IgnoreLayout = value; } }
         public virtual float minWidth { get { return m_MinWidth; } set { m_MinWidth = value; } }
         public virtual float minHeight { get { return m_MinHeight; } set { m_MinHeight = value; } }
         public virtual float preferredWidth { get { return m_PreferredWidth; } set { m_PreferredWidth = value; } }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI mesh effects (UnityEngine.UI): Shadow and Outline keep their colour and distance; no mesh is built headless.
+// Stand-in for Unity's UI mesh effects (UnityEngine.UI): Shadow and Outline keep their colour; no mesh is built headless.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI {
@@ -11,12 +11,8 @@ namespace UnityEngine.UI {
 
     public class Shadow : BaseMeshEffect {
         protected Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        protected Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        protected bool m_UseGraphicAlpha = true;
 
         public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
-        public Vector2 effectDistance { get { return m_EffectDistance; } set { m_EffectDistance = value; } }
-        public bool useGraphicAlpha { get { return m_UseGraphicAlpha; } set { m_UseGraphicAlpha = value; } }
 
         public override void ModifyMesh(VertexHelper vh) { }
     }

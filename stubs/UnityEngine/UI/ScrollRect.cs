@@ -88,10 +88,6 @@ namespace UnityEngine.UI {
             set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); }
         }
 
-        public virtual void StopMovement() {
-            m_Velocity = new Vector2(0f, 0f);
-        }
-
         public virtual void OnBeginDrag(PointerEventData eventData) {
             if (!IsActive() || m_Content == null) return;
             m_PointerStartPosition = eventData.position;

@@ -12,16 +12,6 @@ namespace UnityEngine.UI {
             set { m_Text = value ?? string.Empty; }
         }
 
-        public int fontSize {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
-        public float lineSpacing {
-            get { return m_LineSpacing; }
-            set { m_LineSpacing = value; }
-        }
-
         // No font is rendered: a glyph counts half the font size wide and a line the font size high.
         public virtual float preferredWidth {
             get {
