@@ -85,12 +85,6 @@ namespace EnhancedUI.EnhancedScroller {
             set { ScrollRect.velocity = value; }
         }
 
-        // How far the list is scrolled from its start, along the scroll axis.
-        public float ScrollPosition {
-            get { return ReadPosition(); }
-            set { WritePosition(Clamp(value)); }
-        }
-
         // The length that can be scrolled: the list's length less what the view shows.
         float ScrollSize {
             get { return Math.Max(0f, totalSize - ViewSize); }

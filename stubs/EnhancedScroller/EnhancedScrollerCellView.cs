@@ -13,8 +13,5 @@ namespace EnhancedUI.EnhancedScroller {
 
         // The prefab this cell was made from, so a recycled cell is reused only for the same prefab.
         [NonSerialized] internal EnhancedScrollerCellView sourcePrefab;
-
-        public virtual void RefreshCellView() {
-        }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Spine runtime's animations and timelines (Spine): an animation has a name, a duration and
-// timelines; CurveTimeline and TranslateTimeline are the bases that the game's own ScaleTimeline/ShearTimeline extend.
+// Stand-in for the Spine runtime's animations and timelines (Spine): an animation has a name and a duration;
+// CurveTimeline and TranslateTimeline are the bases that the game's own ScaleTimeline/ShearTimeline extend.
 // Curves between keys are linear here.
 namespace Spine {
     public interface Timeline {
@@ -9,7 +9,6 @@ namespace Spine {
     public class Animation {
         public string name;
         public float duration;
-        public ExposedList<Timeline> timelines = new ExposedList<Timeline>();
 
         public Animation(string name, float duration) {
             this.name = name;

@@ -8,7 +8,6 @@ using UnityEngine.SocialPlatforms;
 namespace UnityEngine {
     public static class Social {
         sealed class LocalUser : ILocalUser {
-            public string userName { get { return id; } }
             public string id { get { return Environment.GetEnvironmentVariable("GAME_USER_ID") is string s && s.Length > 0 ? s : "local-user"; } }
             public bool authenticated { get; private set; }
 

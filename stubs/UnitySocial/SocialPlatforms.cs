@@ -3,7 +3,6 @@ using System;
 
 namespace UnityEngine.SocialPlatforms {
     public interface IUserProfile {
-        string userName { get; }
         string id { get; }
     }
 
