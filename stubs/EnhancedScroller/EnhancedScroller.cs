@@ -253,9 +253,8 @@ namespace EnhancedUI.EnhancedScroller {
                     break;
                 }
             }
-            int snappedIndex = index;
-            JumpToDataIndex(snappedIndex, snapJumpToOffset, snapCellCenterOffset, snapUseCellSpacing, snapTweenType, snapTweenTime, () => {
-                if (scrollerSnapped != null) scrollerSnapped(this, snappedIndex, snappedIndex);
+            JumpToDataIndex(index, snapJumpToOffset, snapCellCenterOffset, snapUseCellSpacing, snapTweenType, snapTweenTime, () => {
+                if (scrollerSnapped != null) scrollerSnapped(this, index, index);
             });
         }
 
