@@ -19,7 +19,7 @@ namespace PlayFab {
         static string loginPlayerId;
         static string loginFolder;
 
-        static string loggedInPlayerId {
+        static string LoggedInPlayerId {
             get { return loginFolder == Application.persistentDataPath ? loginPlayerId : null; }
         }
 
@@ -92,11 +92,11 @@ namespace PlayFab {
         }
 
         public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null) {
-            if (loggedInPlayerId == null) {
+            if (LoggedInPlayerId == null) {
                 Fail(errorCallback, MakeError(401, "Unauthorized", "NotAuthenticated", "Must be logged in to call this method", customData));
                 return;
             }
-            string playFabId = string.IsNullOrEmpty(request.PlayFabId) ? loggedInPlayerId : request.PlayFabId;
+            string playFabId = string.IsNullOrEmpty(request.PlayFabId) ? LoggedInPlayerId : request.PlayFabId;
             if (!Directory.Exists(PlayerFolder(playFabId))) {
                 Fail(errorCallback, MakeError(400, "BadRequest", "AccountNotFound", "User not found", customData));
                 return;
@@ -112,19 +112,19 @@ namespace PlayFab {
 
         // Sets the given keys; a null value removes its key.
         public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null) {
-            if (loggedInPlayerId == null) {
+            if (LoggedInPlayerId == null) {
                 Fail(errorCallback, MakeError(401, "Unauthorized", "NotAuthenticated", "Must be logged in to call this method", customData));
                 return;
             }
-            Dictionary<string, string> stored = ReadData(loggedInPlayerId);
+            Dictionary<string, string> stored = ReadData(LoggedInPlayerId);
             if (request.Data != null) {
                 foreach (KeyValuePair<string, string> pair in request.Data) {
                     if (pair.Value == null) stored.Remove(pair.Key);
                     else stored[pair.Key] = pair.Value;
                 }
             }
-            Directory.CreateDirectory(PlayerFolder(loggedInPlayerId));
-            File.WriteAllText(DataFile(loggedInPlayerId), JsonSerializer.Serialize(stored));
+            Directory.CreateDirectory(PlayerFolder(LoggedInPlayerId));
+            File.WriteAllText(DataFile(LoggedInPlayerId), JsonSerializer.Serialize(stored));
             if (resultCallback != null) resultCallback(new UpdateUserDataResult { Request = request, CustomData = customData });
         }
 

@@ -12,7 +12,7 @@ public class AdFinishedEventArgs : EventArgs {
 
 public static class Vungle {
     static bool initialized;
-    static Action<bool> playable;
+    static Action<bool> playableListeners;
 
     public static Action onAdStartedEvent;
     public static Action<AdFinishedEventArgs> onAdFinishedEvent;
@@ -20,16 +20,16 @@ public static class Vungle {
     // A listener added after init is told at once that an ad is playable.
     public static event Action<bool> adPlayableEvent {
         add {
-            playable += value;
+            playableListeners += value;
             if (initialized && value != null) value(true);
         }
-        remove { playable -= value; }
+        remove { playableListeners -= value; }
     }
 
     public static void init(string androidAppId, string iosAppId, string winAppId = "") {
         initialized = true;
         Debug.Log("Vungle: initialised");
-        if (playable != null) playable(true);
+        if (playableListeners != null) playableListeners(true);
     }
 
     public static void onPause() {

@@ -456,17 +456,17 @@ namespace UnityEngine {
 			pairs.Add((src.transform, dst.transform));
 			foreach (Component c in src.m_Components.ToArray()) {
 				if (c is Transform || c.m_Destroyed) continue;
-				Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
-				nc.m_GameObject = dst;
-				dst.m_Components.Add(nc);
-				map[c] = nc;
-				pairs.Add((c, nc));
-				ComponentAdded(nc);
+				Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+				componentCopy.m_GameObject = dst;
+				dst.m_Components.Add(componentCopy);
+				map[c] = componentCopy;
+				pairs.Add((c, componentCopy));
+				ComponentAdded(componentCopy);
 			}
 			foreach (Transform child in src.transform.m_Children.ToArray()) {
-				GameObject cc = CopyTree(child.m_GameObject, map, pairs);
-				cc.transform.m_Parent = dst.transform;
-				dst.transform.m_Children.Add(cc.transform);
+				GameObject childCopy = CopyTree(child.m_GameObject, map, pairs);
+				childCopy.transform.m_Parent = dst.transform;
+				dst.transform.m_Children.Add(childCopy.transform);
 			}
 			return dst;
 		}
@@ -519,10 +519,10 @@ namespace UnityEngine {
 			if (v is Delegate d) return RemapDelegate(d, map);
 			if (v is Array a) {
 				if (a.Rank != 1) return v;
-				Array na = Array.CreateInstance(t.GetElementType(), a.Length);
-				map[v] = na;
-				for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map), i);
-				return na;
+				Array arrayCopy = Array.CreateInstance(t.GetElementType(), a.Length);
+				map[v] = arrayCopy;
+				for (int i = 0; i < a.Length; i++) arrayCopy.SetValue(CopyValue(a.GetValue(i), map), i);
+				return arrayCopy;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList list = (IList)Activator.CreateInstance(t);
@@ -542,9 +542,9 @@ namespace UnityEngine {
 			Delegate result = null;
 			foreach (Delegate part in d.GetInvocationList()) {
 				object target;
-				Delegate np = part;
-				if (part.Target != null && map.TryGetValue(part.Target, out target)) np = Delegate.CreateDelegate(part.GetType(), target, part.Method);
-				result = Delegate.Combine(result, np);
+				Delegate remapped = part;
+				if (part.Target != null && map.TryGetValue(part.Target, out target)) remapped = Delegate.CreateDelegate(part.GetType(), target, part.Method);
+				result = Delegate.Combine(result, remapped);
 			}
 			return result;
 		}
